@@ -1,0 +1,20 @@
+using Xamarin.Forms;
+
+namespace Cydanor
+{
+    public partial class UserVerification : ContentPage
+    {
+        public UserVerification()
+        {
+            try
+            {
+                InitializeComponent();
+                NavigationPage.SetHasNavigationBar(this, false);
+            }
+            catch (System.Exception ex)
+            {
+                ex.Message.ToString();
+            }
+        }
+    }
+}

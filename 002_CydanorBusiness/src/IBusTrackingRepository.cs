@@ -1,0 +1,27 @@
+using System.Threading.Tasks;
+
+namespace Cydanor.Business
+{
+    public interface IBusTrackingRepository
+    {
+        /// <summary>
+        /// The int type presumably takes a BusTripType value, PickUp 1 or Drop 2.
+        /// </summary>
+        Task<DriverDetailResponse> GetRouteDeatailDriver(int type);
+        Task<ParentRouteDetailResponse> GetRouteDeatailForParent(int type);
+        Task<DriverRootUpadteResponce> PostDriverRoute(DriverRootRequest objDriverRootRequest);
+        Task<ManagementRouteResponse> GetRouteDetailManagement(int type);
+        Task<ManagementDetailsResponse> GetManagementDetails(int RouteType, int RouteID);
+    }
+
+    public interface IInstituteRepository
+    {
+        Task<InstituteResponse> GetInstituteInfo(InstituteRequest request);
+        Task<DepartmentResponse> GetDepartmentInfo(DepartmentRequest request);
+        Task<SectionResponse> GetSectionInfo(SectionRequest request);
+        /// <summary>
+        /// Takes a long id while the other calls here take request objects.
+        /// </summary>
+        Task<InstituteDataResponse> GetRolesAndInstituteInfo(long instituteId);
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using Newtonsoft.Json;
+using System.Collections.Generic;
+
+namespace Cydanor.Business
+{ 	
+	public class PushNotificationResponse:BaseResponse
+	{
+		/// <summary>
+		/// Elements are untyped, so Newtonsoft yields JToken instances.
+		/// </summary>
+		[JsonProperty("Data")]
+		public IEnumerable<Object> Data { get; set;}
+	}
+}

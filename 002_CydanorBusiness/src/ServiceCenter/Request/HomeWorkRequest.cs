@@ -1,0 +1,12 @@
+namespace Cydanor.Business.ServiceCenter.Request
+{
+    /// <summary>
+    /// Carries only the user's id, with the JSON name UserId.
+    /// </summary>
+    public class HomeWorkRequest
+    {
+        [Newtonsoft.Json.JsonProperty("UserId")]
+        public long UserId { get; set; }
+        
+    }
+}

@@ -1,0 +1,13 @@
+namespace Cydanor.Business.ServiceCenter.Response
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// Data is null when the server omits it, so check it before iterating.
+    /// </summary>
+    public class SectionResponse : BaseResponse
+    {
+        [Newtonsoft.Json.JsonProperty("Data")]
+        public IEnumerable<Section> Data { get; set; }
+    }
+}
