@@ -1,6 +1,7 @@
 using System;
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using Cydanor.Business.ServiceCenter.Response;
 
 namespace Cydanor.Business
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Cydanor.Business.ServiceCenter.Response;
 
 namespace Cydanor.Business
 {
@@ -233,6 +234,30 @@ namespace Cydanor.Business
 	{
 		public double lat { get; set; }
 		public double lng { get; set; }
+	}
+
+	public class GoogleDirectionClass
+	{
+		public List<Route> routes { get; set; }
+	}
+
+	public class Route
+	{
+		public OverviewPolyline overview_polyline { get; set; }
+		public List<Leg> legs { get; set; }
+	}
+
+	public class Leg
+	{
+		[Newtonsoft.Json.JsonProperty("distance")]
+		public Distance2 DistanceSourceDes { get; set; }
+		public Duration duration { get; set; }
+		public string start_address { get; set; }
+	}
+
+	public class Details
+	{
+		public string formatted_address { get; set; }
 	}
 
 	public class OverviewPolyline

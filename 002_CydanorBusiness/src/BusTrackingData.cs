@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using Cydanor.Business.ServiceCenter.Response;
 
 namespace Cydanor.Business
 {
@@ -17,6 +18,14 @@ namespace Cydanor.Business
         /// </summary>
         [JsonIgnore]
         public bool IsFirstOrLast { get; set; }
+    }
+
+    /// <summary>
+    /// One bus of the management list: the route's details and the trip type it was asked for.
+    /// </summary>
+    public class ManagementRoute : ManagementDetails
+    {
+        public string TripType { get; set; }
     }
 
     public class ManagementRouteResponse : BaseResponse

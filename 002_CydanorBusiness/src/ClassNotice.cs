@@ -1,7 +1,7 @@
-using Cydanor.Business.Enums;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using Cydanor.Business.ServiceCenter.Response;
 
 namespace Cydanor.Business
 {
@@ -38,6 +38,13 @@ namespace Cydanor.Business
 		public int UserID { get; set; }
 	}
 	
+	/// <summary>
+	/// A notice as staff manage it: the same fields as a news item.
+	/// </summary>
+	public class ManageENotice : LatestNewsDetails
+	{
+	}
+
 	public class NoticePostResponse : BaseResponse
 	{
 		public List<ManageENotice> Data { get; set; }

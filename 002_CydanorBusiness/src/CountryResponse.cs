@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using Cydanor.Business.ServiceCenter.Response;
 
 namespace Cydanor.Business
 {
@@ -12,6 +13,10 @@ namespace Cydanor.Business
 		/// case-insensitively.
 		/// </summary>
 		public List<Country> data { get; set; }
+	}
+
+	public class Country
+	{
 	}
 
 	#endregion Country

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Cydanor.Business.ServiceCenter.Response;
 
 namespace Cydanor.Business
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using Cydanor.Business.ServiceCenter.Response;
 
 namespace Cydanor.Business
 {

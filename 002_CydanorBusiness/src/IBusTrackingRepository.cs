@@ -13,15 +13,4 @@ namespace Cydanor.Business
         Task<ManagementRouteResponse> GetRouteDetailManagement(int type);
         Task<ManagementDetailsResponse> GetManagementDetails(int RouteType, int RouteID);
     }
-
-    public interface IInstituteRepository
-    {
-        Task<InstituteResponse> GetInstituteInfo(InstituteRequest request);
-        Task<DepartmentResponse> GetDepartmentInfo(DepartmentRequest request);
-        Task<SectionResponse> GetSectionInfo(SectionRequest request);
-        /// <summary>
-        /// Takes a long id while the other calls here take request objects.
-        /// </summary>
-        Task<InstituteDataResponse> GetRolesAndInstituteInfo(long instituteId);
-    }
 }

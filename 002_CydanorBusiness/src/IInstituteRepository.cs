@@ -14,7 +14,9 @@ namespace Cydanor.Business
         Task<DepartmentResponse> GetDepartmentInfo(DepartmentRequest request);
         Task<InstituteResponse> GetInstituteInfo(InstituteRequest request);
         Task<SectionResponse> GetSectionInfo(SectionRequest request);
-
+        /// <summary>
+        /// Takes a long id while the other calls here take request objects.
+        /// </summary>
         Task<InstituteDataResponse> GetRolesAndInstituteInfo(long instituteId);
     }
 }

@@ -1,4 +1,3 @@
-using Cydanor.Business.SharedService;
 
 
 namespace Cydanor.Business

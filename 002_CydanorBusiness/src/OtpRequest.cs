@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Cydanor.Business.ServiceCenter.Response;
 
 namespace Cydanor.Business
 {

@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using Cydanor.Business.ServiceCenter.Response;
 
 
 namespace Cydanor.Business

@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using Cydanor.Business.Contracts;
 using Cydanor.Business.ServiceCenter;
 
 namespace Cydanor.Business

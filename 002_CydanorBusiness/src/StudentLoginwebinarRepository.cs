@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using Xamarin.Forms;
+using Cydanor.Business.ServiceCenter.Response;
 
 namespace Cydanor.Business
 {

@@ -1,3 +1,4 @@
+using Cydanor.Business.ServiceCenter.Response;
 namespace Cydanor.Business
 {
     using Newtonsoft.Json;

@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json;
+using Cydanor.Business.ServiceCenter.Response;
 
 namespace Cydanor.Business
 {
