@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Mail;
 
 using Xamarin.Forms;
+using Cydanor.Business.ServiceCenter.Response;
 
 namespace Cydanor
 {

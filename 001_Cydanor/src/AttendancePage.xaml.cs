@@ -16,7 +16,7 @@ namespace Cydanor
             {
                 // Hides the navigation bar because the page draws its own 40-unit header row in
                 // XAML.
-                NavigationPage.SetHasNavigationBar(this, false);
+                Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
                 InitializeComponent();
             }
             catch(Exception ex)

@@ -1,4 +1,3 @@
-using Cydanor.Helpers;
 using System;
 using System.ComponentModel;
 using Xamarin.Forms;

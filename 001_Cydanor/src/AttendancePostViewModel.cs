@@ -8,8 +8,8 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Xamarin.Forms;
  
-using Android;
 using Splat;
+using Cydanor.Business.ServiceCenter.Response;
 
 
 namespace Cydanor

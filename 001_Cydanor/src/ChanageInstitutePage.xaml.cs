@@ -13,7 +13,7 @@ namespace Cydanor
             InitializeComponent();
             // Hides the system navigation bar; HeaderNavBarView in row 0 draws the page header
             // instead.
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
 
     }

@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Net;
 using Xamarin.Forms;
+using Cydanor.Business.ServiceCenter.Response;
 namespace Cydanor
 {
     /// <summary>

@@ -98,7 +98,7 @@ namespace Cydanor
                 var response = await RepositoryInitiator<IUserRepository>.Instance.GetCommonURL();
                 if (response != null)
                 {
-                    if (response.Status == HttpStatusCode.OK && response.Data != null && response.Data.Count > 0)
+                    if (response.Status == (int)HttpStatusCode.OK && response.Data != null && response.Data.Count > 0)
                     {
                         // A missing RedirectURL is stored as an empty string, not null.
                         PaymentUrl = response.Data.FirstOrDefault().RedirectURL ?? "";
@@ -138,7 +138,7 @@ namespace Cydanor
                 String fileName = url.Split('/').Last();
                 String fileType = url.Split('.').Last();
 
-                var t = await DependencyService.Get<IDownloadDocument>().SavePictureToDisk(url, fileName, fileType, this);
+                await DependencyService.Get<IDownloadDocument>().SavePictureToDisk(url, fileName, fileType, this);
             }
             catch (Exception ex)
             {

@@ -3,12 +3,13 @@ using System;
 using FactoryLib;
 using System.Linq;
 using System.Threading.Tasks;
-using Cydanor.Business.ServiceCenter.Response.ManageDailyActivityResponse;
+using static Cydanor.Business.ServiceCenter.Response.ManageDailyActivityResponse;
+using Section = Cydanor.Business.ServiceCenter.Response.ManageDailyActivityResponse.Section;
+using Subject = Cydanor.Business.ServiceCenter.Response.ManageDailyActivityResponse.Subject;
 using System.Collections.ObjectModel;
 using Cydanor.Business;
 using Xamarin.Forms;
 using Xamarin.Essentials;
-using Plugin.DownloadManager;
 
 namespace Cydanor
 {

@@ -1,8 +1,4 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
-using Android.Content;
-using Android.App;
-using Android.Util;
 namespace Cydanor
 {
 	/// <summary>

@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Cydanor.Business.ServiceCenter.Request;
 namespace Cydanor
 {
     /// <summary>

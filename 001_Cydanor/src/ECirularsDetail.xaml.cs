@@ -1,5 +1,4 @@
 using System;
-using Cydanor.ViewModel;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Cydanor.Business.ServiceCenter.Request;
 
 namespace Cydanor
 {

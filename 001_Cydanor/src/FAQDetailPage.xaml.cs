@@ -1,5 +1,4 @@
 using System;
-using Cydanor.Business.Shared.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,3 @@
-using Cydanor.Business.Shared.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -7,6 +7,8 @@ namespace Cydanor {
         
         private sealed partial class lw {
             
+            internal FeeSummaryReportForManagementPage root;
+            
             internal object LoadDataTemplate() {
                 var cell = new ViewCell();
                 

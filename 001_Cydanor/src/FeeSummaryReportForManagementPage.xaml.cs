@@ -14,6 +14,7 @@ namespace Cydanor
             try
             {
                 InitializeComponent();
+                listView.ItemTemplate = new DataTemplate(new lw { root = this }.LoadDataTemplate);
 
                 NavigationPage.SetHasNavigationBar(this, false);
             }

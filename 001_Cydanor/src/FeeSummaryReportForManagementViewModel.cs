@@ -651,7 +651,7 @@ namespace Cydanor
 
                 // On a failed or empty response nothing is assigned, leaving the year lists null
                 // and the pickers empty.
-                if (afarAcademicList.Status == (int)StatusCode.OK && afarAcademicList.Data != null && afarAcademicList.Data.Count() > 0)
+                if (afarAcademicList.Status == (int)ResponseStatus.Success && afarAcademicList.Data != null && afarAcademicList.Data.Count() > 0)
                 {
                     this.AcademicYearList = new ObservableCollection<AcademicYear>(afarAcademicList.Data);
 

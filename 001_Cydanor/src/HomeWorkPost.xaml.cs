@@ -11,7 +11,7 @@ namespace Cydanor
             try
             {
                 // The built-in navigation bar is hidden because the page draws its own header bar.
-                NavigationPage.SetHasNavigationBar(this,false);
+                Xamarin.Forms.NavigationPage.SetHasNavigationBar(this,false);
                 InitializeComponent();
                 
                 // Each picker is unfocused when the view model sends its selection message, so the

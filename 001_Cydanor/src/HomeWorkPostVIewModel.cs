@@ -6,6 +6,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Cydanor.Business.ServiceCenter.Response;
+using Cydanor.Business.ServiceCenter.Request;
 
 namespace Cydanor
 {
@@ -339,7 +341,7 @@ namespace Cydanor
                 var response = await RepositoryInitiator<IUserRepository>.Instance.HomeWorkStaffpost(request);
                 if (response != null)
                 {
-                    if (response.Status == Status.Success)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         ProgressDialog.HideProgress();
                         await Utilities.ShowOkAlertAsync("Homework posted successfully");

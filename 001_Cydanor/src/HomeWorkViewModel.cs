@@ -6,6 +6,7 @@ using Cydanor.Business;
 using FactoryLib;
 using Xamarin.Forms;
 using IDependencyFetchTarget = Xamarin.Forms.DependencyFetchTarget;
+using Cydanor.Business.ServiceCenter.Request;
 
 namespace Cydanor
 {

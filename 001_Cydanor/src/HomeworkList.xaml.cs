@@ -1,4 +1,3 @@
-using Standard.Pages;
 using System;
 using Xamarin.Forms;
 

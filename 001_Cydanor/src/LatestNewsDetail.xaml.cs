@@ -1,8 +1,6 @@
-using Dordevan.Pages;
-using Cydanor.Abstractions;
-using Cydanor.Abstractions.EventArguments;
-using Cydanor.Abstractions.Events;
-using Cydanor.ViewModel;
+using Plugin.MediaManager;
+using Plugin.MediaManager.Abstractions;
+using Plugin.MediaManager.Abstractions.EventArguments;
 using Splat;
 using System;
 using Xamarin.Forms;

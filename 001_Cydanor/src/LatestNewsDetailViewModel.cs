@@ -5,6 +5,7 @@ using Xamarin.Forms;
 
 using Cydanor.Business;
 using System.IO;
+using Cydanor.Business.ServiceCenter.Request;
 
 namespace Cydanor
 {

@@ -6,6 +6,7 @@ using Xamarin.Forms;
 using System.Threading.Tasks;
 using Cydanor.Business;
 using System.Collections.ObjectModel;
+using Cydanor.Business.ServiceCenter.Request;
 
 namespace Cydanor
 {

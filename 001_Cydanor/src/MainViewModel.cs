@@ -5,6 +5,7 @@ using Cydanor.Business;
 using FactoryLib;
 using Newtonsoft.Json;
 using Xamarin.Forms;
+using Cydanor.Business.ServiceCenter.Request;
 
 namespace Cydanor
 {

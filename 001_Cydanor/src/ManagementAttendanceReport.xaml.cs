@@ -10,7 +10,7 @@ namespace Cydanor
         {
             // The bar is hidden before InitializeComponent because the page draws its own header
             // row.
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
             // Each picker's two-way SelectedIndex binding lets the view model send a message once
             // a choice is made. These subscriptions unfocus the matching picker. The message

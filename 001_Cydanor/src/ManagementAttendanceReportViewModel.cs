@@ -528,7 +528,7 @@ namespace Cydanor
                 {
                     if (SelectedDateIndex == 1)
                     {
-                        Session.Instance.SelectedReportType = ReportType.ClassWise;
+                        Session.Instance.SelectedReportType = ReportType.Today;
                         Navigation.Push((ViewFactory.CreatePage<MgmtClassWiseAttendanceReportViewModel>()));
                     }
                     else
@@ -539,7 +539,7 @@ namespace Cydanor
                 }
                 else
                 {
-                    Session.Instance.SelectedReportManagementType = ReportManagementType.Absentees;
+                    Session.Instance.SelectedReportManagementType = ReportManagementType.Attendance;
                     Navigation.Push((ViewFactory.CreatePage<ManagementAttendanceStudentListViewModel>()));
                 }
             }

@@ -69,7 +69,7 @@ namespace Cydanor
         {
             // The title follows the report type set in the session before this view model is
             // built.
-            if(Session.Instance.SelectedReportManagementType == ReportManagementType.Attendence)
+            if(Session.Instance.SelectedReportManagementType == ReportManagementType.Attendance)
             {
                 this.TitleName = "Attendance Report";
             }
@@ -108,7 +108,7 @@ namespace Cydanor
                 // session.
                 Session.Instance.SelectedStudent = obj as Student;
                 // Any report type other than Attendence opens the result detail page.
-                if (Session.Instance.SelectedReportManagementType == ReportManagementType.Attendence)
+                if (Session.Instance.SelectedReportManagementType == ReportManagementType.Attendance)
                 {
                     Navigation.Push(ViewFactory.CreatePage<MgmtTodayAttendanceStudentDetailViewModel>());
                 }

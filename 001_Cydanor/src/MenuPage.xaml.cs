@@ -24,7 +24,7 @@ namespace Cydanor
             {
                 InitializeComponent();
 
-                NavigationPage.SetHasNavigationBar(this, false);
+                Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 
                 menu = this;
 

@@ -1,15 +1,6 @@
-using Android.Content;
-using Android.Content.PM;
-using Android.Media;
-using Android.OS;
-using Android.Runtime;
-using Android.Text.Format;
-using Android.Views;
 using Cydanor.Business;
-using Cydanor.MasterPage;
 using Cydanor.Resources;
 using FactoryLib;
-using Java.Util;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -531,10 +522,10 @@ namespace Cydanor
                         switch (menuItem.MenuTypeID)
                         {
                             case (int)UserMenu.LatestNews: Navigation.Push(ViewFactory.CreatePage<LatestNewsListViewModel>()); break;
-                            case (int)UserMenu.HomeWork: Navigation.Push(ViewFactory.CreatePage<HomeWorkViewModel>()); break;
-                            case (int)UserMenu.Circular: Navigation.Push(ViewFactory.CreatePage<ECircularsListViewModel>()); break;
-                            case (int)UserMenu.StudentMarks: Navigation.Push(ViewFactory.CreatePage<ResultViewModel>()); break;
-                            case (int)UserMenu.StudentAttendance: Navigation.Push(ViewFactory.CreatePage<AttendanceViewModel>()); break;
+                            case (int)UserMenu.Homework: Navigation.Push(ViewFactory.CreatePage<HomeWorkViewModel>()); break;
+                            case (int)UserMenu.eCirculars: Navigation.Push(ViewFactory.CreatePage<ECircularsListViewModel>()); break;
+                            case (int)UserMenu.Results: Navigation.Push(ViewFactory.CreatePage<ResultViewModel>()); break;
+                            case (int)UserMenu.Attendance: Navigation.Push(ViewFactory.CreatePage<AttendanceViewModel>()); break;
                             case (int)UserMenu.PhotoGallery: Navigation.Push(ViewFactory.CreatePage<PhotoGalleryListViewModel>()); break;
                             case (int)UserMenu.VideoGallery: Navigation.Push(ViewFactory.CreatePage<VideoGalleryViewModel>()); break;
                             case (int)UserMenu.Feedback: Navigation.Push(ViewFactory.CreatePage<FeedbackListViewModel>()); break;
@@ -548,12 +539,12 @@ namespace Cydanor
                             // The bus pages share one route-selection screen. CurrentBusTracking
                             // tells them which mode was chosen, and cases 15 and 16 differ only in
                             // this value.
-                            case 15: Navigation.Push(ViewFactory.CreatePage<SelectRootViewModel>()); Session.Instance.CurrentBusTracking = UserMenu.BusTracking; break;
-                            case 16: Navigation.Push(ViewFactory.CreatePage<SelectRootViewModel>()); Session.Instance.CurrentBusTracking = UserMenu.BusPickupDropOff; break;
-                            case 17: Navigation.Push(ViewFactory.CreatePage<ManagementBusSelectRootViewModel>()); Session.Instance.CurrentBusTracking = UserMenu.ManagementBusTracking; break;
+                            case 15: Navigation.Push(ViewFactory.CreatePage<SelectRootViewModel>()); Session.Instance.CurrentBusTracking = UserMenu.ParentBusTracking; break;
+                            case 16: Navigation.Push(ViewFactory.CreatePage<SelectRootViewModel>()); Session.Instance.CurrentBusTracking = UserMenu.DriverBusTracking; break;
+                            case 17: Navigation.Push(ViewFactory.CreatePage<ManagementBusSelectRootViewModel>()); Session.Instance.CurrentBusTracking = UserMenu.AdminBusTracking; break;
                             case 18: Navigation.Push(ViewFactory.CreatePage<DailyWorkScheduleViewModel>()); break;
                             case 19: Navigation.Push(ViewFactory.CreatePage<FeeCalenderViewModel>()); break;
-                            case 21: Navigation.Push(new Views.DailyWorkManage.ManageDailyActivity()); break;
+                            case 21: Navigation.Push(new ManageDailyActivity()); break;
                             case 20: Navigation.Push(ViewFactory.CreatePage<DailyManageDetailActivityViewModel>()); break;
                             case 22: Navigation.Push(ViewFactory.CreatePage<FeeSummaryReportForManagementViewModel>()); break;
                             case 23: Navigation.Push(ViewFactory.CreatePage<TimeTableForTeacherViewModel>()); break;
@@ -817,7 +808,7 @@ namespace Cydanor
                     // progress dialog. The previous menu and profile values stay as they were.
                     if (response.Data != null)
                     {
-                        if (response.Status == (int)ResponseType.Success)
+                        if (response.Status == (int)ResponseStatus.Success)
                         {
                             if (response.Data != null && response.Data.Any())
                             {
@@ -1008,7 +999,7 @@ namespace Cydanor
             UserDeviceDetailRequest userDeviceDetailRequest = new UserDeviceDetailRequest()
             {
                 DeviceID = Session.Instance.DeviceFCMToken,
-                DeviceType = Xamarin.Forms.Device.RuntimePlatform == "Android" ? DeviceType.Android : DeviceType.IOS,
+                DeviceType = Xamarin.Forms.Device.RuntimePlatform == "Android" ? DeviceType.Android : DeviceType.iOS,
                 Key = "YOUR_API_KEY",
                 MobilePhone = Session.Instance.MobileNumber,
                 SIMID = Plugin.DeviceInfo.CrossDeviceInfo.Current.Id,
@@ -1030,11 +1021,11 @@ namespace Cydanor
             {
                 // The name is compared with enum member names by exact, case-sensitive string
                 // match. An unmatched name opens nothing.
-                if (Session.Instance.NotificationName.Equals(NotificationType.Announcement.ToString()))
+                if (Session.Instance.NotificationName.Equals(NotificationType.LatestNews.ToString()))
                 {
                     Navigation.Push(ViewFactory.CreatePage<LatestNewsDetailViewModel>());
                 }
-                else if (Session.Instance.NotificationName == NotificationType.Circular.ToString())
+                else if (Session.Instance.NotificationName == NotificationType.ECircular.ToString())
                 {
                     Navigation.Push(ViewFactory.CreatePage<ECirularsDetailViewModel>());
                 }
@@ -1046,11 +1037,11 @@ namespace Cydanor
                 {
                     Navigation.Push(ViewFactory.CreatePage<AttendanceViewModel>());
                 }
-                else if (Session.Instance.NotificationName == NotificationType.Photo.ToString())
+                else if (Session.Instance.NotificationName == NotificationType.PhotoGallery.ToString())
                 {
                     Navigation.Push(ViewFactory.CreatePage<PhotoGalleryListViewModel>());
                 }
-                else if (Session.Instance.NotificationName == NotificationType.Video.ToString())
+                else if (Session.Instance.NotificationName == NotificationType.VideoGallery.ToString())
                 {
                     Navigation.Push(ViewFactory.CreatePage<VideoGalleryViewModel>());
                 }
@@ -1058,21 +1049,21 @@ namespace Cydanor
                 {
                     Navigation.Push(ViewFactory.CreatePage<SubjectWiseFeedbackViewModel>());
                 }
-                else if (Session.Instance.NotificationName == NotificationType.Canlendar.ToString())
+                else if (Session.Instance.NotificationName == NotificationType.EventAndCalendar.ToString())
                 {
                     Navigation.Push(ViewFactory.CreatePage<EventsAndCalendarListViewModel>());
                 }
 
-                else if (Session.Instance.NotificationName == NotificationType.CoolLinks.ToString())
+                else if (Session.Instance.NotificationName == NotificationType.CoolLink.ToString())
                 {
                     Navigation.Push(ViewFactory.CreatePage<CoolLinkViewModel>());
                 }
 
-                else if (Session.Instance.NotificationName == NotificationType.webinar.ToString())
+                else if (Session.Instance.NotificationName == NotificationType.Webinar.ToString())
                 {
                     Navigation.Push(ViewFactory.CreatePage<WebinarpageViewModel>());
                 }
-                else if (Session.Instance.NotificationName == NotificationType.VirtualClassroom.ToString())
+                else if (Session.Instance.NotificationName == NotificationType.VirtualClass.ToString())
                 {
                     Navigation.Push(ViewFactory.CreatePage<VirtualClassRoomViewModel>());
                 }
@@ -1110,7 +1101,7 @@ namespace Cydanor
             UserDeviceDetailRequest userDeviceDetailRequest = new UserDeviceDetailRequest()
             {
                 DeviceID = Session.Instance.DeviceFCMToken,
-                DeviceType = Xamarin.Forms.Device.RuntimePlatform == "Android" ? DeviceType.Android : DeviceType.IOS,
+                DeviceType = Xamarin.Forms.Device.RuntimePlatform == "Android" ? DeviceType.Android : DeviceType.iOS,
                 Key = "YOUR_API_KEY",
                 MobilePhone = Session.Instance.MobileNumber,
                 SIMID = Plugin.DeviceInfo.CrossDeviceInfo.Current.Id,

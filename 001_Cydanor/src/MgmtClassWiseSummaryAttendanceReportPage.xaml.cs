@@ -1,5 +1,3 @@
-using Cydanor.Business.Utilities;
-using Cydanor.ViewModels;
 using Xamarin.Forms;
 
 namespace Cydanor

@@ -4,10 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Cydanor.Business;
 using Acr.UserDialogs;
-using Cydanor.Business.ViewModel;
-using Cydanor.Business.Cache;
-using FormsVideoLibrary;
-using Cydanor.Business.Common;
 
 namespace Cydanor
 {

@@ -639,16 +639,16 @@ namespace Cydanor
                 {
                     if (fileType == "Document")
                     {
-                        await AttachmentCommandExecute(FileType.File);
+                        await AttachmentCommandExecute(FileType.Document);
                     }
                     else
                     {
-                        await AttachmentCommandExecute(FileType.Image);
+                        await AttachmentCommandExecute(FileType.Photo);
                     }
                 }
                 else if (Device.OS == TargetPlatform.Android)
                 {
-                    await AttachmentCommandExecute(FileType.File);
+                    await AttachmentCommandExecute(FileType.Document);
                 }
             }
             catch (Exception ex)
@@ -704,7 +704,7 @@ namespace Cydanor
                     IsAttachmentDownload = true;
 
                 }
-                else if (Session.SelectedFileType == FileType.File)
+                else if (Session.SelectedFileType == FileType.Document)
                 {
                     SelFile = await CrossFilePicker.Current.PickFile();
 
@@ -739,7 +739,7 @@ namespace Cydanor
                     IsAttachmentDownload = true;
 
                 }
-                else if (Session.SelectedFileType == FileType.Image)
+                else if (Session.SelectedFileType == FileType.Photo)
                 {
 
                     if (!CrossMedia.Current.IsPickPhotoSupported)

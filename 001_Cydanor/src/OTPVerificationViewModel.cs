@@ -300,7 +300,7 @@ namespace Cydanor
                     UserDeviceDetailRequest request = new UserDeviceDetailRequest()
                     {
                         DeviceID = Session.Instance.DeviceFCMToken,
-                        DeviceType = CrossDeviceInfo.Current.Platform == Plugin.DeviceInfo.Abstractions.Platform.Android ? DeviceType.Android : DeviceType.iPhone,  // DeviceType.Android =  Android , DeviceType.iPhone= for iPhone
+                        DeviceType = CrossDeviceInfo.Current.Platform == Plugin.DeviceInfo.Abstractions.Platform.Android ? DeviceType.Android : DeviceType.iOS,  // DeviceType.Android =  Android , DeviceType.iPhone= for iPhone
                         Key = "YOUR_DEVICE_INFO_KEY",
                         MobilePhone = Session.Instance.MobileNumber,
                         SIMID = CrossDeviceInfo.Current.Id,

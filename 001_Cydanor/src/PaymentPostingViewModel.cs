@@ -5,6 +5,8 @@ using Cydanor.Business;
 using FactoryLib;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
+using Cydanor.Business.ServiceCenter.Response;
+using Cydanor.Business.ServiceCenter.Request;
 
 namespace Cydanor
 {

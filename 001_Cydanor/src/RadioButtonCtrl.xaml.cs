@@ -82,7 +82,7 @@ namespace Cydanor
 		/// Checked是否已選
 		/// </summary>
 		public static readonly BindableProperty CheckedProperty =
-			BindableProperty.Create<CustomRadioButton, bool>(p => p.Checked, false, BindingMode.TwoWay);
+			BindableProperty.Create<RadioButtonCtrl, bool>(p => p.Checked, false, BindingMode.TwoWay);
 
 		public bool Checked
 		{
@@ -105,7 +105,7 @@ namespace Cydanor
 		/// Text文字
 		/// </summary>
 		public static readonly BindableProperty TextProperty =
-			BindableProperty.Create<CustomRadioButton, string>(p => p.Text, String.Empty, BindingMode.TwoWay);
+			BindableProperty.Create<RadioButtonCtrl, string>(p => p.Text, String.Empty, BindingMode.TwoWay);
 
 		public string Text
 		{
@@ -123,7 +123,7 @@ namespace Cydanor
 		/// TextColor文字顏色
 		/// </summary>
 		public static readonly BindableProperty TextColorProperty =
-			BindableProperty.Create<CustomRadioButton, Xamarin.Forms.Color>(p => p.TextColor, Xamarin.Forms.Color.Black, BindingMode.TwoWay);
+			BindableProperty.Create<RadioButtonCtrl, Xamarin.Forms.Color>(p => p.TextColor, Xamarin.Forms.Color.Black, BindingMode.TwoWay);
 
 		public Xamarin.Forms.Color TextColor
 		{

@@ -234,8 +234,8 @@ namespace Cydanor
                     // GetCommandExecute relies on this order.
                     this.reportTypeList = new ObservableCollection<string>();
                     this.reportTypeList.Add("Select Report Type");
-                    this.reportTypeList.Add(ResultReportType.TABULAR.ToString());
-                    this.reportTypeList.Add(ResultReportType.GRAPHICAL.ToString());
+                    this.reportTypeList.Add(ResultReportType.Tabular.ToString());
+                    this.reportTypeList.Add(ResultReportType.Graphical.ToString());
                 }
                 return reportTypeList; 
             }
@@ -357,7 +357,7 @@ namespace Cydanor
                     return;
                 }
                 Session.Instance.AttendenceStudentList = this.SelectedResultSection.StudentList;
-                Session.Instance.SelectedReportManagementType = ReportManagementType.E_Result;
+                Session.Instance.SelectedReportManagementType = ReportManagementType.Result;
                 // Index 1 is TABULAR, following the order in ReportTypeList.
                 if (this.SelectedReportTypeIndex == 1)
                 {

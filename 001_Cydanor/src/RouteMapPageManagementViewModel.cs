@@ -6,7 +6,6 @@ using Cydanor.Business;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Newtonsoft.Json;
-using Cydanor.Shared.Helper;
 
 namespace Cydanor
 {
@@ -251,7 +250,7 @@ namespace Cydanor
                     // here, and the catch leaves the page without details.
                     RouteDetail = Cydanor.Business.Session.Instance.ManagementDetailsData[0];
                     TripType = ManagementBusSelectRootViewModel.RouteType;
-                    if (TripType == (int)TripTypeEnum.PickUp)
+                    if (TripType == (int)BusTripType.PickUp)
                     {
                         TripTypeName = "Pick up";
                     }
@@ -287,7 +286,7 @@ namespace Cydanor
                 }
                 // The View More option is shown only when the page was opened from bus tracking
                 // history.
-                IsViewMorerShow = Session.Instance.CurrentBusTracking == UserMenu.BusTrackingHistory;
+                IsViewMorerShow = Session.Instance.CurrentBusTracking == UserMenu.AdminBusTracking;
             }
             catch (Exception ex)
             {

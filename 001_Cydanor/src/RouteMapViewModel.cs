@@ -39,7 +39,7 @@ namespace Cydanor
                     Longitude = ParentRouteDetail.Longitude;
                 }
                 // This sits inside the try, so it is skipped whenever the copy above throws.
-                IsViewMorerShow = Session.Instance.CurrentBusTracking == UserMenu.BusTracking;
+                IsViewMorerShow = Session.Instance.CurrentBusTracking == UserMenu.ParentBusTracking;
             }
             catch (Exception ex)
             {

@@ -54,7 +54,7 @@ namespace Cydanor
         /// and the button will start one. EndTrip means a trip is running, so the button ends it
         /// and the location timer keeps posting.
         /// </summary>
-        static int intTripStatus = (int)BusTripStatus.Started;
+        static int intTripStatus = (int)BusTripStatus.StartTrip;
 
         public ObservableCollection<string> RouteList
         {
@@ -106,7 +106,7 @@ namespace Cydanor
                 OnPropertyChanged("TripStatus");
                 if (Session.Instance.Role == (int)UserRoles.Driver)
                 {
-                    if (intTripStatus == (int)BusTripStatus.Started)
+                    if (intTripStatus == (int)BusTripStatus.StartTrip)
                     {
                         TripStatusImage = "start_trip";
                     }
@@ -186,14 +186,14 @@ namespace Cydanor
                 {
                     // TripType is set before GetDriverRoot runs, because that request sends
                     // TripType.
-                    TripType = (int)BusTripType.DropOff;
+                    TripType = (int)BusTripType.Drop;
 
                     if (Session.Instance.Role == (int)UserRoles.Driver)
                     {
                         GetDriverRoot();
-                        mode = BusTripType.DropOff.ToString();
+                        mode = BusTripType.Drop.ToString();
                     }
-                    mode = BusTripType.DropOff.ToString();
+                    mode = BusTripType.Drop.ToString();
                 }
                 else
                 {
@@ -299,7 +299,7 @@ namespace Cydanor
 
             if (Session.Instance.Role == (int)UserRoles.Driver)
             {
-                if (intTripStatus == (int)BusTripStatus.Started)
+                if (intTripStatus == (int)BusTripStatus.StartTrip)
                 {
                     TripStatusImage = "start_trip";
                     IsSelectedRootVisible = true;
@@ -422,13 +422,13 @@ namespace Cydanor
                         // message is shown to the driver, and the state stays as it was.
                         if (string.IsNullOrEmpty(driverResponse.Data[0].Message))
                         {
-                            if (TripStatus == BusTripStatus.Started)
+                            if (TripStatus == BusTripStatus.StartTrip)
                             {
                                 // intTripStatus must change before TripStatus, because the
                                 // TripStatus setter reads it to pick the image.
                                 intTripStatus = (int)BusTripStatus.EndTrip;
                                 
-                                DependencyService.Get<IUserPreferences>().SetString("BusTripStatus", BusTripStatus.Started.ToString());
+                                DependencyService.Get<IUserPreferences>().SetString("BusTripStatus", BusTripStatus.StartTrip.ToString());
                                 TripStatus = BusTripStatus.EndTrip;
                                 // The trip is now running, so the 20-second location posts begin.
                                 startTimerMethod();
@@ -437,10 +437,10 @@ namespace Cydanor
                             {
                                 // The trip has ended. The timer sees this value on its next tick
                                 // and removes itself.
-                                intTripStatus = (int)BusTripStatus.Started;
+                                intTripStatus = (int)BusTripStatus.StartTrip;
                                 DependencyService.Get<IUserPreferences>().SetString("BusTripStatus", BusTripStatus.EndTrip.ToString());
 
-                                TripStatus = BusTripStatus.Started;
+                                TripStatus = BusTripStatus.StartTrip;
                             }
                         }
                         else
@@ -509,7 +509,7 @@ namespace Cydanor
         {
 
             // If ended
-            if (intTripStatus == (int)BusTripStatus.Started)
+            if (intTripStatus == (int)BusTripStatus.StartTrip)
             {
                 // Disable the timer
                 (sender as Timer).Enabled = false;
@@ -695,7 +695,7 @@ namespace Cydanor
                                 }
                                 else
                                 {
-                                    TripStatus = BusTripStatus.Started;
+                                    TripStatus = BusTripStatus.StartTrip;
                                 }
 
 
@@ -743,7 +743,7 @@ namespace Cydanor
                                 if (driverResponse.Data[0].ShowStartTrip == 1)
                                 {
                                     TripStatusImage = "start_trip";
-                                    intTripStatus = (int)BusTripStatus.Started;
+                                    intTripStatus = (int)BusTripStatus.StartTrip;
                                 }
                                 else if (driverResponse.Data[0].ShowEndTrip == 1)
                                 {
@@ -833,7 +833,7 @@ namespace Cydanor
                     }
                     else
                     {
-                        driverRootRequest.TripStatus = (int)BusTripStatus.Started;
+                        driverRootRequest.TripStatus = (int)BusTripStatus.StartTrip;
                     }
 
                     var driverResponse = await RepositoryInitiator<IBusTrackingRepository>.Instance.PostDriverRoute(driverRootRequest);

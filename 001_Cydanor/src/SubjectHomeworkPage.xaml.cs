@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Plugin.DownloadManager;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 namespace Cydanor
 {

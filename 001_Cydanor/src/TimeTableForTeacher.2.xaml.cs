@@ -163,7 +163,7 @@ namespace Cydanor
             var header = new Grid();
             // Both resources are read by key and cast directly; a missing key or a value of
             // another type throws when the header is built.
-            header.RowDefinitions.Add(new RowDefinition { Height = (GridLength)Application.Current.Resources["HeightTimetableList"] });
+            header.RowDefinitions.Add(new RowDefinition { Height = (OnPlatform<GridLength>)Application.Current.Resources["HeightTimetableList"] });
 
             var titles = new Grid
             {

@@ -18,7 +18,7 @@ namespace Cydanor
 				};
 				// FindStaticResource returns null for a missing key, and casting null to
 				// GridLength throws, so this key must exist in page or application resources.
-				grid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)FindStaticResource("HeightTimetableList") });
+				grid.RowDefinitions.Add(new RowDefinition { Height = (OnPlatform<GridLength>)FindStaticResource("HeightTimetableList") });
 				grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(2) });
 				grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(50) });
 				grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(2) });

@@ -7,6 +7,10 @@ namespace Cydanor {
         
         private sealed partial class nt {
             
+            internal TimeTableForTeacher root;
+            
+            internal object[] parentValues;
+            
             /// <summary>
             /// Builds a fresh ViewCell for one timetable row each time it is called, so every row
             /// gets its own controls, name scope and bindings; nothing is shared between rows
@@ -271,6 +275,21 @@ namespace Cydanor {
                 __DataTemplate.View = __stack;
                 global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__stack, new global::System.Uri("Pages\\TimeTableForTeacher.xaml", global::System.UriKind.RelativeOrAbsolute), 276, 38);
                 return __DataTemplate;
+            }
+        }
+        
+        /// <summary>
+        /// Teacher-list twin of nt: one staff row (period, time, class, subject) under the
+        /// "Time / Class / Subject" header, built by the page's CreateTimeTableItemTemplate.
+        /// </summary>
+        private sealed partial class ns {
+            
+            internal TimeTableForTeacher root;
+            
+            internal object[] parentValues;
+            
+            internal object LoadDataTemplate() {
+                return root.CreateTimeTableItemTemplate().CreateContent();
             }
         }
     }

@@ -108,7 +108,7 @@ namespace Cydanor
                 {
                     // Only a 200 status with at least one item changes anything. Otherwise the
                     // previous values stay and no message is shown.
-                    if (response.Status == HttpStatusCode.OK && response.Data != null && response.Data.Count > 0)
+                    if (response.Status == (int)HttpStatusCode.OK && response.Data != null && response.Data.Count > 0)
                     {
 
                         // The Count check above means FirstOrDefault does not return null here for

@@ -119,7 +119,7 @@ namespace Cydanor
                 // value.
                 var request = new UserDeviceDetailRequest { DeviceID =
                     Session.Instance.DeviceFCMToken == null ? "null":  Session.Instance.DeviceFCMToken, 
-                    DeviceType = Device.OS == TargetPlatform.Android ? DeviceType.Android : DeviceType.iPhone, Key = "g55s44",
+                    DeviceType = Device.OS == TargetPlatform.Android ? DeviceType.Android : DeviceType.iOS, Key = "g55s44",
                     MobilePhone = Session.Instance.MobileNumber, SIMID = Plugin.DeviceInfo.CrossDeviceInfo.Current.Id,
                     Type = 1, 
                     UserId = Session.Instance.UserId, Version = currentVersionNumber
@@ -127,7 +127,7 @@ namespace Cydanor
 
                 var response = await RepositoryInitiator<IUserRepository>.Instance.SetOrRemoveDeviceInfo(request);
 
-                if (response != null && response.Status == Status.Success)
+                if (response != null && response.Status == (int)ResponseStatus.Success)
                 {
                     // Replacing MainPage drops this screen from navigation, so the user cannot go
                     // back to profile selection.

@@ -1,5 +1,4 @@
 using System;
-using CrossVideoPlayer.FormsPlugin.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Cydanor.Business.ServiceCenter.Response;
 
 namespace Cydanor
 {

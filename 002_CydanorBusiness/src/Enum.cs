@@ -28,7 +28,11 @@ namespace Cydanor.Business
     public enum BusTripType
     {
         PickUp = 1,
-        Drop = 2
+        Drop = 2,
+        /// <summary>
+        /// The buses of the mode already chosen, reloaded as the list reappears.
+        /// </summary>
+        Available = 3
     }
 
     public enum AttendanceReport

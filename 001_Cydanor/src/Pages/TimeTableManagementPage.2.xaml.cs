@@ -1,10 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using Cydanor.Models;
-using Cydanor.Web;
 using FactoryLib;
-using FactoryLib.Core;
 using Plugin.Connectivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -20,14 +17,15 @@ namespace Cydanor.Pages
 		public TimeTableManagementPage()
 		{
 			InitializeComponent();
+			Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
+			studentList.ItemTemplate = new DataTemplate(CreateTimetableRowCell);
+			staffList.ItemTemplate = CreateTimetableItemTemplate();
  		}
 
 		public async Task GetTimeTable(string StaffCode, string CourseCode, string PeriodCode, string SessionCode)
         {
 			try
             {
-				var timeTableData = new GetTimeTables(StaffCode, CourseCode, PeriodCode, SessionCode);
-				var result = await new WebAPIProvider().GetCourseTimetable(timeTableData);
             }
 			catch (Exception ex)
 			{
@@ -44,7 +42,7 @@ namespace Cydanor.Pages
 					VerticalOptions = LayoutOptions.Center,
 					Style = (Style)FindResource("TimeTableButtonViewDetailHeight")
 				};
-				grid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)FindResource("HeightTimetableList") });
+				grid.RowDefinitions.Add(new RowDefinition { Height = (OnPlatform<GridLength>)FindResource("HeightTimetableList") });
 
 				var widthConverter = new GridLengthTypeConverter();
 				// Even indices are 2-unit separator columns and odd ones hold text, matching the

@@ -1,6 +1,3 @@
-using Cydanor.Business.ApiModel;
-using Cydanor.Business.Business;
-using Cydanor.Business.CommonTransactionObject;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -24,7 +21,7 @@ namespace Cydanor.Pages
 
             // Casting a null lookup to GridLength throws, so "HeightTimetableList" must exist in
             // the page or application resources.
-            rowGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)FindTimetableResource("HeightTimetableList") });
+            rowGrid.RowDefinitions.Add(new RowDefinition { Height = (OnPlatform<GridLength>)FindTimetableResource("HeightTimetableList") });
 
             // Divider columns sit at indexes 0, 2, 4, 6 and 8; the labels below rely on that
             // order, so adding a column means renumbering them.

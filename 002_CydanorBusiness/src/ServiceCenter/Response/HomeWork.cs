@@ -1,4 +1,4 @@
-namespace Cydanor.Business.ServiceCenter.Response
+namespace Cydanor.Business
 {
     using System;
 

@@ -1,0 +1,9 @@
+namespace Cydanor
+{
+    public interface IAppInfo
+    {
+        double GetScreenWidth();
+        double GetScreenHeight();
+        string GetUniqueDeviceId();
+    }
+}

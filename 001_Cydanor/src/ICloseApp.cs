@@ -1,0 +1,7 @@
+namespace Cydanor
+{
+    public interface ICloseApp
+    {
+        void CloseApp();
+    }
+}

@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+using Cydanor.Business;
+
+namespace Cydanor
+{
+    public interface IFilePicker
+    {
+        Task<FileData> PickFile();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Cydanor
+{
+    public interface ISelectable
+    {
+        bool IsSelected { get; set; }
+    }
+}

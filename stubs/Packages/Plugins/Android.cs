@@ -1,0 +1,88 @@
+// Stand-in for the few Android (Mono.Android) members the shared, non-Droid files call, and for
+// the Droid head's MainActivity.ShareActivityContext. There is no Android here: the package
+// version is VersionTracking.CurrentVersion, and an activity start prints one line saying which
+// activity was asked for.
+using System;
+
+namespace Android.App
+{
+    public static class Application
+    {
+        public static Android.Content.Context Context { get; } = new Android.Content.Context();
+    }
+}
+
+namespace Android.Content
+{
+    public class Context
+    {
+        /// <summary>The app's package id (as in the Droid head's file provider authority).</summary>
+        public string PackageName => "com.cydanor.andriod";
+
+        public Android.Content.PM.PackageManager PackageManager { get; } = new Android.Content.PM.PackageManager();
+
+        public void StartActivity(Intent intent)
+        {
+            Console.WriteLine("opened settings: " + intent.Action);
+        }
+    }
+
+    public class Intent
+    {
+        public Intent(string action)
+        {
+            Action = action;
+        }
+
+        public string Action { get; }
+
+        public ActivityFlags Flags { get; private set; }
+
+        public Intent SetFlags(ActivityFlags flags)
+        {
+            Flags = flags;
+            return this;
+        }
+    }
+
+    [Flags]
+    public enum ActivityFlags
+    {
+        ClearTop = 0x04000000,
+        NewTask = 0x10000000,
+        ClearTask = 0x00008000
+    }
+}
+
+namespace Android.Content.PM
+{
+    public class PackageManager
+    {
+        public PackageInfo GetPackageInfo(string packageName, int flags)
+        {
+            return new PackageInfo { PackageName = packageName, VersionName = Xamarin.Essentials.VersionTracking.CurrentVersion };
+        }
+    }
+
+    public class PackageInfo
+    {
+        public string PackageName { get; set; }
+        public string VersionName { get; set; }
+    }
+}
+
+namespace Android.Provider
+{
+    public static class Settings
+    {
+        public const string ActionLocationSourceSettings = "android.settings.LOCATION_SOURCE_SETTINGS";
+    }
+}
+
+namespace Cydanor.Droid
+{
+    public static class MainActivity
+    {
+        public static Android.Content.Context ShareActivityContext { get; set; } = Android.App.Application.Context;
+    }
+}

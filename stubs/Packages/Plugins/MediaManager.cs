@@ -1,0 +1,76 @@
+// Stand-in for Plugin.MediaManager (not served by NuGet here): nothing plays here, so
+// PlayingChanged is never raised and Stop/Pause only record the last command in State.
+using System.Threading.Tasks;
+using Plugin.MediaManager.Abstractions;
+using Plugin.MediaManager.Abstractions.Events;
+
+namespace Plugin.MediaManager
+{
+    public static class CrossMediaManager
+    {
+        public static IMediaManager Current { get; } = new MediaManagerImplementation();
+
+        private sealed class MediaManagerImplementation : IMediaManager
+        {
+            public event PlayingChangedEventHandler PlayingChanged
+            {
+                add { }
+                remove { }
+            }
+
+            public IPlaybackController PlaybackController { get; } = new PlaybackControllerImplementation();
+        }
+
+        private sealed class PlaybackControllerImplementation : IPlaybackController
+        {
+            public string State { get; private set; } = "Stopped";
+
+            public Task Stop()
+            {
+                State = "Stopped";
+                return Task.CompletedTask;
+            }
+
+            public Task Pause()
+            {
+                State = "Paused";
+                return Task.CompletedTask;
+            }
+        }
+    }
+}
+
+namespace Plugin.MediaManager.Abstractions
+{
+    public interface IMediaManager
+    {
+        event PlayingChangedEventHandler PlayingChanged;
+        IPlaybackController PlaybackController { get; }
+    }
+
+    public interface IPlaybackController
+    {
+        /// <summary>"Stopped" or "Paused": the last command given.</summary>
+        string State { get; }
+        Task Stop();
+        Task Pause();
+    }
+}
+
+namespace Plugin.MediaManager.Abstractions.EventArguments
+{
+    public class PlayingChangedEventArgs : System.EventArgs
+    {
+        public PlayingChangedEventArgs(double progress)
+        {
+            Progress = progress;
+        }
+
+        public double Progress { get; }
+    }
+}
+
+namespace Plugin.MediaManager.Abstractions.Events
+{
+    public delegate void PlayingChangedEventHandler(object sender, EventArguments.PlayingChangedEventArgs e);
+}

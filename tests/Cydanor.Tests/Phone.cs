@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using Cydanor.Host;
+using Cydanor.Stubs;
+using Xunit;
+
+// Application.Current, Session and MessagingCenter are process-wide: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Cydanor.Tests
+{
+    /// <summary>
+    /// The app on the host stand-in, started once per test run against CampusServer, driven as
+    /// the shell drives it.
+    /// </summary>
+    public static class Phone
+    {
+        static Shell shell;
+
+        public static Shell Shell => shell ?? (shell = Start());
+
+        static Shell Start()
+        {
+            Environment.SetEnvironmentVariable("CYDANOR_PREFS", Path.Combine(Path.GetTempPath(), "cydanor-tests-" + Guid.NewGuid() + ".json"));
+            CampusServer.Log = line => Sms = line;
+            HttpClient.DefaultProxy = new WebProxy(CampusServer.StartAsync(0).GetAwaiter().GetResult());
+            return Shell.Start(TextWriter.Null);
+        }
+
+        /// <summary>The server's last log line (the SMS it stands in for).</summary>
+        public static string Sms { get; private set; }
+
+        /// <summary>A first start: no saved login, the server's data as shipped.</summary>
+        public static string Fresh()
+        {
+            var s = Shell;
+            File.Delete(UserPreferences.FilePath);
+            CampusServer.Reset();
+            s.Restart();
+            return s.Screen();
+        }
+
+        public static string Run(string line) => Shell.Run(line);
+
+        public static string Screen => Shell.Screen();
+    }
+}
