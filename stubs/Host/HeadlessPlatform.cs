@@ -65,9 +65,22 @@ namespace Cydanor.Host
         public void RunUntilIdle(int maxMilliseconds = 15000)
         {
             Thread = Thread.CurrentThread;
+            var caller = Current;
             SetSynchronizationContext(this);
             var deadline = DateTime.UtcNow.AddMilliseconds(maxMilliseconds);
             var quiet = 0;
+            try
+            {
+                Pump(deadline, ref quiet);
+            }
+            finally
+            {
+                SetSynchronizationContext(caller);
+            }
+        }
+
+        void Pump(DateTime deadline, ref int quiet)
+        {
             while (DateTime.UtcNow < deadline)
             {
                 RunDueTimers();

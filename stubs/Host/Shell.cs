@@ -251,7 +251,7 @@ namespace Cydanor.Host
                     return "check [" + (check.IsChecked ? "x" : " ") + "]";
                 case Switch toggle:
                     return "switch [" + (toggle.IsToggled ? "x" : " ") + "]";
-                case Image image when Tappable(image) != null:
+                case Image image when image.GestureRecognizers.Count > 0:
                     return "image " + Source(image.Source) + " (tap)";
                 case WebView web:
                     return "web " + (web.Source is UrlWebViewSource url ? url.Url : Shorten((web.Source as HtmlWebViewSource)?.Html));
@@ -266,14 +266,6 @@ namespace Cydanor.Host
         static string Source(ImageSource source) => (source as FileImageSource)?.File ?? (source as UriImageSource)?.Uri?.ToString() ?? "";
 
         static string Shorten(string html) => html == null ? "" : html.Length > 120 ? html.Substring(0, 120) + "…" : html;
-
-        static View Tappable(Element element)
-        {
-            for (var e = element; e != null && !(e is Page); e = e.Parent)
-                if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
-                    return view;
-            return null;
-        }
 
         #endregion
 

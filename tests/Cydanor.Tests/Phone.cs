@@ -43,6 +43,26 @@ namespace Cydanor.Tests
             return s.Screen();
         }
 
+        /// <summary>
+        /// Logs in from a first start: institute code, mobile number, the OTP from the server's
+        /// SMS line, CONTINUE, and the profile when the number has several.
+        /// </summary>
+        public static string LoginAs(string mobile, string profile = null, string institute = "greenfield")
+        {
+            Fresh();
+            Run("type #2 " + institute);
+            Run("tap Search");
+            Run("type #5 " + mobile);
+            Run("tap Submit");
+            Run("type #2 " + Otp);
+            Run("tap VERIFY");
+            var screen = Run("tap CONTINUE");
+            return profile == null ? screen : Run("pick #3 " + profile);
+        }
+
+        /// <summary>The code of the last OTP the server sent.</summary>
+        public static string Otp => Sms.Substring(Sms.Length - 6);
+
         public static string Run(string line) => Shell.Run(line);
 
         public static string Screen => Shell.Screen();
