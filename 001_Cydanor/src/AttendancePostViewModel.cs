@@ -267,10 +267,10 @@ namespace Cydanor
                 {
                     foreach (StudentDetails student in StudentDetailsList)
                     {
-                        // Only students with no reason chosen (index -1) follow SelectAll; a
-                        // student whose reason came from the server or was picked keeps their
-                        // IsPresent value.
-                        if (student.SelectedIndexAttendanceType == -1)
+                        // Only students with no reason chosen (index 0, the "Select reason"
+                        // placeholder, or -1) follow SelectAll; a student whose reason came from
+                        // the server or was picked keeps their IsPresent value.
+                        if (student.SelectedIndexAttendanceType <= 0)
                         {
                             // Convert.ToInt16 maps true to 1 and false to 0, the same encoding as
                             // IsPresent == 1 in the post.
@@ -455,11 +455,11 @@ namespace Cydanor
         {
             try
             {
-                // Posting is blocked when the first entry of StaffAttendanceDetails has IsHoliday
-                // equal to 1.
+                // Posting is blocked when the chosen class's entry of StaffAttendanceDetails has
+                // IsHoliday equal to 1 (entry 0 is the "Class" placeholder).
                 if (StaffAttendanceDetails != null && StaffAttendanceDetails.Count > 0)
                 {
-                    if (StaffAttendanceDetails.FirstOrDefault().IsHoliday == 1)
+                    if (SelectedStaffAttendendace.IsHoliday == 1)
                     {
                         await Utilities.ShowOkAlertAsync("You can not post attendance on holiday.");
                         return;
@@ -598,10 +598,10 @@ namespace Cydanor
                         // StaffAttendanceTypeList shows in every row.
                         item.AttendanceTypeList = StaffAttendanceTypeList;
                         item.AttendanceTypeString = StaffAttendanceTypeList.Select(x => x.Description).ToList();
-                        // IndexOf returns -1 when no type has this student's Attendancetype,
-                        // because FirstOrDefault gives null and null is not in the list. A student
-                        // left at -1 is the one that SelectAll will later switch between present
-                        // and absent.
+                        // A student with no reason (Attendancetype 0) matches the placeholder and
+                        // gets index 0; IndexOf returns -1 when no type has this student's
+                        // Attendancetype. Students at 0 or -1 are the ones that SelectAll will later
+                        // switch between present and absent.
                         item.SelectedIndexAttendanceType = StaffAttendanceTypeList.IndexOf(StaffAttendanceTypeList.Where(x => x.AttendanceTypeId == item.Attendancetype).FirstOrDefault());
                     }
                 }

@@ -133,6 +133,7 @@ namespace Cydanor
                 {
                     // Data is not checked for null before ToList, even though the status is OK.
                     Session.Instance.UsersList = responceItems.Data.ToList();
+                    DependencyService.Get<IUserPreferences>().SetString("UsersList", JsonConvert.SerializeObject(Session.Instance.UsersList));
                     Institute institute = new Institute();
                     institute.InstanceId = this.selectedInstitute.InstanceId;
                     institute.InstanceName = this.SelectedInstitute.InstituteName;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using System.Threading.Tasks;
 using Cydanor.Business;
 using Xamarin.Forms;
 
@@ -43,8 +42,8 @@ namespace Cydanor
         }
 
         /// <summary>
-        /// A tap trigger, not a held selection: a non-null link is stored in the session and
-        /// opened, then the value goes back to null so the same row can be tapped again.
+        /// A tap trigger, not a held selection: a non-null link is opened, then the value goes
+        /// back to null so the same row can be tapped again.
         /// </summary>
         public CoolLink SelectedCoolLink
         {
@@ -123,21 +122,15 @@ namespace Cydanor
         }
 
         /// <summary>
-        /// Only an absolute URL is opened; anything else gets an alert instead of an exception.
+        /// Opens the link in the external browser; a link with no address does nothing.
         /// </summary>
-        async Task OpenLink(CoolLink link)
+        void OpenLink(CoolLink link)
         {
             try
             {
-                Session.Instance.SelectedCoolLink = link;
-                Uri uri;
-                if (!string.IsNullOrWhiteSpace(link.LinkURL) && Uri.TryCreate(link.LinkURL.Trim(), UriKind.Absolute, out uri))
+                if (!string.IsNullOrEmpty(link.LinkURL))
                 {
-                    Device.OpenUri(uri);
-                }
-                else
-                {
-                    await Utilities.ShowOkAlertAsync("Invalid link.");
+                    Device.OpenUri(new Uri(link.LinkURL));
                 }
             }
             catch (Exception ex)

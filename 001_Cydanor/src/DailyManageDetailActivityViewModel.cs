@@ -524,7 +524,7 @@ namespace Cydanor
 
                 if (ActivitySelectedIndex == 0)
                 {
-                    await Utilities.ShowOkAlertAsync("Please select section");
+                    await Utilities.ShowOkAlertAsync("Please select activity");
                     return;
                 }
                 if (string.IsNullOrWhiteSpace(Description))
@@ -539,10 +539,6 @@ namespace Cydanor
                     return;
                 }
                 ProgressDialog.ShowProgress("Loading...");
-                // The all-students post runs first, with its own checks and its own success alert,
-                // before the per-student list is requested. Its finally also hides the dialog
-                // shown just above.
-                await PostForAllbtnClickCommandsExecute();
 
                 // This request carries only the ids and the work date. It has no user id and no
                 // details text.

@@ -13,9 +13,9 @@ namespace Cydanor
             {
                 NavigationPage.SetHasNavigationBar(this, false);
                 InitializeComponent();
-                // Another screen's LatestNewsListViewModel sends this message to close the month
-                // picker; unfocusing it dismisses the picker.
-                MessagingCenter.Subscribe<LatestNewsListViewModel>(this, "MonthPickerEcircular", (obj) =>
+                // ECircularsListViewModel sends this message to close the month picker;
+                // unfocusing it dismisses the picker.
+                MessagingCenter.Subscribe<ECircularsListViewModel>(this, "MonthPickerEcircular", (obj) =>
                 {
                     MonthName.Unfocus();
                 });

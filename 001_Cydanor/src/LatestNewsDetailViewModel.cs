@@ -44,6 +44,7 @@ namespace Cydanor
         private string _documentName;
         private string _documentNames;
         private string _categoryName;
+        private string _createdDate;
         /// <summary>
         /// The width leaves 30 units of the screen width unused. For example, a screen width of 360
         /// gives 330.
@@ -261,6 +262,16 @@ namespace Cydanor
             }
         }
 
+        public string CreatedDate
+        {
+            get { return _createdDate; }
+            set
+            {
+                _createdDate = value;
+                OnPropertyChanged("CreatedDate");
+            }
+        }
+
         public double AudioPlayerWidth
         {
             get { return _audioPlayerWidth; }
@@ -449,6 +460,7 @@ namespace Cydanor
             }
             Subject = Session.Instance.SelectedNews.HtmlSubject;
             CategoryName = Session.Instance.SelectedNews.CategoryName;
+            CreatedDate = Session.Instance.SelectedNews.CreatedDate;
             IsdesVisible = Session.Instance.SelectedNews.IsDescription;
             FileName1 = Session.Instance.SelectedNews.FileName1;
             FileName2 = Session.Instance.SelectedNews.FileName2;

@@ -240,8 +240,9 @@ namespace Cydanor
                         // collections, so this master list is never narrowed.
                         TempLatestList = ListLetestNews;
                         List<string> monthlist = new List<string>();
-                        // Each distinct CreatedMonth is listed once, and unlike categories no
-                        // placeholder entry is added.
+                        // Each distinct CreatedMonth is listed once, after a placeholder at index
+                        // 0 (as for categories), so month index 0 means no month filter.
+                        monthlist.Add("Select Month");
                         var OrderBankMonth = response.Data.Select(stu => stu.CreatedMonth).ToList().Distinct();
 
                         foreach (var newMonth in OrderBankMonth)

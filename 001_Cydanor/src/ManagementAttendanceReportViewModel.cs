@@ -523,7 +523,7 @@ namespace Cydanor
 
                 // Type 1 ("Today Absentees") opens the class-wise page. Any other type index opens
                 // the summary page. Student-wise always opens the student list page with the
-                // Absentees type.
+                // Attendance type.
                 if (ReportSelectedIndex == 1)
                 {
                     if (SelectedDateIndex == 1)

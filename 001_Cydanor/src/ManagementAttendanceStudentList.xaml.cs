@@ -107,7 +107,7 @@ namespace Cydanor
                 // Stored before navigating so the detail page can read the chosen student from the
                 // session.
                 Session.Instance.SelectedStudent = obj as Student;
-                // Any report type other than Attendence opens the result detail page.
+                // Any report type other than Attendance opens the result detail page.
                 if (Session.Instance.SelectedReportManagementType == ReportManagementType.Attendance)
                 {
                     Navigation.Push(ViewFactory.CreatePage<MgmtTodayAttendanceStudentDetailViewModel>());

@@ -48,6 +48,9 @@ namespace Cydanor
         public NoticeCreateViewModel()
         {
             TitleName = "Notice";
+            // A notice saved from an earlier create page must not send this one straight to the
+            // target page.
+            Session.Instance.ENoticeID = string.Empty;
             if (Device.OS == TargetPlatform.Android)
             {
                 IsAttachmentAndroid = true;
@@ -717,7 +720,7 @@ namespace Cydanor
                     string ext = Path.GetExtension(SelFile.FilePath);
                     // Extensions are compared lowercased, so ".PDF" matches; a file with no
                     // extension gets an empty string and is rejected.
-                    if (!DocExt.Contains(ext.ToLower()) && !ImgExt.Contains(ext.ToLower()) && !VideoExt.Contains(ext.ToLower()) && !DocExt.Contains(ext.ToLower()))
+                    if (!DocExt.Contains(ext.ToLower()) && !ImgExt.Contains(ext.ToLower()) && !VideoExt.Contains(ext.ToLower()) && !AudioExt.Contains(ext.ToLower()))
                     {
                         await Utilities.ShowOkAlertAsync("Please select correct file.");
                         return;

@@ -45,6 +45,7 @@ namespace Cydanor
 			{
 				return _createNoticeCommand ?? (_createNoticeCommand = new Command(() =>
 				{
+					Session.Instance.ViewPostNotice = null;
 					Navigation.Push(ViewFactory.CreatePage<NoticeCreateViewModel>());
 				}));
 			}
@@ -90,8 +91,8 @@ namespace Cydanor
 			// Exact type match, so a subclass of ManageENotice is ignored.
 			if (obj != null && obj.GetType().Equals(typeof(ManageENotice)))
             {
-				// The create page reads the chosen notice from the session; when opened via
-				// CreateNoticeCommand this value is not cleared here.
+				// The create page reads the chosen notice from the session; CreateNoticeCommand
+				// clears it for a new notice.
 				Session.Instance.ViewPostNotice = obj as ManageENotice;
 				Navigation.Push(ViewFactory.CreatePage<NoticeCreateViewModel>());
 			}

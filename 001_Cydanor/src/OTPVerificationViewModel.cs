@@ -58,7 +58,8 @@ namespace Cydanor
             IsBackbtnVisible = false;
             IsHomebtnVisible = false;
             ResendOTPTimer();
-            App.messageTarget += App_MessageTarget;
+            App.IsOPTVerified = false;
+            App.messageTarget = App_MessageTarget;
         }
         #region Properties
         /// <summary>

@@ -19,14 +19,14 @@ namespace Cydanor
             catch (Exception)
             {
             }
+            ClearExamPosting();
         }
 
-        protected override void OnAppearing()
+        void ClearExamPosting()
         {
-            base.OnAppearing();
-            // Runs on every appearance, not just construction, so returning to this screen drops
-            // the previous class, section, subject and exam choices; ids go to 0 and names to
-            // empty.
+            // Runs once for each new page, so a new posting starts with ids 0 and names empty;
+            // returning to this screen keeps the class, section, subject and exam its pickers
+            // still show.
             IDForExamPosting.ClassId = 0;
             IDForExamPosting.SectionId = 0;
             IDForExamPosting.SubjectId = 0;

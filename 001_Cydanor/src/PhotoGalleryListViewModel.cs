@@ -219,7 +219,7 @@ namespace Cydanor
             set
             {
                 _isvisibleShare = value;
-                OnPropertyChanged("IsvisibleShare");
+                OnPropertyChanged(nameof(IsVisibleShare));
             }
         }
 

@@ -192,11 +192,6 @@ namespace Cydanor
         {
             try
             {
-                if (string.IsNullOrEmpty(item.QuestionBankDocument))
-                {
-                    await Utilities.ShowOkAlertAsync("No document found.");
-                    return;
-                }
                 IsDownloading = true;
                 // Extension after the last dot, e.g. "docs/set1.pdf" gives "pdf".
                 var extension = item.QuestionBankDocument.Substring(item.QuestionBankDocument.LastIndexOf(".") + 1);

@@ -230,7 +230,7 @@ namespace Cydanor
             {
                 if (reportTypeList == null)
                 {
-                    // The order is fixed: 0 is the placeholder, 1 is TABULAR and 2 is GRAPHICAL.
+                    // The order is fixed: 0 is the placeholder, 1 is Tabular and 2 is Graphical.
                     // GetCommandExecute relies on this order.
                     this.reportTypeList = new ObservableCollection<string>();
                     this.reportTypeList.Add("Select Report Type");
@@ -358,7 +358,7 @@ namespace Cydanor
                 }
                 Session.Instance.AttendenceStudentList = this.SelectedResultSection.StudentList;
                 Session.Instance.SelectedReportManagementType = ReportManagementType.Result;
-                // Index 1 is TABULAR, following the order in ReportTypeList.
+                // Index 1 is Tabular, following the order in ReportTypeList.
                 if (this.SelectedReportTypeIndex == 1)
                 {
                     // Both branches pair ResultStudentDetailTabularViewModel with a page. The page

@@ -233,7 +233,7 @@ namespace Cydanor
 
                // With no route found, the map shows a 1 km area around the family and leaves the
                // previous distance and time texts as they were.
-               if (objModel.routes.Count <= 0)
+               if (objModel == null || objModel.routes.Count <= 0)
                {
                    GoogleMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(objRouteMapViewModel.Latitude, objRouteMapViewModel.Longitude), Distance.FromMeters(1000)));
 

@@ -50,9 +50,9 @@ namespace Cydanor
                     updateGoogleMapWithBus(Convert.ToDouble(objManagementDetails.BusLatitude), Convert.ToDouble(objManagementDetails.BusLongitude));
                 });
 
-                // Fixed coordinates seed the map before the first live update arrives.
-                double BusLatitude = 13.066484;
-                double BusLongitude = 80.205567;
+                // The route detail's bus position seeds the map before the first live update arrives.
+                double BusLatitude = Convert.ToDouble(objRoutemapviewmodel.RouteDetail.BusLatitude);
+                double BusLongitude = Convert.ToDouble(objRoutemapviewmodel.RouteDetail.BusLongitude);
                 await updateGoogleMapWithBus(BusLatitude, BusLongitude, true);
 
                 // The camera is moved here right after the update is queued. This can run before
@@ -223,7 +223,7 @@ namespace Cydanor
 
                 GoogleDirectionClass objGoogleDirectionClass = await Service.GetMapDirection(busLatitude, busLongitude, location.Latitude, location.Longitude);
 
-                if (objGoogleDirectionClass.routes.Count == 0)
+                if (objGoogleDirectionClass == null || objGoogleDirectionClass.routes.Count == 0)
                 {
                     GoogleMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(objRouteMapViewModel.Latitude, objRouteMapViewModel.Longitude), Distance.FromMeters(1000)));
                     return;

@@ -284,8 +284,8 @@ namespace Cydanor
                     Latitude = 13.066484;
                     Longitude = 80.205567;
                 }
-                // The View More option is shown only when the page was opened from bus tracking
-                // history.
+                // True when the page was opened from the management bus tile (17); this page's
+                // XAML shows its View More label without reading it.
                 IsViewMorerShow = Session.Instance.CurrentBusTracking == UserMenu.AdminBusTracking;
             }
             catch (Exception ex)

@@ -95,22 +95,24 @@ public static partial class CampusServer
         if (u == null) return Fail("User not found.");
         string role = u.S("role"); int id = u.I("id"), sec = u.I("sec");
         var (c, s) = Sec(sec);
-        var dob = DateTime.TryParse(u.S("dob"), out var b) ? b : (DateTime?)null;
+        var dob = DateTime.TryParse(u.S("dob"), out var b) ? b : u["date"] != null ? u.Dt() : (DateTime?)null;
         var family = ByMobile(u.S("mobile")).ToList();
+        // menu names in the request's LanguageCode ("menusHIN"), English where none is given
+        string MenuName(int m) => (Db["menus" + r.S("LanguageCode").ToUpperInvariant()]?[m.ToString()] ?? Db["menus"][m.ToString()])?.ToString() ?? "";
         var menu = (Db["roles"][role] as JsonArray ?? []).Select((m, i) => Num(m.ToString())).Select((m, i) => new { InstanceMobileMenuId = m, RoleId = id,
-            MenuTypeID = m, MenuName = Db["menus"].S(m.ToString()), MenuDescription = Db["menus"].S(m.ToString()), MenuURL = "", ImageURL = r.Url("~/files/logo.png"),
+            MenuTypeID = m, MenuName = MenuName(m), MenuDescription = MenuName(m), MenuURL = "", ImageURL = r.Url("~/files/logo.png"),
             DisplayOrder = i + 1, RoleName = role, Batch = m == 1 || m == 3 ? Visible(u, m == 3).Count(n => !Read(u, n)) : 0, MenuTextColor = "#1B5E20" });
         return Env(200, "Success", new[] { new {
             UserList = family.Select(x => new { UserId = x.I("id"), Name = Name(x) }), MenuDetails = menu,
             LanguageList = new[] { new { InstanceLanguageId = 1, LanguageName = "ENGLISH", LanguageCode = "ENG", DisplayOrder = 1, Selected = 1 },
                                    new { InstanceLanguageId = 2, LanguageName = "HINDI", LanguageCode = "HIN", DisplayOrder = 2, Selected = 0 } },
-            UserId = id, InstanceId = InstId, Name = Name(u), InstituteName = Db["institute"].S("InstanceName"), RoleName = role, Class = c.S("name"),
+            UserId = id, InstanceId = InstId, Name = Name(u), InstituteName = Db["institute"].S("InstanceName"), RoleName = role.ToUpperInvariant(), Class = c.S("name"),
             Section = c == null ? "" : SecName(sec), MobilePhone = u.S("mobile"), Email = u.S("fn").ToLowerInvariant() + "@" + Db["institute"].S("BaseURL"),
-            RoleNumber = u.S("roll"), Photo = r.Url("~/files/prize.png"), Address = u.S("address"), DOB = dob.HasValue ? Dmy(dob.Value) : "", LogOut = 1, ForceLogOut = 0,
-            MenuBackground = "", FrontPageText = "Welcome to " + Db["institute"].S("InstanceName"), ClassificationName = c.S("name"), SubClassificationName = s.S("name"),
+            RoleNumber = u.S("roll"), Photo = r.Url("~/files/prize.png"), Address = u.S("address"), DOB = dob.HasValue ? Dmy(dob.Value) : "", LogOut = 1, ForceLogOut = u.I("forceLogout"),
+            MenuBackground = "", FrontPageText = "Welcome to " + Db["institute"].S("InstanceName"), ClassificationName = "Class", SubClassificationName = "Section",
             ShowMultipleProfile = family.Count > 1 ? 1 : 0, ShowInstituteFlag = true, LogoURL = r.Url(Db["institute"].S("InstanceLogoURL")), BloodGroup = u.S("blood"),
             showbirthdayflag = dob?.Month == Today.Month && dob?.Day == Today.Day ? 1 : 0, BirthdayURL = r.Url($"~/web/birthday-{id}"),
-            EditProfileLinkName = "Edit Profile", EditProfileURL = r.Url($"~/web/profile-{id}"), EnableeditProfile = 1, AlertMessage = "", ShowMessage = 0 } });
+            EditProfileLinkName = "Edit Profile", EditProfileURL = r.Url($"~/web/profile-{id}"), EnableeditProfile = 1, AlertMessage = u.S("alert"), ShowMessage = u["alert"] != null ? 1 : 0 } });
     }
 
     static object UserInstitute(Rq r)
@@ -323,7 +325,7 @@ public static partial class CampusServer
     {
         var u = User(Num(r.Id));
         if (u == null || u.S("role") is "Student" or "Driver") return Fail("No classes found.");
-        return Ok(T("classes").Select(c => new { ClassficationName = c.S("name"), Date = Dmy(Today), IsHoliday = Today.DayOfWeek == DayOfWeek.Sunday ? 1 : 0,
+        return Ok(T("classes").Select(c => new { ClassficationName = c.S("name"), Date = Dmy(Today), IsHoliday = T("holidays").Any(h => h.I("cls") == c.I("id") && h.Dt() == Today) ? 1 : 0,
             Section = Sections(c).Select(s => new { SubClassficationName = s.S("name"), InstanceSubClassificationId = s.I("id"),
                 Subject = TaughtBy(u).Select(x => new { SubjectId = SecSubj(s.I("id"), x.I("id")), SubjectName = x.S("name"), Date = Dmy(Today), Description = "" }) }),
             Slot = T("slots").Select(x => new { SlotID = x.I("id"), SlotName = x.S("name") }), UserId = u.I("id"), InstanceId = InstId,
@@ -393,7 +395,7 @@ public static partial class CampusServer
             double avg = rows.Average(x => x.pct);
             var comments = avg >= 80 ? "Excellent work." : avg >= 60 ? "Good, keep it up." : avg >= 40 ? "Satisfactory; more practice needed." : "Needs improvement.";
             int ack = T("acks").Any(a => a.S("kind") == "exam" && a.I("u") == u.I("id") && a.I("id") == id) ? 1 : 0;
-            return own ? (object)new { ExamName = e.S("name"), ExamID = id, Comments = comments, AckFlag = ack, showflag = ack, Results = rows.Select(x => x.row),
+            return own ? (object)new { ExamName = e.S("name"), ExamID = id, Comments = comments, AckFlag = 1, showflag = ack, Results = rows.Select(x => x.row),
                     InstanceId = InstId, UserID = u.I("id"), DisplayOrder = i + 1, ShowGrade = 1 }
                 : new { ExamID = id.ToString(), ExamName = e.S("name"), Comments = comments, Results = rows.Select(x => x.row), InstanceId = InstId.ToString(),
                     UserID = u.I("id").ToString(), DisplayOrder = i + 1 };

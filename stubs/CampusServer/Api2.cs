@@ -413,7 +413,7 @@ public static partial class CampusServer
         return Done("Attendance recorded.");
     }
 
-    static object Webinars(Rq r) => Ok(T("webinars").OrderByDescending(w => w.Dt()).Select(w => new { VideoId = w.I("id"), VideoTypeID = 1,
+    static object Webinars(Rq r) => Ok(T("webinars").OrderByDescending(w => w.Dt()).Select(w => new { VideoId = w.I("id"), VideoTypeID = w.S("type") == "EXTERNAL" ? 2 : 1,
         VideoCodeplay = r.Url(w.S("file")), VideoCodechat = r.Url($"~/web/chat-{w.I("id")}"), Title = w.S("title"), SubjectName = Subj(w.I("subj")).S("name"),
-        SubjectId = w.I("subj"), MonthName = w.Dt().ToString("MMMM", CultureInfo.InvariantCulture), VideoTypename = "OWN" }), "No webinars found.");
+        SubjectId = w.I("subj"), MonthName = w.Dt().ToString("MMMM", CultureInfo.InvariantCulture), VideoTypename = w.S("type") == "EXTERNAL" ? "EXTERNAL" : "OWN" }), "No webinars found.");
 }

@@ -61,6 +61,8 @@ namespace Cydanor.Host
 
         async Task SaveFile(string url, string filename, string extention, object viewmodel = null)
         {
+            // Counted as work in progress, so the shell prints the page once the file is opened.
+            Shell.Current.Loop.OperationStarted();
             try
             {
                 if (extention != null && !filename.Contains("."))
@@ -77,6 +79,10 @@ namespace Cydanor.Host
             catch (Exception ex)
             {
                 await Utilities.ShowOkAlertAsync(ex.Message);
+            }
+            finally
+            {
+                Shell.Current.Loop.OperationCompleted();
             }
         }
 

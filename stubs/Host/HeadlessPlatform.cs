@@ -50,6 +50,14 @@ namespace Cydanor.Host
         public override void OperationStarted() => Interlocked.Increment(ref operations);
         public override void OperationCompleted() => Interlocked.Decrement(ref operations);
 
+        /// <summary>Forgets the work of an app that is gone: its queue, its timers, its unfinished operations.</summary>
+        public void Reset()
+        {
+            while (queue.TryTake(out _)) { }
+            timers.Clear();
+            operations = 0;
+        }
+
         public void StartTimer(TimeSpan interval, Func<bool> tick) => Post(_ => timers.Add((Now + interval, interval, tick)), null);
 
         public void Advance(TimeSpan time)

@@ -53,6 +53,7 @@ namespace Cydanor.Host
             DependencyService.RegisterSingleton<IPlayAudio>(new PlayAudio());
             DependencyService.RegisterSingleton<IShare>(new ShareSheet());
             DependencyService.RegisterSingleton<IFilePicker>(new FilePicker());
+            Session.Instance.DeviceFCMToken = Messages.Token;
             MessagingCenter.Subscribe<Page, AlertArguments>(shell, Page.AlertSignalName, (page, args) => shell.Dialogs.Add(args));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(shell, Page.ActionSheetSignalName, (page, args) => shell.Dialogs.Add(args));
             MessagingCenter.Subscribe<Page, PromptArguments>(shell, Page.PromptSignalName, (page, args) => shell.Dialogs.Add(args));
@@ -66,6 +67,7 @@ namespace Cydanor.Host
         {
             Dialogs.Clear();
             appeared.Clear();
+            Loop.Reset();
             while (Popup != null)
                 PopupNavigation.PopAsync();
             Ended = false;
@@ -120,10 +122,10 @@ namespace Cydanor.Host
                     Enable(page);
                 if (visible.SequenceEqual(appeared))
                     return;
-                foreach (var page in appeared.Except(visible).ToList())
-                    page.SendDisappearing();
-                foreach (var page in visible.Except(appeared).ToList())
-                    page.SendAppearing();
+                // Sent from the main loop, as Android does, so the pages' awaits come back to it.
+                var gone = appeared.Except(visible).ToList();
+                var come = visible.Except(appeared).ToList();
+                Loop.Post(_ => { gone.ForEach(page => page.SendDisappearing()); come.ForEach(page => page.SendAppearing()); }, null);
                 appeared.Clear();
                 appeared.AddRange(visible);
             }
@@ -192,6 +194,8 @@ namespace Cydanor.Host
                     Number(root, lines, "row \"" + string.Join(" | ", Labels(root)) + "\"");
                     Walk(root, lines, true);
                 }
+                if (list.FooterElement != null)
+                    Walk(list.FooterElement, lines);
                 return;
             }
             if (text != null && IsLeaf(element))
@@ -232,7 +236,7 @@ namespace Cydanor.Host
                 return "check [" + ((bool)own.GetValue(element) ? "x" : " ") + "] \"" + element.GetType().GetProperty("Text")?.GetValue(element) + "\"";
             switch (element)
             {
-                case Label label when !inRow:
+                case Label label when !inRow || label.GestureRecognizers.Count > 0:
                     var text = label.Text ?? label.FormattedText?.ToString();
                     return string.IsNullOrWhiteSpace(text) ? null : "label \"" + text.Trim() + "\"";
                 case Entry entry:
@@ -242,7 +246,7 @@ namespace Cydanor.Host
                 case SearchBar search:
                     return "search [" + search.Placeholder + "] \"" + search.Text + "\"";
                 case Button button:
-                    return "button \"" + (button.Text ?? (button.ImageSource as FileImageSource)?.File) + "\"";
+                    return "button \"" + (button.Text ?? (button.ImageSource as FileImageSource)?.File) + "\"" + (button.IsEnabled ? "" : " (disabled)");
                 case Picker picker:
                     return "picker [" + picker.Title + "] {" + string.Join(", ", picker.Items) + "} = \"" + picker.SelectedItem?.ToString() + "\"";
                 case DatePicker date:
@@ -274,6 +278,8 @@ namespace Cydanor.Host
         /// <summary>Carries out one command line, runs the loop until idle and prints the page.</summary>
         public string Run(string line)
         {
+            if (line.StartsWith("wait ") && double.TryParse(line.Substring(5), NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds))
+                return Wait(TimeSpan.FromSeconds(seconds));
             Loop.Post(_ => Command(line.Trim()), null);
             Settle();
             var screen = Screen();
@@ -302,15 +308,18 @@ namespace Cydanor.Host
                     case "pick": Pick(Find(parts[1]), parts.Length > 2 ? parts[2] : ""); break;
                     case "date": ((DatePicker)Find(parts[1])).Date = DateTime.ParseExact(parts[2], "yyyy-MM-dd", CultureInfo.InvariantCulture); break;
                     case "check": Check(Find(parts[1])); break;
+                    case "follow": Follow((WebView)Find(parts[1]), parts.Length > 2 ? parts[2] : ""); break;
                     case "answer": Answer(rest); break;
                     case "back": Back(); break;
                     case "gps": Plugin.Geolocator.CrossGeolocator.Fix = new Plugin.Geolocator.Abstractions.Position(double.Parse(parts[1], CultureInfo.InvariantCulture), double.Parse(parts[2], CultureInfo.InvariantCulture)); break;
                     case "file": Plugin.Media.CrossMedia.PickedFile = rest; break;
                     case "offline": Plugin.Connectivity.CrossConnectivity.Connected = false; break;
                     case "online": Plugin.Connectivity.CrossConnectivity.Connected = true; break;
+                    case "sms": Messages.Sms(rest); break;
+                    case "push": Messages.Push(parts[1], parts.Length > 2 ? parts[2] : "[]"); break;
                     case "show": break;
                     case "quit": Quit("quit"); break;
-                    default: output.WriteLine("? commands: tap TEXT|#N, type #N TEXT, pick #N ITEM, date #N yyyy-MM-dd, check #N, answer TEXT, back, gps LAT LON, file PATH, offline, online, show, quit"); break;
+                    default: output.WriteLine("? commands: tap TEXT|#N, type #N TEXT, pick #N ITEM, date #N yyyy-MM-dd, check #N, follow #N URL, answer TEXT, back, gps LAT LON, file PATH, offline, online, wait SECONDS, sms TEXT, push TYPE JSON, show, quit"); break;
                 }
             }
             catch (Exception ex) when (ex is ArgumentException || ex is InvalidCastException || ex is FormatException || ex is IndexOutOfRangeException)
@@ -322,7 +331,7 @@ namespace Cydanor.Host
         /// <summary>#N, or the first element whose line shows TEXT (an exact match first).</summary>
         Element Find(string what)
         {
-            if (Elements.Count == 0) Screen();
+            Screen();
             if (what.StartsWith("#") && int.TryParse(what.Substring(1), out var n) && n >= 1 && n <= Elements.Count)
                 return Elements[n - 1];
             var lines = Screen().Split(Environment.NewLine).Where(l => l.StartsWith("#")).ToList();
@@ -347,7 +356,7 @@ namespace Cydanor.Host
             {
                 if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap)
                 {
-                    typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tap, new object[] { view });
+                    typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(tap, new object[] { view });
                     return;
                 }
                 if (rows.TryGetValue(e, out var row))
@@ -384,6 +393,15 @@ namespace Cydanor.Host
                     own.SetValue(element, !(bool)own.GetValue(element));
                     break;
             }
+        }
+
+        /// <summary>A link tapped in the web page: the web view's Navigating handlers run, then it loads the address unless they cancel.</summary>
+        static void Follow(WebView web, string url)
+        {
+            var args = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, url);
+            ((IWebViewController)web).SendNavigating(args);
+            if (!args.Cancel)
+                web.SetValueFromRenderer(WebView.SourceProperty, new UrlWebViewSource { Url = url });
         }
 
         void Answer(string text)

@@ -50,15 +50,19 @@ namespace Cydanor.Tests
         public static string LoginAs(string mobile, string profile = null, string institute = "greenfield")
         {
             Fresh();
-            Run("type #2 " + institute);
+            Run("type " + Number("Enter Institute Code") + " " + institute);
             Run("tap Search");
-            Run("type #5 " + mobile);
+            Run("type " + Number("Enter Mobile No.") + " " + mobile);
             Run("tap Submit");
-            Run("type #2 " + Otp);
+            Run("type " + Number("Enter OTP") + " " + Otp);
             Run("tap VERIFY");
             var screen = Run("tap CONTINUE");
-            return profile == null ? screen : Run("pick #3 " + profile);
+            return profile == null ? screen : Run("pick " + Number("Select Profile") + " " + profile);
         }
+
+        /// <summary>The #N of the first element whose line shows the text.</summary>
+        public static string Number(string text) =>
+            Screen.Split(Environment.NewLine).First(l => l.StartsWith("#") && l.Contains(text)).Split(' ')[0];
 
         /// <summary>The code of the last OTP the server sent.</summary>
         public static string Otp => Sms.Substring(Sms.Length - 6);

@@ -7,6 +7,7 @@ using Cydanor.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(ExtSwipe), typeof(ExtendedGesture))]
 namespace Cydanor.Droid
 {
     public class ExtendedGesture : ImageRenderer

@@ -8,6 +8,7 @@ using Android.Net;
 using Android.OS;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(Cydanor.Droid.IShareService))]
 namespace Cydanor.Droid
 {
     /// <summary>

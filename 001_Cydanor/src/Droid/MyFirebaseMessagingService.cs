@@ -46,6 +46,7 @@ namespace Cydanor.Droid
                 if (!string.IsNullOrWhiteSpace(notificationType))
                 {
                     title = notificationType;
+                    Session.Instance.NotificationName = notificationType.Trim();
 
                     if (notificationType.Trim().Equals(NotificationType.LatestNews.ToString(), StringComparison.InvariantCultureIgnoreCase))
                     {
@@ -59,7 +60,7 @@ namespace Cydanor.Droid
                         messageBody = circulars.FirstOrDefault().Subject;
                         Session.Instance.SelectedECircular = circulars.FirstOrDefault();
                     }
-                    else if (notificationType == NotificationType.HomeWork.ToString())
+                    else if (notificationType == NotificationType.Homework.ToString())
                     {
                         var homeWorks = JsonConvert.DeserializeObject<List<HomeWork>>(messageBody);
                         messageBody = homeWorks.FirstOrDefault().Subject;
@@ -71,13 +72,13 @@ namespace Cydanor.Droid
                         messageBody = attendances.FirstOrDefault().Subject;
                         Session.Instance.SelectedAttendance = attendances.FirstOrDefault();
                     }
-                    else if (notificationType == NotificationType.Photo.ToString())
+                    else if (notificationType == NotificationType.PhotoGallery.ToString())
                     {
                         var albums = JsonConvert.DeserializeObject<List<AlbumDetails>>(messageBody);
                         messageBody = albums.FirstOrDefault().Subject;
                         Session.Instance.SelectedPhoto = albums.FirstOrDefault();
                     }
-                    else if (notificationType == NotificationType.Video.ToString())
+                    else if (notificationType == NotificationType.VideoGallery.ToString())
                     {
                         var videos = JsonConvert.DeserializeObject<List<Video>>(messageBody);
                         messageBody = videos.FirstOrDefault().Subject;
@@ -87,20 +88,20 @@ namespace Cydanor.Droid
                     {
                         var feedbacks = JsonConvert.DeserializeObject<List<Feedback>>(messageBody);
                         messageBody = feedbacks.FirstOrDefault().Subject;
-                        Session.Instance.SelectedFeedback = feedbacks.FirstOrDefault();
+                        Session.Instance.FeedbackList = feedbacks.FirstOrDefault();
                     }
-                    else if (notificationType == NotificationType.Event.ToString())
+                    else if (notificationType == NotificationType.EventAndCalendar.ToString())
                     {
                         var events = JsonConvert.DeserializeObject<List<EventDetail>>(messageBody);
                         messageBody = events.FirstOrDefault().Subject;
                         Session.Instance.SelectedEvent = events.FirstOrDefault();
                     }
-                    else if (notificationType.Equals(NotificationType.DriverRootUpdate.ToString(), StringComparison.CurrentCultureIgnoreCase))
+                    else if (notificationType.Equals(NotificationType.BusTracking.ToString(), StringComparison.CurrentCultureIgnoreCase))
                     {
                         var driverUpdates = JsonConvert.DeserializeObject<List<DriverRootUpadteResponce>>(messageBody);
                         messageBody = driverUpdates.FirstOrDefault().Message;
                     }
-                    else if (notificationType == NotificationType.DailyWorkSchedule.ToString())
+                    else if (notificationType == NotificationType.StudentWorkActivity.ToString())
                     {
                         var schedules = JsonConvert.DeserializeObject<List<DailyWorkSchedual>>(messageBody);
                         messageBody = schedules.FirstOrDefault().Subject;
@@ -124,7 +125,7 @@ namespace Cydanor.Droid
                         messageBody = virtualClasses.FirstOrDefault().LinkName;
                         Session.Instance.SelectedVirtualClassRoom = virtualClasses.FirstOrDefault();
                     }
-                    else if (notificationType == NotificationType.FeeCalendar.ToString())
+                    else if (notificationType == NotificationType.FeeCalender.ToString())
                     {
                         var feeCalendars = JsonConvert.DeserializeObject<List<FeedCalender>>(messageBody);
                         messageBody = feeCalendars.FirstOrDefault().FeeAmount;

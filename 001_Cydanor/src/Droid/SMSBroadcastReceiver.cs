@@ -58,7 +58,7 @@ namespace Cydanor.Droid
 
                     App.IsOPTVerified = true;
                     string numericCode = Regex.Match(messages[i].MessageBody, @"\d+").Value;
-                    App.messageTarget(numericCode);
+                    App.messageTarget?.Invoke(numericCode);
                 }
             }
         }

@@ -47,13 +47,19 @@ namespace FactoryLib
             page.Navigation.PushModalAsync(target);
         }
 
+        /// <summary>A modal page on top (the video player) is closed first.</summary>
         public void Pop()
         {
-            page.Navigation.PopAsync();
+            if (page.Navigation.ModalStack.Count > 0)
+                page.Navigation.PopModalAsync();
+            else
+                page.Navigation.PopAsync();
         }
 
         public void PopToRoot()
         {
+            if (page.Navigation.ModalStack.Count > 0)
+                page.Navigation.PopModalAsync();
             page.Navigation.PopToRootAsync();
         }
     }

@@ -1,0 +1,120 @@
+using System.IO;
+using System.Linq;
+using Cydanor.Host;
+using Xunit;
+
+namespace Cydanor.Tests
+{
+    /// <summary>Bus tracking: the parent (job 42), management (job 54) and the driver (job 55).</summary>
+    public class BusTests
+    {
+        /// <summary>
+        /// Logs in from a first start (as Phone.LoginAs, finding the fields by their placeholder);
+        /// with keepServer the server keeps what was posted, as another phone would see it.
+        /// </summary>
+        static string Login(string mobile, string profile = null, string institute = "greenfield", bool keepServer = false)
+        {
+            if (keepServer)
+            {
+                File.Delete(UserPreferences.FilePath);
+                Phone.Shell.Restart();
+            }
+            else
+                Phone.Fresh();
+            Phone.Run(Type("[Enter Institute Code]", institute));
+            Phone.Run("tap Search");
+            Phone.Run(Type("[Enter Mobile No.]", mobile));
+            Phone.Run("tap Submit");
+            Phone.Run(Type("[Enter OTP]", Phone.Otp));
+            Phone.Run("tap VERIFY");
+            var screen = Phone.Run("tap CONTINUE");
+            return profile == null ? screen : Phone.Run("pick #3 " + profile);
+        }
+
+        static string Type(string placeholder, string text) =>
+            "type " + Phone.Screen.Split('\n').First(l => l.Contains(placeholder)).Split(' ')[0] + " " + text;
+
+        [Fact]
+        public void ParentTracksTheBusOnTheMapAndCallsTheDriver()
+        {
+            Login("9876543210", "Ravi Kumar");
+            Phone.Run("tap Track Bus");
+            Phone.Run("tap PickUp");
+            var map = Phone.Run("tap track_bus");
+            Assert.Contains("map My Location (12.9815, 80.218), Bus (12.9877, 80.2266)", map);
+            Assert.Contains("\"TN 01 CD 5678\"", map);
+            Assert.Contains("\"Mohan Raj\"", map);
+            Assert.Contains("\"View More\"", map);
+            Phone.Run("tap callWithBg");
+            Assert.Contains("opened tel:9000000008", Phone.Shell.Said);
+        }
+
+        [Fact]
+        public void ParentGetsTheTripStatusWhenTheBusIsNotOnThatTrip()
+        {
+            Login("9876543210", "Ravi Kumar");
+            Phone.Run("tap Track Bus");
+            Phone.Run("tap Drop");
+            Assert.Contains("! alert \"The bus is on its PickUp trip.\"", Phone.Run("tap track_bus"));
+            Phone.Run("answer OK");
+            Assert.DoesNotContain("map ", Phone.Screen);
+        }
+
+        [Fact]
+        public void ManagementListsTheFleetAndOpensTheRouteOnTrip()
+        {
+            Login("9876500002");
+            var fleet = Phone.Run("tap Fleet");
+            Assert.Contains("row \"TN 01 AB 1234 | Route 1 Lake View | The PickUp trip has not started yet.\"", fleet);
+            Assert.Contains("row \"TN 01 CD 5678 | Route 2 Hill Side | On Trip\"", fleet);
+            Phone.Run("gps 13.0067 80.2571");
+            Assert.DoesNotContain("map ", Phone.Run("tap Route 1 Lake View"));
+            var map = Phone.Run("tap Route 2 Hill Side");
+            Assert.Contains("map Bus (12.9877, 80.2266), School (13.0067, 80.2571)", map);
+            Assert.Contains("\"Mohan Raj\"", map);
+            var stops = Phone.Run("tap View More");
+            Assert.Contains("row \"Hill Side\"", stops);
+            Assert.Contains("row \"Temple Road\"", stops);
+            Phone.Run("tap callWithBg");
+            Assert.Contains("opened tel:9000000008", Phone.Shell.Said);
+        }
+
+        [Fact]
+        public void WhatTheDriverPostsIsWhatTheParentSees()
+        {
+            Login("9876500003", institute: "greenfield-driver");
+            Phone.Run("tap Bus Trip");
+            Phone.Run("tap PickUp");
+            Phone.Run("gps 13.035 80.24");
+            Assert.Contains("image end_trip (tap)", Phone.Run("tap start_trip"));
+
+            Login("9876543210", "Asha Kumar", keepServer: true);
+            Phone.Run("tap Track Bus");
+            Phone.Run("tap PickUp");
+            Assert.Contains("map My Location (13.0418, 80.2341), Bus (13.035, 80.24)", Phone.Run("tap track_bus"));
+
+            Login("9876500003", institute: "greenfield-driver", keepServer: true);
+            Assert.Contains("image end_trip (tap)", Phone.Run("tap Bus Trip"));
+            Assert.Contains("image start_trip (tap)", Phone.Run("tap end_trip"));
+        }
+
+        [Fact]
+        public void DriverNeedsARouteABusAndAFix()
+        {
+            Login("9876500003", institute: "greenfield-driver");
+            Phone.Run("tap Bus Trip");
+            Phone.Run("pick #7 Select Route");
+            Assert.Contains("! alert \"Please select route.\"", Phone.Run("tap start_trip"));
+            Phone.Run("answer OK");
+            Phone.Run("pick #7 Route 1 Lake View");
+            Phone.Run("pick #8 Select Bus");
+            Assert.Contains("! alert \"Please select Bus Name.\"", Phone.Run("tap start_trip"));
+            Phone.Run("answer OK");
+            Phone.Run("pick #8 TN 01 AB 1234");
+            Plugin.Geolocator.CrossGeolocator.Fix = null;
+            Assert.Contains("! alert \"Couldn't get location. please try again.\"", Phone.Run("tap start_trip"));
+            Phone.Run("answer OK");
+            Assert.Contains("image start_trip (tap)", Phone.Screen);
+        }
+    }
+}
