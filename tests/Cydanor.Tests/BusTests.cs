@@ -8,31 +8,8 @@ namespace Cydanor.Tests
     /// <summary>Bus tracking: the parent (job 42), management (job 54) and the driver (job 55).</summary>
     public class BusTests
     {
-        /// <summary>
-        /// Logs in from a first start (as Phone.LoginAs, finding the fields by their placeholder);
-        /// with keepServer the server keeps what was posted, as another phone would see it.
-        /// </summary>
-        static string Login(string mobile, string profile = null, string institute = "greenfield", bool keepServer = false)
-        {
-            if (keepServer)
-            {
-                File.Delete(UserPreferences.FilePath);
-                Phone.Shell.Restart();
-            }
-            else
-                Phone.Fresh();
-            Phone.Run(Type("[Enter Institute Code]", institute));
-            Phone.Run("tap Search");
-            Phone.Run(Type("[Enter Mobile No.]", mobile));
-            Phone.Run("tap Submit");
-            Phone.Run(Type("[Enter OTP]", Phone.Otp));
-            Phone.Run("tap VERIFY");
-            var screen = Phone.Run("tap CONTINUE");
-            return profile == null ? screen : Phone.Run("pick #3 " + profile);
-        }
-
-        static string Type(string placeholder, string text) =>
-            "type " + Phone.Screen.Split('\n').First(l => l.Contains(placeholder)).Split(' ')[0] + " " + text;
+        static string Login(string mobile, string profile = null, string institute = "greenfield", bool keepServer = false) =>
+            Phone.LoginAs(mobile, profile, institute, keepServer);
 
         [Fact]
         public void ParentTracksTheBusOnTheMapAndCallsTheDriver()

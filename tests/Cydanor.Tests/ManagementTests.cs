@@ -8,18 +8,7 @@ namespace Cydanor.Tests
     /// </summary>
     public class ManagementTests
     {
-        /// <summary>From a first start to the management menu.</summary>
-        static string Management()
-        {
-            Phone.Fresh();
-            Phone.Run("type #2 greenfield");
-            Phone.Run("tap Search");
-            Phone.Run("type Mobile 9876500002");
-            Phone.Run("tap Submit");
-            Phone.Run("type #2 " + Phone.Otp);
-            Phone.Run("tap VERIFY");
-            return Phone.Run("tap CONTINUE");
-        }
+        static string Management() => Phone.LoginAs("9876500002");
 
         /// <summary>Answers the open alert and returns its line.</summary>
         static string Alert()

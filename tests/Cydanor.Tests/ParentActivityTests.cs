@@ -11,20 +11,7 @@ namespace Cydanor.Tests
     {
         static void Parent() => Login("9876543210", "Asha Kumar");
 
-        /// <summary>From a first start to the menu, as Phone.LoginAs, finding the mobile field by its placeholder.</summary>
-        static void Login(string mobile, string profile = null)
-        {
-            Phone.Fresh();
-            Phone.Run("type #2 greenfield");
-            Phone.Run("tap Search");
-            Phone.Run("type Mobile " + mobile);
-            Phone.Run("tap Submit");
-            Phone.Run("type #2 " + Phone.Otp);
-            Phone.Run("tap VERIFY");
-            Phone.Run("tap CONTINUE");
-            if (profile != null)
-                Phone.Run("pick #3 " + profile);
-        }
+        static void Login(string mobile, string profile = null) => Phone.LoginAs(mobile, profile);
 
         [Fact]
         public void PhotoViewerStepsThroughTheAlbumAndPlaysTheSlideshow()

@@ -8,19 +8,10 @@ namespace Cydanor.Tests
     /// <summary>News, circulars, homework, results, attendance, documents and audio, as a parent reads them.</summary>
     public class ParentReadingTests
     {
-        /// <summary>Logs in as the parent of Asha and Ravi and picks Asha; fields are found by their placeholder.</summary>
         static string Parent()
         {
-            Phone.Fresh();
             Phone.Shell.Said.Clear();
-            Type("Institute", "greenfield");
-            Phone.Run("tap Search");
-            Type("Mobile", "9876543210");
-            Phone.Run("tap Submit");
-            Type("OTP", Phone.Otp);
-            Phone.Run("tap VERIFY");
-            Phone.Run("tap CONTINUE");
-            return Phone.Run("pick #3 Asha Kumar");
+            return Phone.LoginAs("9876543210", "Asha Kumar");
         }
 
         static string Type(string placeholder, string text)

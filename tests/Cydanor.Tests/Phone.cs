@@ -45,11 +45,18 @@ namespace Cydanor.Tests
 
         /// <summary>
         /// Logs in from a first start: institute code, mobile number, the OTP from the server's
-        /// SMS line, CONTINUE, and the profile when the number has several.
+        /// SMS line, CONTINUE, and the profile when the number has several. With keepServer the
+        /// server keeps what was posted before, as another phone would see it.
         /// </summary>
-        public static string LoginAs(string mobile, string profile = null, string institute = "greenfield")
+        public static string LoginAs(string mobile, string profile = null, string institute = "greenfield", bool keepServer = false)
         {
-            Fresh();
+            if (keepServer)
+            {
+                File.Delete(UserPreferences.FilePath);
+                Shell.Restart();
+            }
+            else
+                Fresh();
             Run("type " + Number("Enter Institute Code") + " " + institute);
             Run("tap Search");
             Run("type " + Number("Enter Mobile No.") + " " + mobile);

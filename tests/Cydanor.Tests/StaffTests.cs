@@ -20,29 +20,8 @@ namespace Cydanor.Tests
         /// <summary>The parent signs in afterwards on the same server: what the teacher posted stays.</summary>
         static string Parent(string child = "Asha Kumar") => Login("9876543210", child, keepServer: true);
 
-        /// <summary>
-        /// From a first start to the menu, as Phone.LoginAs, finding the mobile field by its
-        /// placeholder; with keepServer the server keeps what was posted (another phone).
-        /// </summary>
-        static string Login(string mobile, string profile = null, bool keepServer = false)
-        {
-            if (keepServer)
-            {
-                File.Delete(UserPreferences.FilePath);
-                Phone.Shell.Restart();
-                Phone.Run("show");
-            }
-            else
-                Phone.Fresh();
-            Phone.Run("type #2 greenfield");
-            Phone.Run("tap Search");
-            Phone.Run("type Mobile " + mobile);
-            Phone.Run("tap Submit");
-            Phone.Run("type #2 " + Phone.Otp);
-            Phone.Run("tap VERIFY");
-            var menu = Phone.Run("tap CONTINUE");
-            return profile == null ? menu : Phone.Run("pick #3 " + profile);
-        }
+        static string Login(string mobile, string profile = null, bool keepServer = false) =>
+            Phone.LoginAs(mobile, profile, keepServer: keepServer);
 
         /// <summary>Screens that load off the main loop (a real-time delay, a worker thread): shows the page until TEXT is there.</summary>
         static string Until(string text)
