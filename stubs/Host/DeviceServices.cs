@@ -18,13 +18,19 @@ namespace Cydanor.Host
 
         Dictionary<string, string> Read() => File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>();
 
-        public string GetString(string key) => Read().TryGetValue(key, out var value) ? value : null;
+        // One reader or writer at a time, as Android's preferences are safe to use from any thread.
+        static readonly object Gate = new object();
+
+        public string GetString(string key) { lock (Gate) return Read().TryGetValue(key, out var value) ? value : null; }
 
         public void SetString(string key, string value)
         {
-            var values = Read();
-            values[key] = value;
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
+            lock (Gate)
+            {
+                var values = Read();
+                values[key] = value;
+                File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
+            }
         }
     }
 

@@ -63,6 +63,8 @@ namespace Cydanor.Host
         public void Advance(TimeSpan time)
         {
             Offset += time;
+            // The timers catch up with the time that passed, tick by tick.
+            Post(_ => { while (RunDueTimers()) { } }, null);
             RunUntilIdle();
         }
 
@@ -105,15 +107,18 @@ namespace Cydanor.Host
             }
         }
 
-        void RunDueTimers()
+        bool RunDueTimers()
         {
+            var ticked = false;
             for (int i = 0; i < timers.Count; i++)
             {
                 var (due, interval, tick) = timers[i];
                 if (due > Now) continue;
+                ticked = true;
                 if (tick()) timers[i] = (due + interval, interval, tick);
                 else timers.RemoveAt(i--);
             }
+            return ticked;
         }
     }
 
