@@ -8,13 +8,10 @@ namespace Cydanor.Tests
     /// <summary>Bus tracking: the parent (job 42), management (job 54) and the driver (job 55).</summary>
     public class BusTests
     {
-        static string Login(string mobile, string profile = null, string institute = "greenfield", bool keepServer = false) =>
-            Phone.LoginAs(mobile, profile, institute, keepServer);
-
         [Fact]
         public void ParentTracksTheBusOnTheMapAndCallsTheDriver()
         {
-            Login("9876543210", "Ravi Kumar");
+            Phone.LoginAs("9876543210", "Ravi Kumar");
             Phone.Run("tap Track Bus");
             Phone.Run("tap PickUp");
             var map = Phone.Run("tap track_bus");
@@ -29,7 +26,7 @@ namespace Cydanor.Tests
         [Fact]
         public void ParentGetsTheTripStatusWhenTheBusIsNotOnThatTrip()
         {
-            Login("9876543210", "Ravi Kumar");
+            Phone.LoginAs("9876543210", "Ravi Kumar");
             Phone.Run("tap Track Bus");
             Phone.Run("tap Drop");
             Assert.Contains("! alert \"The bus is on its PickUp trip.\"", Phone.Run("tap track_bus"));
@@ -40,7 +37,7 @@ namespace Cydanor.Tests
         [Fact]
         public void ManagementListsTheFleetAndOpensTheRouteOnTrip()
         {
-            Login("9876500002");
+            Phone.LoginAs("9876500002");
             var fleet = Phone.Run("tap Fleet");
             Assert.Contains("row \"TN 01 AB 1234 | Route 1 Lake View | The PickUp trip has not started yet.\"", fleet);
             Assert.Contains("row \"TN 01 CD 5678 | Route 2 Hill Side | On Trip\"", fleet);
@@ -59,18 +56,18 @@ namespace Cydanor.Tests
         [Fact]
         public void WhatTheDriverPostsIsWhatTheParentSees()
         {
-            Login("9876500003", institute: "greenfield-driver");
+            Phone.LoginAs("9876500003", institute: "greenfield-driver");
             Phone.Run("tap Bus Trip");
             Phone.Run("tap PickUp");
             Phone.Run("gps 13.035 80.24");
             Assert.Contains("image end_trip (tap)", Phone.Run("tap start_trip"));
 
-            Login("9876543210", "Asha Kumar", keepServer: true);
+            Phone.LoginAs("9876543210", "Asha Kumar", keepServer: true);
             Phone.Run("tap Track Bus");
             Phone.Run("tap PickUp");
             Assert.Contains("map My Location (13.0418, 80.2341), Bus (13.035, 80.24)", Phone.Run("tap track_bus"));
 
-            Login("9876500003", institute: "greenfield-driver", keepServer: true);
+            Phone.LoginAs("9876500003", institute: "greenfield-driver", keepServer: true);
             Assert.Contains("image end_trip (tap)", Phone.Run("tap Bus Trip"));
             Assert.Contains("image start_trip (tap)", Phone.Run("tap end_trip"));
         }
@@ -78,7 +75,7 @@ namespace Cydanor.Tests
         [Fact]
         public void DriverNeedsARouteABusAndAFix()
         {
-            Login("9876500003", institute: "greenfield-driver");
+            Phone.LoginAs("9876500003", institute: "greenfield-driver");
             Phone.Run("tap Bus Trip");
             Phone.Run("pick #7 Select Route");
             Assert.Contains("! alert \"Please select route.\"", Phone.Run("tap start_trip"));

@@ -9,9 +9,7 @@ namespace Cydanor.Tests
     /// <summary>Galleries, feedback, events, fees, timetable and daily activity (issue 9).</summary>
     public class ParentActivityTests
     {
-        static void Parent() => Login("9876543210", "Asha Kumar");
-
-        static void Login(string mobile, string profile = null) => Phone.LoginAs(mobile, profile);
+        static void Parent() => Phone.LoginAs("9876543210", "Asha Kumar");
 
         [Fact]
         public void PhotoViewerStepsThroughTheAlbumAndPlaysTheSlideshow()
@@ -131,7 +129,7 @@ namespace Cydanor.Tests
         [Fact]
         public void TeacherRoleGetsTheStaffTimetableWithClasses()
         {
-            Login("9876500001");
+            Phone.LoginAs("9876500001");
             Phone.Run("tap Time Table");
             var wednesday = Phone.Run("tap Wed");
             Assert.Contains("row \"Period 1 | 09:00-09:45 | Grade 5 A | MATH\"", wednesday);

@@ -14,12 +14,6 @@ namespace Cydanor.Tests
             return Phone.LoginAs("9876543210", "Asha Kumar");
         }
 
-        static string Type(string placeholder, string text)
-        {
-            var line = Lines(Phone.Screen).First(l => l.Contains("entry [") && l.Contains(placeholder, StringComparison.OrdinalIgnoreCase));
-            return Phone.Run("type " + line.Substring(0, line.IndexOf(' ')) + " " + text);
-        }
-
         static string[] Lines(string screen) => screen.Split(Environment.NewLine);
 
         /// <summary>The badge the menu shows over a tile: the label printed just before the tile's name.</summary>

@@ -15,13 +15,10 @@ namespace Cydanor.Tests
         /// <summary>A file on the phone for the picker: the server's copies beside the tests.</summary>
         static string OnPhone(string name) => Path.Combine(System.AppContext.BaseDirectory, "CampusData", "files", name);
 
-        static string Teacher() => Login("9876500001");
+        static string Teacher() => Phone.LoginAs("9876500001");
 
         /// <summary>The parent signs in afterwards on the same server: what the teacher posted stays.</summary>
-        static string Parent(string child = "Asha Kumar") => Login("9876543210", child, keepServer: true);
-
-        static string Login(string mobile, string profile = null, bool keepServer = false) =>
-            Phone.LoginAs(mobile, profile, keepServer: keepServer);
+        static string Parent(string child = "Asha Kumar") => Phone.LoginAs("9876543210", child, keepServer: true);
 
         /// <summary>Screens that load off the main loop (a real-time delay, a worker thread): shows the page until TEXT is there.</summary>
         static string Until(string text)
