@@ -539,6 +539,10 @@ namespace Cydanor
                     return;
                 }
                 ProgressDialog.ShowProgress("Loading...");
+                // The all-students post runs first, with its own checks and its own success alert,
+                // before the per-student list is requested. Its finally also hides the dialog
+                // shown just above.
+                await PostForAllbtnClickCommandsExecute();
 
                 // This request carries only the ids and the work date. It has no user id and no
                 // details text.

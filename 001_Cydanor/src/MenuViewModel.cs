@@ -818,8 +818,10 @@ namespace Cydanor
                                 LoadMenuData(response.Data.FirstOrDefault().MenuDetails);
                                 UserDetail userDetailData = response.Data.FirstOrDefault();
                                 // The profile switcher appears only when the user list has more
-                                // than one entry and ShowMultipleProfile is non-zero.
-                                if (response.Data.FirstOrDefault().UserList?.Count() > 1 && userDetailData.ShowMultipleProfile != 0)
+                                // than two entries and ShowMultipleProfile is non-zero. With two
+                                // entries it stays hidden, and with three entries and the flag set
+                                // it shows.
+                                if (response.Data.FirstOrDefault().UserList?.Count() > 2 && userDetailData.ShowMultipleProfile != 0)
                                 {
                                     IsMoreProfile = true;
                                     ListOfUserData(response.Data.FirstOrDefault().UserList);

@@ -140,7 +140,7 @@ namespace Cydanor
 				else if (response.Status == 200)
 				{
 					await Utilities.ShowOkAlertAsync(response.Message);
-					Navigation.Pop();
+					Navigation.Push(ViewFactory.CreatePage<PaymentPostingViewModel>());
 				}
 			}
 		}

@@ -89,7 +89,7 @@ namespace Cydanor.Tests
         [Fact]
         public void ParentPicksAProfile()
         {
-            Assert.Contains("picker [] {Select Profile , Asha Kumar, Ravi Kumar}", Phone.LoginAs("9876543210"));
+            Assert.Contains("picker [] {Select Profile , Asha Kumar, Ravi Kumar, Tara Kumar}", Phone.LoginAs("9876543210"));
             var menu = Phone.Run("pick #3 Ravi Kumar");
             Assert.Contains("label \"Ravi Kumar\"", menu);
             Assert.Contains("label \"Grade 6 A\"", menu);
@@ -186,17 +186,14 @@ namespace Cydanor.Tests
 
         // Job 11
         [Fact]
-        public void ProfileShowsTheUserAndItsPickerSwitches()
+        public void ProfileShowsTheUser()
         {
             Phone.LoginAs("9876543210", "Ravi Kumar");
             var profile = Phone.Run("tap View Profile");
             Assert.Contains("label \"6A-01\"", profile);
             Assert.Contains("label \"Class:\"", profile);
             Assert.Contains("label \"03/02/2013\"", profile);
-            Assert.Contains("picker [] {Change profile, Asha Kumar, Ravi Kumar}", profile);
-            profile = Phone.Run("pick " + Phone.Number("Change profile") + " Asha Kumar");
-            Assert.Contains("label \"Asha Kumar\"", profile);
-            Assert.Contains("label \"5A-01\"", profile);
+            Assert.DoesNotContain("Change profile", profile);
         }
 
         // Job 12
@@ -227,11 +224,11 @@ namespace Cydanor.Tests
         {
             Phone.LoginAs("9876543210", "Asha Kumar");
             Assert.Contains("row \"Greenfield Public School\"", Phone.Run("tap Change Institute"));
-            Assert.Contains("picker [] {Select Profile , Asha Kumar, Ravi Kumar}", Phone.Run("tap Confirm"));
+            Assert.Contains("picker [] {Select Profile , Asha Kumar, Ravi Kumar, Tara Kumar}", Phone.Run("tap Confirm"));
             Phone.Run("pick #3 Ravi Kumar");
             Phone.Shell.Restart();
             Assert.Contains("label \"Ravi Kumar\"", Phone.Screen);
-            Assert.Contains("{Change profile, Asha Kumar, Ravi Kumar}", Phone.Run("tap View Profile"));
+            Assert.Contains("label \"6A-01\"", Phone.Run("tap View Profile"));
         }
 
         // Job 15: the shell's push is what MyFirebaseMessagingService and MainActivity do

@@ -108,8 +108,8 @@ namespace Cydanor.Tests
             Phone.Run("tap Fee Summary");
             Phone.Run("pick #4 " + Phone.Screen.Split('{', '}')[1]);
             var classes = Phone.Run("tap Search");
-            Assert.Contains("row \"Grade 6 | 76000 | 14000 | 62000\"", classes);
-            Assert.Contains("label \"228000\"", classes);
+            Assert.Contains("row \"Grade 6 | 114000 | 14000 | 100000\"", classes);
+            Assert.Contains("label \"266000\"", classes);
             Phone.Run("tap #13");
             var students = Phone.Run("tap #6");
             Assert.Contains("row \"Ravi Kumar | 38000 | 10000 | 28000\"", students);

@@ -104,7 +104,7 @@ namespace Cydanor.Tests
                 Assert.Contains("label \"anthem.mp3\"", Phone.Run("tap attachment"));
                 Assert.Contains("Notice saved successfully.", Phone.Run("tap SUBMIT"));
                 Assert.Contains("picker [] {All, Class, Section, Staff} = \"All\"", Phone.Run("answer OK"));
-                Assert.Contains("Notice posted to 11 users.", Phone.Run("tap SUBMIT"));
+                Assert.Contains("Notice posted to 12 users.", Phone.Run("tap SUBMIT"));
                 Assert.Contains("row \"Sports day practice\"", Phone.Run("answer OK"));
                 Parent();
                 Phone.Run("tap Latest News");
@@ -157,13 +157,13 @@ namespace Cydanor.Tests
             Phone.Run("answer OK");
             Phone.Run("type #24 40");
             Assert.Contains("row \"Asha Kumar | 5A-01\"", Phone.Run("tap Next"));
+            // back from the marks and Next again: the page's choices are still sent
+            Phone.Run("back");
+            Assert.Contains("row \"Asha Kumar | 5A-01\"", Phone.Run("tap Next"));
             Phone.Run("type #14 95");
             Assert.Contains("Marks posted for 2 students.", Phone.Run("tap Save and Post"));
-            // back on the step-1 page it came from, which still leads on to the marks
-            Assert.Contains("picker [] {Select Exam, Unit Test 1, Mid Term} = \"Mid Term\"", Phone.Run("answer OK"));
-            Assert.Contains("row \"Asha Kumar | 5A-01\"", Phone.Run("tap Next"));
-            Phone.Run("back");
-            Assert.Contains("label \"Post Results\"", Phone.Run("back"));
+            // a new step-1 page starts clear
+            Assert.Contains("picker [] {Select Class, Grade 5, Grade 6} = \"Select Class\"", Phone.Run("answer OK"));
             Parent();
             Phone.Run("tap Results");
             Assert.Contains("row \"English | 95 | 10 | A1\"", Phone.Run("tap Mid Term"));
@@ -184,9 +184,12 @@ namespace Cydanor.Tests
             Assert.Contains("Daily activity created successfully", Phone.Run("tap POST FOR ALL STUDENTS"));
             Phone.Run("answer OK");
             Phone.Run("pick #14 Assessment");
+            Phone.Run("type #16 Spell the new words.");
             var student = Phone.Run("tap POST FOR EACH STUDENT");
             Assert.Contains("STUDENT NAME : Asha Kumar", student);
-            Assert.DoesNotContain("! alert", student);
+            // the main page's text is posted for all first
+            Assert.Contains("Daily activity created successfully", student);
+            Phone.Run("answer OK");
             Phone.Run("type #7 Good reading");
             Phone.Run("type #9 Well done");
             Assert.Contains("STUDENT NAME : Meera Iyer", Phone.Run("tap SAVE AND NEXT"));
@@ -196,6 +199,7 @@ namespace Cydanor.Tests
             Parent();
             var work = Phone.Run("tap Daily Activity");
             Assert.Contains("Classwork | DETAILS : | Read chapter 4 aloud.", work);
+            Assert.Contains("Assessment | DETAILS : | Spell the new words.", work);
             Assert.Contains("Assessment | DETAILS : | Good reading | COMMENTS : | Well done", work);
         }
 

@@ -363,7 +363,15 @@ namespace Cydanor.Droid
             {
                 vmsubjectHomework.IsDownloading = false;
             }
-            vm = null; vmEcircular = null; vmNoticeCreate = null; vmQuestionbank = null; vmNotes = null; vmPaymentAdvice = null; vmReportCard = null; commonvm = null; vmsubjectHomework = null;
+            vm = null;
+            vmEcircular = null;
+            vmNoticeCreate = null;
+            vmQuestionbank = null;
+            vmNotes = null;
+            vmPaymentAdvice = null;
+            vmReportCard = null;
+            commonvm = null;
+            vmsubjectHomework = null;
             OpenFile(filePath);
 
 
