@@ -13,7 +13,7 @@ public static partial class CampusServer
     // "name" = /api/name, "name/#" = /api/name/{id}, "name/action" = /api/name/action (all case-insensitive)
     static readonly Dictionary<string, Func<Rq, object>> Routes = new()
     {
-        ["instancemaster"] = Institute, ["validateuser"] = ValidateUser, ["otp"] = Otp, ["otp/verify"] = OtpVerify,
+        ["instancemaster"] = Institute, ["validateuser"] = ValidateUser, ["otp"] = Otp,
         ["user/insertmobiledetails"] = Device, ["user"] = UserDetail, ["userinstitute"] = UserInstitute,
         ["enotices/#"] = r => Notices(r, false), ["ecirculars/#"] = r => Notices(r, true), ["ecirculars"] = r => Notices(r, true),
         ["enotices"] = r => r.Is("Data", "True") ? NoticeSetup(r) : r.Is("List", "True") ? MyNotices(r) : Notices(r, false),
@@ -45,6 +45,8 @@ public static partial class CampusServer
     };
 
     static int InstId => Db["institute"].I("InstanceId");
+    // for the endpoints that take the institute as "id" (any case)
+    static bool OtherInstitute(Rq r) => r.I("id") != InstId;
     static void Del(string table, Func<JsonObject, bool> match) { var a = Arr(table); foreach (var o in T(table).Where(match).ToList()) a.Remove(o); }
 
     // ------------------------------------------------------------------ institute, login, OTP, profile
@@ -70,14 +72,9 @@ public static partial class CampusServer
     {
         if (!ByMobile(r.S("Mobile")).Any()) return Fail("Mobile number is not registered.");
         var code = RandomNumberGenerator.GetInt32(100000, 1000000).ToString();
-        Otps[Digits(r.S("Mobile"))] = code;
         Log($"SMS to {r.S("Mobile")}: your OTP is {code}");
         return Env(200, "OTP sent to " + r.S("Mobile") + ".", new[] { code });
     }
-
-    // Not called by the app (it compares the code itself); here for the host and the tests.
-    static object OtpVerify(Rq r) => Otps.TryGetValue(Digits(r.S("Mobile")), out var c) && c == r.S("OTP") && Otps.Remove(Digits(r.S("Mobile")))
-        ? Done("OTP verified.") : Fail("OTP verification failed.");
 
     static object Device(Rq r)
     {
@@ -104,13 +101,14 @@ public static partial class CampusServer
             DisplayOrder = i + 1, RoleName = role, Batch = m == 1 || m == 3 ? Visible(u, m == 3).Count(n => !Read(u, n)) : 0, MenuTextColor = "#1B5E20" });
         return Env(200, "Success", new[] { new {
             UserList = family.Select(x => new { UserId = x.I("id"), Name = Name(x) }), MenuDetails = menu,
-            LanguageList = new[] { new { InstanceLanguageId = 1, LanguageName = "ENGLISH", LanguageCode = "ENG", DisplayOrder = 1, Selected = 1 },
-                                   new { InstanceLanguageId = 2, LanguageName = "HINDI", LanguageCode = "HIN", DisplayOrder = 2, Selected = 0 } },
+            // the request's LanguageCode is the selected one, the first where none is given
+            LanguageList = T("languages").Select((l, i) => new { InstanceLanguageId = l.I("id"), LanguageName = l.S("name"), LanguageCode = l.S("code"), DisplayOrder = i + 1,
+                Selected = r.Has("LanguageCode") ? (l.S("code").Equals(r.S("LanguageCode"), StringComparison.OrdinalIgnoreCase) ? 1 : 0) : i == 0 ? 1 : 0 }),
             UserId = id, InstanceId = InstId, Name = Name(u), InstituteName = Db["institute"].S("InstanceName"), RoleName = role.ToUpperInvariant(), Class = c.S("name"),
             Section = c == null ? "" : SecName(sec), MobilePhone = u.S("mobile"), Email = u.S("fn").ToLowerInvariant() + "@" + Db["institute"].S("BaseURL"),
             RoleNumber = u.S("roll"), Photo = r.Url("~/files/prize.png"), Address = u.S("address"), DOB = dob.HasValue ? Dmy(dob.Value) : "", LogOut = 1, ForceLogOut = u.I("forceLogout"),
             MenuBackground = "", FrontPageText = "Welcome to " + Db["institute"].S("InstanceName"), ClassificationName = "Class", SubClassificationName = "Section",
-            ShowMultipleProfile = family.Count > 1 ? 1 : 0, ShowInstituteFlag = true, LogoURL = r.Url(Db["institute"].S("InstanceLogoURL")), BloodGroup = u.S("blood"),
+            ShowMultipleProfile = family.Count > 1 ? 1 : 0, ShowInstituteFlag = Db["institute"].S("ShowInstituteFlag") == "true", LogoURL = r.Url(Db["institute"].S("InstanceLogoURL")), BloodGroup = u.S("blood"),
             showbirthdayflag = dob?.Month == Today.Month && dob?.Day == Today.Day ? 1 : 0, BirthdayURL = r.Url($"~/web/birthday-{id}"),
             EditProfileLinkName = "Edit Profile", EditProfileURL = r.Url($"~/web/profile-{id}"), EnableeditProfile = 1, AlertMessage = u.S("alert"), ShowMessage = u["alert"] != null ? 1 : 0 } });
     }
@@ -308,7 +306,7 @@ public static partial class CampusServer
         return u?.S("role") == "Student" ? Env(200, "Success", new[] { AttendanceOf(u) }) : Fail("No attendance found for this student.");
     }
 
-    static object Absentees(Rq r) => Ok(Students().Where(u => T("attendance").Any(a => a.I("u") == u.I("id") && a.S("date") == Ymd(Today) && a.I("p") == 0))
+    static object Absentees(Rq r) => OtherInstitute(r) ? Fail("Institute not found.") : Ok(Students().Where(u => T("attendance").Any(a => a.I("u") == u.I("id") && a.S("date") == Ymd(Today) && a.I("p") == 0))
         .Select(AttendanceOf), "No absentees today.");
 
     static object AttendanceSummary(Rq r) => Ok(T("classes").SelectMany(c => Sections(c).Select(s =>
@@ -332,7 +330,7 @@ public static partial class CampusServer
             InstanceClassificationId = c.I("id"), AttendanceType = T("attendanceTypes").Select(t => t.S("desc")) }), "No classes found.");
     }
 
-    static object AttendanceTypes(Rq r) => Ok(T("attendanceTypes").Select(t => new { AttendanceTypeId = t.I("id"), AttendanceType = t.S("name"), Description = t.S("desc"), Ispresent = 0 }), "No records found.");
+    static object AttendanceTypes(Rq r) => User(r.I("UserId")) == null ? Fail("User not found.") : Ok(T("attendanceTypes").Select(t => new { AttendanceTypeId = t.I("id"), AttendanceType = t.S("name"), Description = t.S("desc"), Ispresent = 0 }), "No records found.");
 
     static object AttendanceStudents(Rq r) => Ok(Students(r.I("ClassID")).OrderBy(Name).Select(u =>
     {

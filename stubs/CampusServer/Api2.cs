@@ -11,7 +11,7 @@ public static partial class CampusServer
 
     static IEnumerable<JsonArray> Photos(JsonObject album) => album["photos"].AsArray().OfType<JsonArray>();
 
-    static object Albums(Rq r) => Ok(T("albums").Select((a, i) => new { ID = a.I("id"), InstanceId = InstId, Name = a.S("name"), DisplayOrder = i + 1,
+    static object Albums(Rq r) => OtherInstitute(r) ? Fail("Institute not found.") : Ok(T("albums").Select((a, i) => new { ID = a.I("id"), InstanceId = InstId, Name = a.S("name"), DisplayOrder = i + 1,
         ImagePath = r.Url(Photos(a).FirstOrDefault()?[1]?.ToString()), Description = $"{Photos(a).Count()} photos", Type = "Photo", YouTubeCode = "", VideoPath = "",
         Subject = a.S("name"), ShareFlag = 1 }), "No albums found.");
 
@@ -23,7 +23,7 @@ public static partial class CampusServer
             ImagePath = r.Url(p[1].ToString()), Description = album.S("name"), Type = "Photo", YouTubeCode = "", VideoPath = "", ShareFlag = 1 }), "No record found.");
     }
 
-    static object Videos(Rq r) => Ok(T("videos").Select((v, i) => new { ID = v.I("id"), InstanceId = InstId, Name = v.S("name"), DisplayOrder = i + 1,
+    static object Videos(Rq r) => OtherInstitute(r) ? Fail("Institute not found.") : Ok(T("videos").Select((v, i) => new { ID = v.I("id"), InstanceId = InstId, Name = v.S("name"), DisplayOrder = i + 1,
         ImagePath = r.Url("~/files/logo.png"), Description = v.S("name"), Type = "Video", YouTubeCode = "", VideoPath = r.Url(v.S("file")), Subject = v.S("name") }), "No videos found.");
 
     // ------------------------------------------------------------------ feedback
@@ -64,7 +64,7 @@ public static partial class CampusServer
         return Done("Reply posted.");
     }
 
-    static object Events(Rq r) => Ok(T("events").OrderBy(e => e.Dt()).Select(e => new { InstanceId = InstId, EventId = e.I("id"), Title = e.S("title"),
+    static object Events(Rq r) => OtherInstitute(r) ? Fail("Institute not found.") : Ok(T("events").OrderBy(e => e.Dt()).Select(e => new { InstanceId = InstId, EventId = e.I("id"), Title = e.S("title"),
         Description = e.S("text"), Date = Iso(e.Dt()), Subject = e.S("title") }), "No events found.");
 
     // ------------------------------------------------------------------ fees (totals, paid and due are computed from fees and payments)
@@ -96,10 +96,9 @@ public static partial class CampusServer
     static object FeePayment(Rq r) => User(r.I("UID")) == null ? Fail("User not found.")
         : Env(200, "Success", new[] { new { InstanceId = InstId.ToString(), UserId = r.S("UID"), PaymentURL = r.Url($"~/pay/{r.I("UID")}") } });
 
-    static string AcademicYear => Today.Month >= 6 ? $"{Today.Year}-{Today.Year + 1}" : $"{Today.Year - 1}-{Today.Year}";
-
-    static object AcademicYears(Rq r) => Env(200, "Success", new[] { new { Years = AcademicYear, AcademicYearId = 1, UserId = r.I("UID"), InstanceId = InstId,
-        Term = T("feeTerms").Select(t => new { TermName = t.S("name"), FeeTermId = t.I("id"), Type = T("feeTypes").Select(x => new { FeeTypeId = x.I("id"), FeeTypeName = x.S("name") }) }) } });
+    static object AcademicYears(Rq r) => OtherInstitute(r) ? Fail("Institute not found.") : User(r.I("UID")) == null ? Fail("User not found.")
+        : Ok(T("academicYears").Select(y => new { Years = y.S("name"), AcademicYearId = y.I("id"), UserId = r.I("UID"), InstanceId = InstId,
+        Term = T("feeTerms").Select(t => new { TermName = t.S("name"), FeeTermId = t.I("id"), Type = T("feeTypes").Select(x => new { FeeTypeId = x.I("id"), FeeTypeName = x.S("name") }) }) }));
 
     static object FeeClasses(Rq r) => Ok(ClassTree(r, null));
 
@@ -176,7 +175,7 @@ public static partial class CampusServer
             : new { PeriodName = x.period, Time = x.time, SubjectCode = x.subj.S("code"), ClassificationName = SecName(x.sec), MentorName = Name(User(x.subj.I("teacher"))) }) }).ToList());
     }
 
-    static object Mentors(Rq r) => Ok(Teachers.Select(u => new { UserId = u.I("id"), MentorName = Name(u) }), "No staff found.");
+    static object Mentors(Rq r) => OtherInstitute(r) ? Fail("Institute not found.") : Ok(Teachers.Select(u => new { UserId = u.I("id"), MentorName = Name(u) }), "No staff found.");
     static object TeacherWeek(Rq r) => Week(x => x.subj.I("teacher") == r.I("FacultyId"), false);
     static object StudentWeek(Rq r) => Week(x => x.sec == User(r.I("UserId")).I("sec"), false);
     static object SectionWeek(Rq r) => Week(x => x.sec == r.I("SecId"), true);
@@ -295,7 +294,7 @@ public static partial class CampusServer
             TripStatus = TripStatus(trip, r.I("Type")) } });
     }
 
-    static object Fleet(Rq r) => Ok(T("routes").Select(x =>
+    static object Fleet(Rq r) => OtherInstitute(r) ? Fail("Institute not found.") : Ok(T("routes").Select(x =>
     {
         var trip = Running(t => t.I("route") == x.I("id"));
         bool on = trip?.I("type") == r.I("Type");
@@ -373,9 +372,9 @@ public static partial class CampusServer
             Description = $"Due: {FeesOf(u.I("id"), t.I("id")).Sum(f => f.Due)}", Firstname = u.S("fn"), createdBy = 0 }));
     }
 
-    static object Faq(Rq r) => Ok(T("faq").Select(f => new { InstanceId = InstId, Question = f.S("q"), Answer = f.S("a") }));
+    static object Faq(Rq r) => OtherInstitute(r) ? Fail("Institute not found.") : Ok(T("faq").Select(f => new { InstanceId = InstId, Question = f.S("q"), Answer = f.S("a") }));
 
-    static object CoolLinks(Rq r) => Ok(T("links").Select(l => new { CoollinkId = l.I("id"), LinkName = l.S("name"), LinkURL = r.Url("~/web/" + l.S("page")),
+    static object CoolLinks(Rq r) => OtherInstitute(r) ? Fail("Institute not found.") : Ok(T("links").Select(l => new { CoollinkId = l.I("id"), LinkName = l.S("name"), LinkURL = r.Url("~/web/" + l.S("page")),
         Description = l.S("text"), StartDate = Dmy(l.Dt()), DisplayUntil = Dmy(l.Dt().AddDays(60)), CreatedDate = Dmy(l.Dt()), Subject = l.S("name") }));
 
     static object PostVisit(Rq r)

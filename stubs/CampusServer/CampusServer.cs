@@ -208,7 +208,7 @@ public static partial class CampusServer
                 marks.Add(new JsonObject { ["e"] = m.I("e"), ["u"] = m.I("u"), ["subj"] = subj[i], ["m"] = list[i].ToString(), ["pub"] = 1 });
         }
         Db["marks"] = marks;
-        Uploads.Clear(); Otps.Clear();
+        Uploads.Clear();
     }
 
     static JsonArray Arr(string name) => Db[name] as JsonArray ?? (JsonArray)(Db[name] = new JsonArray());
@@ -217,7 +217,6 @@ public static partial class CampusServer
     static int NextId(string name, int first = 1) => Math.Max(first, T(name).Select(x => x.I("id") + 1).DefaultIfEmpty(first).Max());
 
     static readonly Dictionary<string, byte[]> Uploads = new(StringComparer.OrdinalIgnoreCase);
-    static readonly Dictionary<string, string> Otps = new();
 
     // ------------------------------------------------------------------ small helpers
 

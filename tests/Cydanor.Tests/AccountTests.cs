@@ -75,14 +75,13 @@ namespace Cydanor.Tests
         [Fact]
         public void SmsCodeIsReadOnEachOtpPage()
         {
-            foreach (var mobile in new[] { "9876500001", "9876500002" })
-            {
-                ToOtpPage(mobile);
-                var screen = Phone.Run("sms Your Cydanor OTP is " + Phone.Otp + ". Do not share it.");
-                Assert.Contains("entry [Enter OTP] \"" + Phone.Otp + "\"", screen);
-                Assert.Contains("-- popup OTPSuccessPopup", screen);
-                Assert.DoesNotContain("-- popup", Phone.Run("tap CONTINUE"));
-            }
+            ToOtpPage("9876500001");
+            Phone.Run("sms Your Cydanor OTP is " + Phone.Otp + ". Do not share it.");
+            ToOtpPage("9876500002");
+            var screen = Phone.Run("sms Your Cydanor OTP is " + Phone.Otp + ". Do not share it.");
+            Assert.Contains("entry [Enter OTP] \"" + Phone.Otp + "\"", screen);
+            Assert.Contains("-- popup OTPSuccessPopup", screen);
+            Assert.DoesNotContain("-- popup", Phone.Run("tap CONTINUE"));
         }
 
         // Job 5

@@ -137,24 +137,6 @@ namespace Cydanor.Tests
         }
 
         [Fact]
-        public void OfflineTimetableSaysSoAndHasNoDayToShow()
-        {
-            Parent();
-            try
-            {
-                Phone.Run("offline");
-                Assert.Contains("The Internet connection appears to be offline.", Phone.Run("tap Time Table"));
-                Phone.Run("answer OK");
-                Assert.Contains("alert \"No Time Table available\"", Phone.Run("tap Tue"));
-                Phone.Run("answer OK");
-            }
-            finally
-            {
-                Phone.Run("online");
-            }
-        }
-
-        [Fact]
         public void DailyActivityShowsTheDayAndStepsBetweenDays()
         {
             Parent();

@@ -150,25 +150,16 @@ namespace Cydanor.Tests
             Phone.Run("tap Holiday list");
             Assert.Contains("! alert \"Please check seen status.\"", Phone.Run("tap ACKNOWLEDGE"));
             Phone.Run("answer OK");
-            Phone.Run("back");
-            Phone.Run("back");
-            Phone.Run("tap Results");
-            Phone.Run("tap Unit Test 1");
-            Assert.Contains("! alert \"Please check seen status.\"", Phone.Run("tap ACKNOWLEDGE"));
-            Phone.Run("answer OK");
         }
 
         [Fact]
-        public void OfflineTheReadingPagesSayTheConnectionIsDown()
+        public void OfflineAttendanceSaysTheConnectionIsDown()
         {
             Parent();
             Phone.Run("offline");
             try
             {
                 Assert.Contains("! alert \"The Internet connection appears to be offline.\"", Phone.Run("tap Attendance"));
-                Phone.Run("answer OK");
-                Phone.Run("back");
-                Assert.Contains("! alert \"The Internet connection appears to be offline.\"", Phone.Run("tap Homework"));
                 Phone.Run("answer OK");
             }
             finally

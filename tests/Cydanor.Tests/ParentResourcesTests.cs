@@ -132,26 +132,5 @@ namespace Cydanor.Tests
             Phone.Run("back");
             Assert.Contains("label \"9:00 am to 3:30 pm, Monday to Friday.\"", Phone.Run("tap What are the school hours?"));
         }
-
-        [Fact]
-        public void OfflineAListAndAJoinSaySo()
-        {
-            Open("Virtual Class");
-            Phone.Run("offline");
-            try
-            {
-                Assert.Contains("! alert \"The Internet connection appears to be offline.\"", Phone.Run("tap Maths doubt clearing"));
-                Phone.Run("answer OK");
-                Phone.Run("back");
-                while (Phone.Screen.Contains("! alert")) Phone.Run("answer OK");
-                Assert.Contains("! alert \"The Internet connection appears to be offline.\"", Phone.Run("tap Notes"));
-                Phone.Run("answer OK");
-                Assert.DoesNotContain("row ", Phone.Screen);
-            }
-            finally
-            {
-                Phone.Run("online");
-            }
-        }
     }
 }

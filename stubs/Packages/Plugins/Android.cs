@@ -48,9 +48,7 @@ namespace Android.Content
     [Flags]
     public enum ActivityFlags
     {
-        ClearTop = 0x04000000,
-        NewTask = 0x10000000,
-        ClearTask = 0x00008000
+        NewTask = 0x10000000
     }
 }
 

@@ -43,10 +43,6 @@ namespace Plugin.DeviceInfo.Abstractions
 
     public enum Platform
     {
-        Unknown,
-        Android,
-        iOS,
-        WindowsPhone,
-        Windows
+        Android
     }
 }

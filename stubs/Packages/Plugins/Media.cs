@@ -62,9 +62,6 @@ namespace Plugin.Media.Abstractions
 
     public enum PhotoSize
     {
-        Small,
-        Medium,
-        Large,
-        Full
+        Medium
     }
 }

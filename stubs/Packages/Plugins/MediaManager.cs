@@ -1,5 +1,5 @@
 // Stand-in for Plugin.MediaManager (not served by NuGet here): nothing plays here, so
-// PlayingChanged is never raised and Stop/Pause only record the last command in State.
+// PlayingChanged is never raised and Stop/Pause do nothing.
 using System.Threading.Tasks;
 using Plugin.MediaManager.Abstractions;
 using Plugin.MediaManager.Abstractions.Events;
@@ -23,17 +23,13 @@ namespace Plugin.MediaManager
 
         private sealed class PlaybackControllerImplementation : IPlaybackController
         {
-            public string State { get; private set; } = "Stopped";
-
             public Task Stop()
             {
-                State = "Stopped";
                 return Task.CompletedTask;
             }
 
             public Task Pause()
             {
-                State = "Paused";
                 return Task.CompletedTask;
             }
         }
@@ -50,8 +46,6 @@ namespace Plugin.MediaManager.Abstractions
 
     public interface IPlaybackController
     {
-        /// <summary>"Stopped" or "Paused": the last command given.</summary>
-        string State { get; }
         Task Stop();
         Task Pause();
     }

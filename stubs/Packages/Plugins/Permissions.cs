@@ -49,22 +49,12 @@ namespace Plugin.Permissions.Abstractions
 
     public enum Permission
     {
-        Unknown,
-        Camera,
-        Location,
-        Microphone,
-        Phone,
-        Photos,
-        Sms,
-        Storage
+        Location
     }
 
     public enum PermissionStatus
     {
         Denied,
-        Disabled,
-        Granted,
-        Restricted,
-        Unknown
+        Granted
     }
 }

@@ -19,17 +19,11 @@ namespace Rg.Plugins.Popup.Pages
 
         /// <summary>
         /// Called when the background around the popup is tapped. True (the default) means the
-        /// popup should close. The host calls it through SendBackgroundClick.
+        /// popup should close. Nothing is drawn here, so no background is tapped.
         /// </summary>
         protected virtual bool OnBackgroundClicked()
         {
             return true;
-        }
-
-        /// <summary>For the host: a tap on the background. Returns what OnBackgroundClicked returned.</summary>
-        public bool SendBackgroundClick()
-        {
-            return OnBackgroundClicked();
         }
     }
 }

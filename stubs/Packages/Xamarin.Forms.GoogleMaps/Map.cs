@@ -14,29 +14,21 @@ namespace Xamarin.Forms.GoogleMaps
 
         public bool IsTrafficEnabled { get; set; }
 
-        /// <summary>The region last passed to MoveToRegion (null before the first move).</summary>
-        public MapSpan VisibleRegion { get; private set; }
-
+        /// <summary>Nothing is drawn, so there is no region to move to.</summary>
         public void MoveToRegion(MapSpan mapSpan)
         {
-            VisibleRegion = mapSpan;
         }
     }
 
     public enum MapType
     {
-        Street,
-        Satellite,
-        Hybrid,
-        None
+        Street
     }
 
     public enum PinType
     {
         Generic,
-        Place,
-        SavedPin,
-        SearchResult
+        Place
     }
 
     public class Pin
