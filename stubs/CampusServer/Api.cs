@@ -103,7 +103,7 @@ public static partial class CampusServer
             UserList = family.Select(x => new { UserId = x.I("id"), Name = Name(x) }), MenuDetails = menu,
             // the request's LanguageCode is the selected one, the first where none is given
             LanguageList = T("languages").Select((l, i) => new { InstanceLanguageId = l.I("id"), LanguageName = l.S("name"), LanguageCode = l.S("code"), DisplayOrder = i + 1,
-                Selected = r.Has("LanguageCode") ? (l.S("code").Equals(r.S("LanguageCode"), StringComparison.OrdinalIgnoreCase) ? 1 : 0) : i == 0 ? 1 : 0 }),
+                Selected = (r.Has("LanguageCode") ? l.S("code").Equals(r.S("LanguageCode"), StringComparison.OrdinalIgnoreCase) : i == 0) ? 1 : 0 }),
             UserId = id, InstanceId = InstId, Name = Name(u), InstituteName = Db["institute"].S("InstanceName"), RoleName = role.ToUpperInvariant(), Class = c.S("name"),
             Section = c == null ? "" : SecName(sec), MobilePhone = u.S("mobile"), Email = u.S("fn").ToLowerInvariant() + "@" + Db["institute"].S("BaseURL"),
             RoleNumber = u.S("roll"), Photo = r.Url("~/files/prize.png"), Address = u.S("address"), DOB = dob.HasValue ? Dmy(dob.Value) : "", LogOut = 1, ForceLogOut = u.I("forceLogout"),
