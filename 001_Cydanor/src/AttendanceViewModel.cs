@@ -93,6 +93,8 @@ namespace Cydanor
             }
             catch (Exception)
             {
+                ProgressDialog.HideProgress();
+                await Utilities.ShowOkAlertAsync("Unable to load attendance. Please try again.");
             }
             finally
             {
