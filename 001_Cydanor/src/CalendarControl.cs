@@ -46,7 +46,7 @@ namespace Cydanor
             };
             ItemsStackLayout = itemsStackLayout;
             ScrollView.Content = ItemsStackLayout;
-            Children.Add(ItemsStackLayout);
+            Children.Add(ScrollView);
 
             SelectedCommand = new Command<object>(item =>
             {
@@ -137,7 +137,10 @@ namespace Cydanor
             foreach (var item in ItemsSource)
             {
                 var view = GetItemView(item);
-                ItemsStackLayout.Children.Add(view);
+                if (view != null)
+                {
+                    ItemsStackLayout.Children.Add(view);
+                }
             }
 
             // Picks the first item already flagged IsSelected, or null; the change handler then
