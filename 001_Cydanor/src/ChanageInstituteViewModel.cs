@@ -121,6 +121,8 @@ namespace Cydanor
                 Utilities.ShowOkAlert("Please select valid instiute");
                 return;
             }
+            try
+            {
             var request = new ValidateUserRequest();
             // The cast throws if InstanceId holds no value.
             request.InstanceId = (long)this.SelectedInstitute.InstanceId;
@@ -151,6 +153,12 @@ namespace Cydanor
                 {
                     Utilities.ShowOkAlert("Please select valid instiute");
                 }
+            }
+            }
+            catch (Exception ex)
+            {
+                Logger.SendErrorLog(ex);
+                Utilities.ShowOkAlert("Unable to change institute. Please try again.");
             }
         }
         #endregion
