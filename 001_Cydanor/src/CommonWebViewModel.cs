@@ -132,7 +132,7 @@ namespace Cydanor
         {
             try
             {
-                // Shows the progress overlay. This method does not clear the flag itself; the view
+                // Shows the progress overlay. On success this method does not clear the flag itself; the view
                 // model is handed to SavePictureToDisk below.
                 IsDownloading = true;
                 String fileName = url.Split('/').Last();
@@ -142,6 +142,7 @@ namespace Cydanor
             }
             catch (Exception ex)
             {
+                IsDownloading = false;
                 Logger.SendErrorLog(ex);
             }
         }
