@@ -31,6 +31,8 @@ namespace Cydanor
 
         private async void DownloadImageFromUrl(string url)
         {
+            try
+            {
             var PaymentUrl = (BindingContext as CommonWebViewModel).PaymentUrl;
 
             // Case-sensitive substring match anywhere in the URL: ".PDF" does not match, and any
@@ -38,6 +40,11 @@ namespace Cydanor
             if (url.Contains(".png") || url.Contains(".pdf") || url.Contains(".jpg") || url.Contains(".jpeg") || url.Contains(".pjpeg") || url.Contains(".gif") || url.Contains(".docx") || url.Contains(".doc") || url.Contains(".xlsx") || url.Contains(".xls") || url.Contains(".txt") || url.Contains(".ppt") || url.Contains(".pptx"))
             {
                 await (BindingContext as CommonWebViewModel).DownloadDocumentCommandExecute(url);
+            }
+            }
+            catch (Exception ex)
+            {
+                Logger.SendErrorLog(ex);
             }
         }
 
