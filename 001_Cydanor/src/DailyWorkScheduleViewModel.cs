@@ -118,6 +118,8 @@ namespace Cydanor
                 DateOfWorkSchedule = currentDate.ToString("dd MMM yyyy");
                 if (!NetworkProvider.IsAvailable())
                 {
+                    HasRecords = false;
+                    DailWorkScedulListToday = new ObservableCollection<DailyWorkSchedual>();
                     await Utilities.ShowOkAlertAsync("The Internet connection appears to be offline.");
                     return;
                 }
@@ -142,6 +144,8 @@ namespace Cydanor
                 }
                 else
                 {
+                    HasRecords = false;
+                    DailWorkScedulListToday = new ObservableCollection<DailyWorkSchedual>();
                     await Utilities.ShowOkAlertAsync("No Daily Activity found.");
                     return;
                 }
