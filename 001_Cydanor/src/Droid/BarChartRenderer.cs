@@ -101,7 +101,7 @@ namespace Cydanor.Droid
                         models.Add(new BarModel() { Value = 0, Legend = currentobject.Subject });
                     }
                     else
-                        models.Add(new BarModel() { Value = float.Parse(currentobject.Marks), Legend = currentobject.Subject });
+                        models.Add(new BarModel() { Value = float.Parse(currentobject.Marks, System.Globalization.CultureInfo.InvariantCulture), Legend = currentobject.Subject });
 
                 }
                   
