@@ -130,7 +130,14 @@ namespace Cydanor.Droid
             }
 
             System.Console.WriteLine(Environment.NewLine + "Download finished!");
-            _semaphore.Release();
+            try
+            {
+                _semaphore.Release();
+            }
+            catch (ObjectDisposedException)
+            {
+                // The waiting call has already timed out and disposed the semaphore.
+            }
         }
 
 
