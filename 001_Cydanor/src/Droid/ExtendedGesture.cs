@@ -35,8 +35,11 @@ namespace Cydanor.Droid
             }
  
 
-            // Every later event, moves included, is compared with the start point, so one drag can
-            // raise several swipes.
+            // Only the up event is compared with the start point, so one drag raises at most one
+            // swipe.
+            if (e.ActionMasked != MotionEventActions.Up) {
+                return base.OnTouchEvent(e);
+            }
             X2 = e.GetX();
             Y2 = e.GetY();
 
@@ -46,7 +49,7 @@ namespace Cydanor.Droid
             var deltaXAbs = Math.Abs(deltaX);
             var deltaYAbs = Math.Abs(deltaY);
 
-            // The larger distance picks the axis, and a tie counts as vertical. Screen Y grows
+            // The larger distance picks the axis, and a tie counts as vertical unless nothing moved. Screen Y grows
             // downward, so Y1 > Y2 means the finger moved up.
             if (deltaXAbs > deltaYAbs)
             {
@@ -59,7 +62,7 @@ namespace Cydanor.Droid
                     SwipeableImage.RaiseSwipedRight();
                 }
             }
-            else
+            else if (deltaYAbs > 0)
             {
                 if (Y1 > Y2)
                 {
