@@ -59,8 +59,8 @@ namespace Cydanor.Droid
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {
             var supportVidLayoutParams = _videoSurface.LayoutParameters;
-            supportVidLayoutParams.Height = heightMeasureSpec;
-            supportVidLayoutParams.Width = widthMeasureSpec;
+            supportVidLayoutParams.Height = Android.Views.View.MeasureSpec.GetSize(heightMeasureSpec);
+            supportVidLayoutParams.Width = Android.Views.View.MeasureSpec.GetSize(widthMeasureSpec);
             _videoSurface.LayoutParameters = supportVidLayoutParams;
             base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
         }
