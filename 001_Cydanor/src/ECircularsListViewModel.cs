@@ -170,7 +170,7 @@ namespace Cydanor
                         // Selecting index 0 filters to the first month straight away.
                         SelectedmonthIndex = 0;
                         var monthmodel = ListOfECirculars.FirstOrDefault();
-                        int total = ListOfECirculars.Count;
+                        int total = TempLatestList.Count;
                         // Uses EnableMonth from the first item for the whole list: with 12
                         // circulars and EnableMonth 6, 12 > 6 shows the month view; EnableMonth 0
                         // always hides it. The count is the full list, taken before the filter
