@@ -336,7 +336,8 @@ namespace Cydanor
             }
             catch (Exception)
             {
-
+                IsDownloading = false;
+                await Utilities.ShowOkAlertAsync("Unable to download the document. Please try again.");
             }
         }
         #endregion
