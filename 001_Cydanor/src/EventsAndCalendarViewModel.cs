@@ -30,6 +30,7 @@ namespace Cydanor
         int _selectedMonthIndex;
         int _selectedYearIndex;
         string _selectedMonthName;
+        int _monthRequest;
 
         Command _getPreviousMonthCommand;
         Command _getNextMonthCommand;
@@ -219,9 +220,12 @@ namespace Cydanor
             // about 45.83 wide.
             CellWidthDay = cellWidth - 0.6 - 5;
             SelectedMonthName = dt.ToString("Y");
+            int request = ++_monthRequest;
             // LoadData fetches only while EventListData is empty. Later month changes reuse the
             // list already loaded.
             await LoadData();
+            if (request != _monthRequest)
+                return;
             var lstDatesEvents = new ObservableCollection<EventMst>();
             DateTime fd1 = new DateTime(dt.Year, dt.Month, 1);
             int offset1 = 0;
@@ -329,8 +333,8 @@ namespace Cydanor
             try
             {
                 // When a session event is set, the calendar jumps to that event's month and year.
-                // The constructor calls GetMonthFromDate without awaiting it, so that call's work
-                // after LoadData can finish after this one.
+                // The constructor calls GetMonthFromDate without awaiting it; only the most recent
+                // GetMonthFromDate call builds the grid after LoadData.
                 if (Session.Instance.SelectedEvent != null)
                 {
                     DateTime dt = Session.Instance.SelectedEvent.Date;
