@@ -44,7 +44,7 @@ namespace Cydanor
             get => _selectedYearIndex;
             set
             {
-                _selectedYearIndex = value;
+                _selectedYearIndex = value == -1 ? 0 : value;
                 OnPropertyChanged("SelectedYearIndex");
                 // YearList is empty until LoadData fills it, so a selection made before then sets
                 // only the index.
@@ -284,12 +284,16 @@ namespace Cydanor
                 {
                     if (response.Status == 200)
                     {
-                        // A 200 response with no entries leaves the previous FeeCalenderList and
-                        // IsListVisible as they were.
+                        // A 200 response with no entries clears FeeCalenderList and hides the list.
                         if (response.Data != null && response.Data.Count() > 0)
                         {
                             FeeCalenderList = new ObservableCollection<FeedCalender>(response.Data);
                             IsListVisible = true;
+                        }
+                        else
+                        {
+                            FeeCalenderList = new ObservableCollection<FeedCalender>();
+                            IsListVisible = false;
                         }
                     }
                     else
