@@ -167,6 +167,10 @@ namespace Cydanor
                         // Class and section data depend on AcademicYearID, so it must be set on
                         // the line above before this call reads it.
                         GetClassSection();
+                        this.TermId = 0;
+                        this.TypeId = 0;
+                        this.ClassID = 0;
+                        this.SecId = 0;
                         GetTerm(selectedyear);
                         this.IsTermEnable = true;
                         this.IsTypeLabelVisible = true;
@@ -239,6 +243,7 @@ namespace Cydanor
 
                         // Looks up the same term again by name to get its FeeTermId.
                         TermId = TermsList.Where(x => x.TermName == YearTermList[SelectedYearTermIndex]).ToList().FirstOrDefault().FeeTermId;
+                        TypeId = 0;
 
                         // Fee type names are listed in TypeList order, so SelectedTermTypeIndex
                         // indexes both collections alike.
@@ -490,7 +495,7 @@ namespace Cydanor
                     
                     // Finds the class by ClassID instead of by the class index, then takes the
                     // section at the picker index within that class's sections.
-                    SecId = this.FeeClassSectionList.Where(x => x.InstanceClassificationId == this.ClassID).Select(x => x.Section).ToList().FirstOrDefault().ElementAt(selectedSectionIndex).InstanceSubClassificationId;
+                    SecId = this.FeeClassSectionList.Where(x => x.InstanceClassificationId == this.ClassID).Select(x => x.Section).ToList().FirstOrDefault()?.ElementAt(selectedSectionIndex).InstanceSubClassificationId ?? 0;
                 }
                 else
                 {
