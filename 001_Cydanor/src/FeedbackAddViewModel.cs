@@ -232,16 +232,19 @@ namespace Cydanor
                     Key = "YOUR_FEEDBACK_KEY"
                 };
                 var response = await RepositoryInitiator<IUserRepository>.Instance.InsertFeedBack(objFeedRequest);
-                // Success is judged only by non-null Data; Status is not checked here, and a null
-                // Data closes the dialog with no message.
-                if (response.Data != null)
+                // Success needs non-null Data and Status 200; otherwise the server message is
+                // shown.
+                if (response.Data != null && response.Status == 200)
                 {
                     ProgressDialog.HideProgress();
                     await Utilities.ShowOkAlertAsync("Feedback posted successfully");
                     Navigation.Pop();
                 }
                 else
+                {
                     ProgressDialog.HideProgress();
+                    await Utilities.ShowOkAlertAsync(response.Message);
+                }
             }
             catch (Exception)
             {
