@@ -114,6 +114,7 @@ namespace Cydanor
                     if (res.Status == 200)
                     {
                         ListFeedback = res.Data.ToObservableCollection();
+                        IsListVisible = true;
 
                         foreach (var fd in ListFeedback)
                         {
