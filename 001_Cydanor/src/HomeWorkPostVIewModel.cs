@@ -399,7 +399,7 @@ namespace Cydanor
                 };
 
                 var response = await RepositoryInitiator<IUserRepository>.Instance.HomeWorkStaffGet(request);
-                if (response.Data != null)
+                if (response != null && response.Data != null)
                 {
                     HomeWorkStaffDetails = response.Data.ToObservableCollection();
                     if (HomeWorkStaffDetails != null && HomeWorkStaffDetails.Count > 0)
@@ -441,6 +441,7 @@ namespace Cydanor
             catch (Exception ex)
             {
                 ex.Message.ToString();
+                await Utilities.ShowOkAlertAsync("Error while loading classes. please try again.");
             }
             finally
             {
