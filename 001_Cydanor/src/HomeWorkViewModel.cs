@@ -207,11 +207,11 @@ namespace Cydanor
             try
             {
                 // GlobalInstance returns the same IDownloadDocument every time. Each call to this
-                // method adds another OnDownloadChanged handler to it.
+                // method adds an OnDownloadChanged handler to it and removes it when the download ends.
                 var instance = Xamarin.Forms.DependencyService.Get<IDownloadDocument>(IDependencyFetchTarget.GlobalInstance);
                 ProgressDialog.ShowProgress("Loading...");
                 IsDownloading = true;
-                instance.OnDownloadChanged += (object sender, EventArgs e) =>
+                EventHandler handler = (object sender, EventArgs e) =>
                 {
                     int percentage = (e as DownloadProgressEventArgs).Percent;
 
@@ -233,10 +233,18 @@ namespace Cydanor
                     }
 
                 };
-
-                await instance.SavePictureToDisk(obj.DocumentName);
+                instance.OnDownloadChanged += handler;
+                try
+                {
+                    await instance.SavePictureToDisk(obj.DocumentName);
+                }
+                finally
+                {
+                    instance.OnDownloadChanged -= handler;
+                }
 
                 ProgressDialog.HideProgress();
+                IsDownloading = false;
 
             }
             catch (Exception)
