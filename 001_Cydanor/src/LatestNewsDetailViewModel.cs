@@ -552,8 +552,8 @@ namespace Cydanor
                         IsImageAvailable2 = true;
                         NewsDetailsImage2 = Session.Instance.SelectedNews.Document2;
                     }
-                    // For images, the save name is taken from Document only. The download commands
-                    // use it as the file name.
+                    // For images, DocumentName is taken from Document only. The first image's
+                    // download command uses it as the file name.
                     if (!string.IsNullOrEmpty(Session.Instance.SelectedNews.Document))
                     {
                         DocumentName = Path.Substring(Path.LastIndexOf("/") + 1);
@@ -636,15 +636,17 @@ namespace Cydanor
             }
         }
         /// <summary>
-        /// All four download commands save under DocumentName with SelectedNews.FileExtension; only
-        /// the source path differs.
+        /// The other download commands save under DocumentName with SelectedNews.FileExtension;
+        /// this one and DownloadDocumentCommandExecute2 save under the file name taken from their
+        /// own image.
         /// </summary>
         private async Task DownloadDocumentCommandExecute1()
         {
             try
             {
                 IsDownloading = true;
-                await DependencyService.Get<IDownloadDocument>().SavePictureToDisk(Session.Instance.SelectedNews.Document1, DocumentName, Session.Instance.SelectedNews.FileExtension, this);
+                var document1 = Session.Instance.SelectedNews.Document1;
+                await DependencyService.Get<IDownloadDocument>().SavePictureToDisk(document1, document1.Substring(document1.LastIndexOf("/") + 1), Session.Instance.SelectedNews.FileExtension, this);
                 DownloadText = "View";
             }
             catch (System.Exception error)
@@ -658,7 +660,8 @@ namespace Cydanor
             try
             {
                 IsDownloading = true;
-                await DependencyService.Get<IDownloadDocument>().SavePictureToDisk(Session.Instance.SelectedNews.Document2, DocumentName, Session.Instance.SelectedNews.FileExtension, this);
+                var document2 = Session.Instance.SelectedNews.Document2;
+                await DependencyService.Get<IDownloadDocument>().SavePictureToDisk(document2, document2.Substring(document2.LastIndexOf("/") + 1), Session.Instance.SelectedNews.FileExtension, this);
                 DownloadText = "View";
             }
             catch (System.Exception error)
