@@ -235,6 +235,7 @@ namespace Cydanor
                     // server's message is shown.
                     if (response.Status == 200)
                     {
+                        IsListVisible = true;
                         ListLetestNews = response.Data.ToObservableCollection();
                         // Keeps the same instance, not a copy. Filtered views are always new
                         // collections, so this master list is never narrowed.
