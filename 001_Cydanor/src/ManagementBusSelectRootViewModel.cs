@@ -213,6 +213,7 @@ namespace Cydanor
                         }
                         else
                         {
+                            ListManagementRoute = new ObservableCollection<ManagementRoute>();
                             Utilities.ShowOkAlert(response.Message);
                         }
                     }
