@@ -134,7 +134,7 @@ namespace Cydanor
 				// Cells from the previous source are removed before the new ones are added.
 				parentLayout.Children.Clear();
 				
-				if (newValue != oldValue)
+				if (newValue != null && newValue != oldValue)
 				{
 					// ItemsSource must hold an ObservableCollection<MenuItem>; any other
 					// IEnumerable fails this cast.
