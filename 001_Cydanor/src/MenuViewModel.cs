@@ -865,10 +865,9 @@ namespace Cydanor
                                     MenuBackgroundImage = userDetailData.MenuBackground;
                                 }
 
-                                // A null or malformed photo URL throws here. The exception skips
-                                // the logout, message, birthday and language steps below and is
-                                // logged.
-                                UserPhoto = new UriImageSource() { Uri = new Uri(userDetailData.Photo) };
+                                // A null or malformed photo URL leaves no photo, and the logout,
+                                // message, birthday and language steps below still run.
+                                UserPhoto = Uri.TryCreate(userDetailData.Photo, UriKind.Absolute, out Uri photoUri) ? new UriImageSource() { Uri = photoUri } : null;
 
                                 // A forced logout swaps the root page, but the steps after it
                                 // still run on this view model.
