@@ -371,6 +371,8 @@ namespace Cydanor
             }
             catch (System.Exception ex)
             {
+                Logger.SendErrorLog(ex);
+                await Utilities.ShowOkAlertAsync("Unable to log out. Please try again.");
             }
         }
         private async Task EditCommandExecute()
@@ -422,9 +424,9 @@ namespace Cydanor
         /// </summary>
         private async Task SetOrRemoveUserDeviceDetails(DeviceInfoApiType reqApiType)
         {
-            // The version is read from the Android package info. It is stored in the session and
+            // The version is read from the app's package info. It is stored in the session and
             // sent with the request.
-            string AppVersionName = Android.App.Application.Context.PackageManager.GetPackageInfo(Android.App.Application.Context.PackageName, 0).VersionName;
+            string AppVersionName = Xamarin.Essentials.VersionTracking.CurrentVersion;
 
             Session.Instance.VersionNumber = AppVersionName;
             UserDeviceDetailRequest req = new UserDeviceDetailRequest()
