@@ -186,6 +186,7 @@ namespace Cydanor
             }
             catch (Exception ex)
             {
+                IsDownloading = false;
                 Logger.SendErrorLog(ex);
             }
         }
