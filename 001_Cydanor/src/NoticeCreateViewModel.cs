@@ -405,11 +405,13 @@ namespace Cydanor
                     return;
                 }
 
+                bool clearEdited = false;
                 try
                 {
                     //Here i checked for view page (post or update)
                     if (!string.IsNullOrWhiteSpace(Session.Instance.ENoticeID) && Session.Instance.ENoticeID != "0")
                     {
+                        clearEdited = true;
                         Navigation.Push(ViewFactory.CreatePage<NoticePostForViewModel>());
                         return;
                     }
@@ -472,6 +474,7 @@ namespace Cydanor
                             var objManageENotice = response.Data.FirstOrDefault();
 
                             Session.Instance.ENoticeID = Convert.ToString(objManageENotice.ENoticeId);
+                            clearEdited = true;
 
                             await Utilities.ShowOkAlertAsync(objManageENotice.Description);
 
@@ -499,9 +502,10 @@ namespace Cydanor
                 }
                 finally
                 {
-                    // The edited notice is cleared after every attempt, success or not, so a retry
-                    // is posted as a new notice with ENoticeId "0".
-                    Session.Instance.ViewPostNotice = null;
+                    // The edited notice is cleared only after a successful post, so a retry still
+                    // updates the same notice.
+                    if (clearEdited)
+                        Session.Instance.ViewPostNotice = null;
                 }
             }
             catch (Exception ex)
