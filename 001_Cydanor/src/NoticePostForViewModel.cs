@@ -206,8 +206,8 @@ namespace Cydanor
             noticePostTargetRequest.ForAll = "False";
           noticePostTargetRequest.IsSMS = this.IsSms;
           string str = string.Empty;
-          // When the recipient list is null this loop throws; only the catch below ends the send
-          // in that case, returning false.
+          // When the recipient list is null the loop is skipped and no IDs are collected.
+          if (this.NoticePostDataList != null)
           foreach (NoticePostData noticePostData in (Collection<NoticePostData>) this.NoticePostDataList)
           {
             if (noticePostData.IsSelected)
