@@ -101,10 +101,12 @@ namespace Cydanor
 						if (Convert.ToInt32(SelectedExam.ShowConductedDetails) == 0)
 						{
 							IsConductedDateVisible = false;
+							IsConductedDateEnable = true;
 						}
 						else if (Convert.ToInt32(SelectedExam.ShowConductedDetails) == 1)
 						{
 							IsConductedDateVisible = true;
+							IsConductedDateEnable = true;
 						}
 						else if (Convert.ToInt32(SelectedExam.ShowConductedDetails) == 2)
 						{
@@ -367,9 +369,9 @@ namespace Cydanor
 					SelectedSubjectforstaff = ListSubject.ElementAt(_SectionSubjectIndex);
 					IDForExamPosting.SubjectId = SelectedSubjectforstaff.SubjectId;
 					IDForExamPosting.SelectedSubject = SelectedSubjectforstaff.SubjectName;
-					// Exams load off the calling thread. The result arrives later and sets
-					// ExamList and SelectedExamIndex from that background task.
-					Task.Run(() => { BindExamData(); });
+					// Exams load asynchronously on the UI thread. The result arrives later and
+					// sets ExamList and SelectedExamIndex there.
+					Device.BeginInvokeOnMainThread(() => { BindExamData(); });
 				}
 				else
 				{
@@ -588,7 +590,12 @@ namespace Cydanor
 				Utilities.ShowOkAlert("Please contact administrator for exam setting.");
 				return;
 			}
-			else if (Convert.ToInt32(MinMark) > Convert.ToInt32(MaxMark) && IsConductedDateVisible)
+			else if (!int.TryParse(MinMark, out int minValue) || !int.TryParse(MaxMark, out int maxValue))
+			{
+				Utilities.ShowOkAlert("Enter valid marks.");
+				return;
+			}
+			else if (minValue > maxValue && IsConductedDateVisible)
 			{
 				Utilities.ShowOkAlert("Maximum Marks should be greater than Pass Marks.");
 				return;
