@@ -692,7 +692,7 @@ namespace Cydanor
 
         /// <summary>
         /// This does nothing when the album has exactly one photo. Each tick, every 2000 ms,
-        /// advances one photo. Each call adds the handler to the current timer again. Stopping
+        /// advances one photo. The handler is subscribed to the current timer only once. Stopping
         /// replaces the timer, which drops all earlier subscriptions.
         /// </summary>
         private void CountDown()
@@ -704,6 +704,7 @@ namespace Cydanor
                 IsPlay = false;
                 IsStop = true;
                 timer.Interval = 2000;
+                timer.Elapsed -= OnTimedEvent;
                 timer.Elapsed += OnTimedEvent;
                 // Enable TIMER  
                 timer.Enabled = true;
@@ -711,14 +712,14 @@ namespace Cydanor
         }
 
         /// <summary>
-        /// System.Timers raises Elapsed on a thread-pool thread, so this handler, and the property
-        /// changes it causes, run off the UI thread.
+        /// System.Timers raises Elapsed on a thread-pool thread, so this handler passes the step to
+        /// the UI thread, where the property changes it causes run.
         /// </summary>
         private void OnTimedEvent(Object source, ElapsedEventArgs e)
         {
             try
             {
-                NextPhotoTapCommand.Execute(null);
+                Device.BeginInvokeOnMainThread(() => NextPhotoTapCommand.Execute(null));
             }
             catch (Exception)
             {
