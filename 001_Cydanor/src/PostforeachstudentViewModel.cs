@@ -172,6 +172,8 @@ namespace Cydanor
             {
                 // Errors are logged and do not move the cursor.
                 Logger.SendErrorLog(Ex);
+                ProgressDialog.HideProgress();
+                await Utilities.ShowOkAlertAsync("Something went wrong. Please try again.");
             }
         }
 
