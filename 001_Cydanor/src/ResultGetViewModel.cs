@@ -69,6 +69,11 @@ namespace Cydanor
                         // previous class is not kept.
                         SelectedResultSectionIndex = 0;
                     }
+                    else
+                    {
+                        ResultSectionStringList = new ObservableCollection<string>() { "Select Section" };
+                        SelectedResultSectionIndex = 0;
+                    }
                 }
                 else
                 {
@@ -140,6 +145,11 @@ namespace Cydanor
                         this.ResultExamStringList.Insert(0, "Select Exam");
                         // Resets the exam picker to its placeholder after the exam list is
                         // replaced.
+                        SelectedResultExamIndex = 0;
+                    }
+                    else
+                    {
+                        ResultExamStringList = new ObservableCollection<string>() { "Select Exam" };
                         SelectedResultExamIndex = 0;
                     }
                 }
