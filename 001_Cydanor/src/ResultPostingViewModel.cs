@@ -110,6 +110,10 @@ namespace Cydanor
 			// The command parameter is passed to the server as an Int16. Text that isn't numeric
 			// throws here, before anything is sent.
 			int buttonBackColor = Convert.ToInt16(buttonPress);
+			if (StudentList == null)
+			{
+				return;
+			}
 			List<ExamMark> markList = new List<ExamMark>();
 			foreach (StudendMarkDetail items in StudentList)
 			{
