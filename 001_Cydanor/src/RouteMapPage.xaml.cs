@@ -296,8 +296,10 @@ namespace Cydanor
 
         protected override void OnDisappearing()
         {
-            // The polling timer is stopped here, but the gpsUpdate subscription is not removed.
+            // The polling timer is stopped here, and the gpsUpdate subscription is removed.
             RouteMapViewModel.timer?.Stop();
+
+            MessagingCenter.Unsubscribe<RouteMapViewModel>(this, "gpsUpdate");
 
             base.OnDisappearing();
         }
