@@ -43,7 +43,7 @@ namespace Cydanor
 
                 // Each "gpsUpdate" message from the view model moves the bus pin to the first
                 // management detail's coordinates. Handling it needs ListManagementDetails to hold
-                // at least one item. No matching unsubscribe appears on this page.
+                // at least one item. OnDisappearing removes this subscription.
                 MessagingCenter.Subscribe<RouteMapPageManagementViewModel>(this, "gpsUpdate", (sender) =>
                 {
                     ManagementDetails objManagementDetails = (ManagementDetails)sender.ListManagementDetails[0];
@@ -218,6 +218,8 @@ namespace Cydanor
                 // The destination is the device's last known location rather than a live fix. It
                 // can be null when the device has no cached fix.
                 Xamarin.Essentials.Location location = await Xamarin.Essentials.Geolocation.GetLastKnownLocationAsync();
+                if (location == null)
+                    return;
                 DestinationPin.Position = new Position(location.Latitude, location.Longitude);
                 GoogleMap.Pins.Add(DestinationPin);
 
@@ -285,6 +287,7 @@ namespace Cydanor
             // Stops the shared polling timer while the page is hidden. OnAppearing starts it
             // again.
             RouteMapPageManagementViewModel.timer?.Stop();
+            MessagingCenter.Unsubscribe<RouteMapPageManagementViewModel>(this, "gpsUpdate");
             base.OnDisappearing();
         }
     }
