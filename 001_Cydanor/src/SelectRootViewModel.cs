@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Globalization;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
@@ -486,7 +487,7 @@ namespace Cydanor
             if (timer != null)
             {
                 // A timer is already held, so there is nothing to start. A timer stopped after a
-                // failed post is also still held here, so this call will not restart it.
+                // failed post is released, so this call creates a new one.
                 return;
             }
             //Twenty seconds I think will be fine
@@ -526,13 +527,17 @@ namespace Cydanor
             }
 
 
-            // If the post returns null (no network, no GPS fix or an error), the timer is stopped,
-            // but the reference is kept.
+            // If the post returns null (no network, no GPS fix or an error), the timer is stopped
+            // and released, so the next startTimerMethod call creates a fresh one.
             var driverResponse = await PostDriverLocation(false);
 
             if (driverResponse == null)
             {
                 (sender as Timer).Stop();
+                if (timer == sender)
+                {
+                    timer = null;
+                }
             }
 
         }
@@ -793,10 +798,8 @@ namespace Cydanor
                     ProgressDialog.ShowProgress("Loading...");
                     var isLocation = await CurrentLocation();
 
-                    // Convert.ToInt32 rounds to the nearest whole number, with halves going to the
-                    // even number. Any coordinate from -0.5 to 0.5 becomes 0 and is rejected. For
-                    // example, a latitude of 0.4 is dropped, while 0.6 rounds to 1 and passes.
-                    if (!isLocation || Convert.ToInt32(Latitude) == 0 || Convert.ToInt32(Longitude) == 0)
+                    // A position of exactly 0,0 is treated as missing and is rejected.
+                    if (!isLocation || (Latitude == 0 && Longitude == 0))
                     {
                         return null;
                     }
@@ -814,11 +817,11 @@ namespace Cydanor
                     // BusList[SelectedBusName] includes the placeholder at index 0, so
                     // SelectedBusName must be 1 or more.
                     driverRootRequest.BusId = objBus.Where(x => x.BusNumber.Equals(this.BusList[this.SelectedBusName], StringComparison.CurrentCultureIgnoreCase)).FirstOrDefault().BusId;
-                    // Each coordinate's ToString uses the current culture, so the decimal
-                    // separator depends on the device locale.
-                    driverRootRequest.GPSCoordinates = this.Latitude.ToString() + "," + this.Longitude.ToString();
-                    driverRootRequest.Latitude = this.Latitude.ToString();
-                    driverRootRequest.Longitude = this.Longitude.ToString();
+                    // Each coordinate's ToString uses the invariant culture, so the decimal
+                    // separator is always a point.
+                    driverRootRequest.GPSCoordinates = this.Latitude.ToString(CultureInfo.InvariantCulture) + "," + this.Longitude.ToString(CultureInfo.InvariantCulture);
+                    driverRootRequest.Latitude = this.Latitude.ToString(CultureInfo.InvariantCulture);
+                    driverRootRequest.Longitude = this.Longitude.ToString(CultureInfo.InvariantCulture);
 
                     if (isButtonClick)
                     {
