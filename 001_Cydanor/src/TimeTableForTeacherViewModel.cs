@@ -565,7 +565,7 @@ namespace Cydanor
 
                         TimetableGetStudentDataList = new ObservableCollection<TimetableGetStaffData>(response.Data);
 
-                        StudentPeriodsList = new ObservableCollection<PeriodDetails>(response.Data?.Where(s => s.dayid == dayID).FirstOrDefault().Periods);
+                        StudentPeriodsList = new ObservableCollection<PeriodDetails>(response.Data?.Where(s => s.dayid == dayID).FirstOrDefault()?.Periods ?? new List<PeriodDetails>());
 
                         if (StudentPeriodsList != null && StudentPeriodsList.Count == 0)
                         {
