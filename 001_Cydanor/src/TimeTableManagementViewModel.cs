@@ -580,7 +580,7 @@ namespace Cydanor
 				{
 					IsStudentGrid = false;
                     IsStudentList = false;
-                    SelectedClass = ClassList.ElementAt(SelectedClassIndex);
+                    SelectedClass = ClassList?.ElementAtOrDefault(SelectedClassIndex);
                     if (SectionList != null)
                         SectionList.Clear();
                     if (PeriodsList != null)
@@ -1188,6 +1188,8 @@ namespace Cydanor
 		/// </summary>
 		async void StudentSubmitClicked()
 		{
+			try
+			{
             if (!NetworkProvider.IsAvailable())
             {
                 await Utilities.ShowOkAlertAsync("The Internet connection appears to be offline.");
@@ -1256,7 +1258,11 @@ namespace Cydanor
 
 				}
 			}
-
+			}
+			catch (Exception ex)
+			{
+				Logger.SendErrorLog(ex);
+			}
 		}
 
 		/// <summary>
