@@ -58,9 +58,8 @@ namespace Cydanor
             set
             {
                 _VideoselectedIndex = value;
-                // Index 0 never updates SelectedVideoType, so selecting the first entry by index
-                // keeps the previous selection.
-                if (value > 0 && VideoList != null && VideoList.Any())
+                // Any non-negative index updates SelectedVideoType from VideoList.
+                if (value >= 0 && VideoList != null && VideoList.Any())
                 {
                     SelectedVideoType = VideoList.ElementAt(_VideoselectedIndex);
                 }
