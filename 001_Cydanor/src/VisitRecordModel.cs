@@ -127,11 +127,13 @@ namespace Cydanor
                     return;
                 }
                 ProgressDialog.ShowProgress("Loading...");
+                CurrentLat = 0;
+                CurrentLong = 0;
                 await GetLatLong();
                 // Zero in either coordinate counts as "no position". GetLatLong leaves both at
                 // zero when it opens settings, is refused permission or throws, so nothing is
-                // sent. Values are never reset, so a later submit can reuse coordinates from an
-                // earlier one.
+                // sent. Values are reset before each attempt, so a later submit cannot reuse
+                // coordinates from an earlier one.
                 if (CurrentLat != 0 && CurrentLong != 0)
                 {
                     BaseResponse response = await RepositoryInitiator<IUserRepository>.Instance.VisitLocationDetail(
@@ -213,12 +215,18 @@ namespace Cydanor
                             // out after 10000 ms, which is 10 seconds.
                             locator.DesiredAccuracy = 100;
                             await locator.StartListeningAsync(1000, 1000.0, false);
-                            var position = await locator.GetPositionAsync(10000);
-                            // Stopping here keeps IsListening false, so the next submit can take a
-                            // fresh fix.
-                            await locator.StopListeningAsync();
-                            CurrentLat = position.Latitude;
-                            CurrentLong = position.Longitude;
+                            try
+                            {
+                                var position = await locator.GetPositionAsync(10000);
+                                CurrentLat = position.Latitude;
+                                CurrentLong = position.Longitude;
+                            }
+                            finally
+                            {
+                                // Stopping here keeps IsListening false, so the next submit can take a
+                                // fresh fix.
+                                await locator.StopListeningAsync();
+                            }
                         }
                     }
                     else
