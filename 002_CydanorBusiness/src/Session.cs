@@ -12,12 +12,12 @@ namespace Cydanor.Business
     public class Session
     {
         /// <summary>
-        /// Maps the day to Sunday=1 through Saturday=7. The name comes from ToString("dddd"), which
-        /// follows the current culture. Any name that matches no branch returns 1.
+        /// Maps the day to Sunday=1 through Saturday=7. The name comes from DayOfWeek, which
+        /// does not follow the current culture. Any name that matches no branch returns 1.
         /// </summary>
         public static int CurrentDayName()
         {
-            string day = DateTime.Now.ToString("dddd");
+            string day = DateTime.Now.DayOfWeek.ToString();
             if (day == "Sunday")
             {
                 return 1;
