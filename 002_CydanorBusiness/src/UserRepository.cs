@@ -4,6 +4,8 @@ using System.Threading.Tasks;
 using Cydanor.Business.ServiceCenter.Request;
 using Newtonsoft.Json;
 using System.Net.Http;
+using System.Net;
+using System.Globalization;
 
 using Cydanor.Business.ServiceCenter.Response;
 
@@ -199,14 +201,14 @@ namespace Cydanor.Business
         }
 
         /// <summary>
-        /// Subject and Feedback travel in the query string, unencoded, as well as in the posted
-        /// body. Free text containing '&amp;' or '=' splits into extra parameters on the server
+        /// Subject and Feedback travel in the query string, URL-encoded, as well as in the posted
+        /// body. Free text containing '&amp;' or '=' stays inside its own parameter on the server
         /// side.
         /// </summary>
         public async Task<FeedbackResponse> InsertFeedBack(FeedBackPostRequest request)
         {
             var json = await client.CreatePostRequest<FeedbackResponse>("Feedback" + "/" + "PostFeedback" + "?UserId=" + request.UserId + 
-                               "&CategoryId=" + request.CategoryId +"&Subject="+request.Subject +"&Feedback="+request.FeedbackName+ "&Key=" + request.Key+"&LanguageCode="+Session.Instance.Language,request);
+                               "&CategoryId=" + request.CategoryId +"&Subject="+WebUtility.UrlEncode(request.Subject) +"&Feedback="+WebUtility.UrlEncode(request.FeedbackName)+ "&Key=" + request.Key+"&LanguageCode="+Session.Instance.Language,request);
             return json;
            
         }
@@ -247,10 +249,10 @@ namespace Cydanor.Business
         public async Task<FeedbackReplayResponse> FeedbackReplayPost(FeedbackPostReplayRequest request)
         {
 
-            // Message is user text placed unencoded in the query string, so the same precondition
-            // as for feedback applies.
+            // Message is user text placed URL-encoded in the query string, in the same way as
+            // for feedback.
             var json = await client.CreatePostRequest<FeedbackReplayResponse>("Feedback/PostFeedbackReply?UserId=" + request.UserId + 
-                              "&FeedbackId=" + request.FeedbackId + "&Message=" + request.Message + "&Key=" + request.Key+"&LanguageCode="+Session.Instance.Language, request);
+                              "&FeedbackId=" + request.FeedbackId + "&Message=" + WebUtility.UrlEncode(request.Message) + "&Key=" + request.Key+"&LanguageCode="+Session.Instance.Language, request);
             return json;
            
         }
@@ -273,7 +275,7 @@ namespace Cydanor.Business
         public async Task<HomeWorkStaffResponse> HomeWorkStaffpost(HomeWorkStaffPostRequest request)
         {
             var json = await client.CreatePostRequest<HomeWorkStaffResponse>("FacultyHW" + "/" + "PostHomeWork" + "?UserId=" + request.UserId +
-                             "&SubjectId=" + request.SubjectId + "&Msg=" + request.Msg + "&Key=" + request.Key + "&LanguageCode=" + Session.Instance.Language, request);
+                             "&SubjectId=" + request.SubjectId + "&Msg=" + WebUtility.UrlEncode(request.Msg) + "&Key=" + request.Key + "&LanguageCode=" + Session.Instance.Language, request);
             return json;
           
         }
@@ -387,8 +389,8 @@ namespace Cydanor.Business
             // Every notice field goes in the query string and the body is an empty string. Doc, if
             // it holds file content, is limited by the maximum URL length. SDate and EDate are
             // appended with their own ToString output.
-            var json = await client.CreatePostRequest<NoticePostResponse>("ENotices/PostNotice?ID=" + Session.Instance.SelectedInstitute.InstanceId +"&TypeId="+request.NoticeTypeId+"&Sub="+request.Sub 
-                            +"&Desc="+request.Desc+"&Doc="+request.Doc+"&SDate="+request.SDate+"&EDate="+request.EDate+ "&UserID="+Session.Instance.UserId + "&ENoticeId=" + request.ENoticeId + "&FileName=" + request.FileName
+            var json = await client.CreatePostRequest<NoticePostResponse>("ENotices/PostNotice?ID=" + Session.Instance.SelectedInstitute.InstanceId +"&TypeId="+request.NoticeTypeId+"&Sub="+WebUtility.UrlEncode(request.Sub) 
+                            +"&Desc="+WebUtility.UrlEncode(request.Desc)+"&Doc="+WebUtility.UrlEncode(request.Doc)+"&SDate="+request.SDate+"&EDate="+request.EDate+ "&UserID="+Session.Instance.UserId + "&ENoticeId=" + request.ENoticeId + "&FileName=" + WebUtility.UrlEncode(request.FileName)
                                      +"&LanguageCode=" + Session.Instance.Language,string.Empty);
 
             return json;
@@ -442,13 +444,12 @@ namespace Cydanor.Business
        
 
         /// <summary>
-        /// The "/" in a custom .NET date format is the current culture's date separator. Example: 5
-        /// March 2024 gives "03/05/2024" under an invariant-like culture, but "03.05.2024" where
-        /// the separator is '.'.
+        /// The "/" in a custom .NET date format is the culture's date separator, and the invariant
+        /// culture is used here. Example: 5 March 2024 always gives "03/05/2024".
         /// </summary>
         public async Task<DailyWorkSchedualResponce> GetDailyWorkSchedual(DateTime ObjDate )
         {
-            string Format = ObjDate.ToString("MM/dd/yyyy");
+            string Format = ObjDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             var json = await client.CreateGetResponse<DailyWorkSchedualResponce>("WorkDetails?InstanceID=" + Session.Instance.SelectedInstitute.InstanceId + "&UserID=" + Session.Instance.UserId + "&WorkDate="+Format
                                    +"&LanguageCode=" + Session.Instance.Language);
 
@@ -469,10 +470,10 @@ namespace Cydanor.Business
 
         public async Task<PostforallstudentResponse> PostActivityForAllStudentResponse(PostforallstudentRequest request)
         {
-            // Every field, including free-text Details, travels unencoded in the query string with
-            // an empty body.
+            // Every field travels in the query string with an empty body; free-text Details is
+            // URL-encoded.
             var json = await client.CreatePostRequest<PostforallstudentResponse>("WorkSchedule/InsertDailyWorkSchedule?id="+request.Id+"&UserId="+ request.UserId+"&ClassID="+request.ClassID
-                               +"&SectionId="+request.SectionId+"&SubjectId="+request.SubjectId+"&ActivityID="+request.ActivityID+"&WorkDate="+request.WorkDate+"&Details="+request.Details+"&Key="+request.Key+"&LanguageCode=" + Session.Instance.Language,string.Empty);
+                               +"&SectionId="+request.SectionId+"&SubjectId="+request.SubjectId+"&ActivityID="+request.ActivityID+"&WorkDate="+request.WorkDate+"&Details="+WebUtility.UrlEncode(request.Details)+"&Key="+request.Key+"&LanguageCode=" + Session.Instance.Language,string.Empty);
             return json;
         }
 
@@ -493,11 +494,11 @@ namespace Cydanor.Business
         {
            
 
-            // Details and Comments are free text placed unencoded in the query string. The body is
+            // Details and Comments are free text placed URL-encoded in the query string. The body is
             // empty.
             var json = await client.CreatePostRequest<PostActivityForIndividualStudentResponse>("WorkSchedule/InsertDailyWorkStudentSchedule?id="+request.id+"&ClassID="+request.ClassID
                           +"&SectionId="+request.SectionId+"&SubjectId="+request.SubjectId+"&ActivityID="+request.ActivityID+"&WorkDate="+request.WorkDate
-                          +"&StudentID="+request.StudentID+"&Details="+request.Details+"&Key="+request.Key+"&CreatedBy="+request.CreatedBy+"&Comments="+request.Comments+"&LanguageCode=" + Session.Instance.Language,string.Empty);
+                          +"&StudentID="+request.StudentID+"&Details="+WebUtility.UrlEncode(request.Details)+"&Key="+request.Key+"&CreatedBy="+request.CreatedBy+"&Comments="+WebUtility.UrlEncode(request.Comments)+"&LanguageCode=" + Session.Instance.Language,string.Empty);
            
 
             return json;
@@ -783,14 +784,13 @@ namespace Cydanor.Business
 
 
             // The institute id is sent twice, as Id and InsID. Latitude and Longitude use
-            // double.ToString, which follows the current culture: 12.5 becomes "12,5" under a
-            // culture with a decimal comma. Createdby is always 0.
+            // the invariant culture, so 12.5 is always sent as "12.5". Createdby is always 0.
             var json = await client.CreatePostRequest<BaseResponse>
                        ("VisitDetails/InsertVisitDetails?Id=" 
                        + Session.Instance.SelectedInstitute.InstanceId + "&UserId=" 
                        + Session.Instance.UserId + "&InsID=" + Session.Instance.SelectedInstitute.InstanceId + "&InsName=" + Session.Instance.SelectedInstitute.InstanceName
-                                + "&place=" + Visitplace + "&Purpose=" + Purposeplace + "&Description=" + Descriptionplace + "&Latitude=" + Lat
-                                + "&Longitude=" + Long + "&Location=" + Address + "&DeviceID="+DeviceUDID+"&Createdby=" + 0
+                                + "&place=" + WebUtility.UrlEncode(Visitplace) + "&Purpose=" + WebUtility.UrlEncode(Purposeplace) + "&Description=" + WebUtility.UrlEncode(Descriptionplace) + "&Latitude=" + Lat.ToString(CultureInfo.InvariantCulture)
+                                + "&Longitude=" + Long.ToString(CultureInfo.InvariantCulture) + "&Location=" + WebUtility.UrlEncode(Address) + "&DeviceID="+DeviceUDID+"&Createdby=" + 0
                                 + "&Key=VISIT_DETAILS_KEY"+"&LanguageCode="+Session.Instance.Language, string.Empty);
 
             return json;
@@ -881,9 +881,9 @@ namespace Cydanor.Business
 
          public async Task<SubjectHomeworkResponce> GetSubjectHomework(DateTime ObjDate)
          {
-             // This uses the same culture-dependent "MM/dd/yyyy" formatting as
+             // This uses the same invariant-culture "MM/dd/yyyy" formatting as
              // GetDailyWorkSchedual.
-             string Format = ObjDate.ToString("MM/dd/yyyy");
+             string Format = ObjDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
              var json = await client.CreateGetResponse<SubjectHomeworkResponce>
                         ("HomeWork?id=" + Session.Instance.UserId + "&HomeWorkDate=" + Format
                         + "&LanguageCode=" + Session.Instance.Language);

@@ -146,9 +146,10 @@ public static partial class CampusServer
         }
     }
 
-    // %XX sequences are decoded as UTF-8; anything else (a lone '%', '+') is kept as it is.
+    // '+' is a space and %XX sequences are decoded as UTF-8; anything else (a lone '%') is kept as it is.
     static string Decode(string s)
     {
+        s = s.Replace('+', ' ');
         if (!s.Contains('%')) return s;
         var sb = new StringBuilder();
         var bytes = new List<byte>();
