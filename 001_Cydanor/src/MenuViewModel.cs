@@ -990,7 +990,7 @@ namespace Cydanor
         {
             // The app version name is read from the package on each call and cached in the session
             // for other requests.
-            var AppVersion = Android.App.Application.Context.PackageManager.GetPackageInfo(Android.App.Application.Context.PackageName, 0).VersionName;
+            var AppVersion = Xamarin.Essentials.VersionTracking.CurrentVersion;
             Session.Instance.VersionNumber = AppVersion;
 
             // The same request shape serves login and logout. Only Type changes, so the token,

@@ -110,9 +110,7 @@ namespace Cydanor
             try
             {
                 ProgressDialog.ShowProgress("Loading...");
-                var context = Android.App.Application.Context;
-                var info = context.PackageManager.GetPackageInfo(context.PackageName, 0);
-                var currentVersionNumber = info.VersionName;
+                var currentVersionNumber = Xamarin.Essentials.VersionTracking.CurrentVersion;
                 Session.Instance.UserId = UsersList.ElementAt(indexValue).UserId;
                 DependencyService.Get<IUserPreferences>().SetString("UserId", Session.Instance.UserId.ToString());
                 // A missing FCM token is sent as the literal text "null" rather than as a null

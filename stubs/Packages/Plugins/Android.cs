@@ -1,7 +1,6 @@
 // Stand-in for the few Android (Mono.Android) members the shared, non-Droid files call, and for
-// the Droid head's MainActivity.ShareActivityContext. There is no Android here: the package
-// version is VersionTracking.CurrentVersion, and an activity start prints one line saying which
-// activity was asked for.
+// the Droid head's MainActivity.ShareActivityContext. There is no Android here: an activity start
+// prints one line saying which activity was asked for.
 using System;
 
 namespace Android.App
@@ -16,11 +15,6 @@ namespace Android.Content
 {
     public class Context
     {
-        /// <summary>The app's package id (as in the Droid head's file provider authority).</summary>
-        public string PackageName => "com.cydanor.andriod";
-
-        public Android.Content.PM.PackageManager PackageManager { get; } = new Android.Content.PM.PackageManager();
-
         public void StartActivity(Intent intent)
         {
             Console.WriteLine("opened settings: " + intent.Action);
@@ -49,23 +43,6 @@ namespace Android.Content
     public enum ActivityFlags
     {
         NewTask = 0x10000000
-    }
-}
-
-namespace Android.Content.PM
-{
-    public class PackageManager
-    {
-        public PackageInfo GetPackageInfo(string packageName, int flags)
-        {
-            return new PackageInfo { PackageName = packageName, VersionName = Xamarin.Essentials.VersionTracking.CurrentVersion };
-        }
-    }
-
-    public class PackageInfo
-    {
-        public string PackageName { get; set; }
-        public string VersionName { get; set; }
     }
 }
 

@@ -8,7 +8,7 @@ namespace Xamarin.Essentials
 {
     public static class VersionTracking
     {
-        /// <summary>Setting: the app's version (also the Android package VersionName). Default "1.0".</summary>
+        /// <summary>Setting: the app's version. Default "1.0".</summary>
         public static string CurrentVersion { get; set; } = "1.0";
     }
 
