@@ -618,7 +618,7 @@ namespace Cydanor
         }
 
         /// <summary>
-        /// IsDownloading is set true before the save and is not cleared in this method.
+        /// IsDownloading is set true before the save and is cleared in this method only on failure.
         /// DownloadText changes to "View" only when the save does not throw. Errors are logged and
         /// leave the text as "Download".
         /// </summary>
@@ -632,6 +632,7 @@ namespace Cydanor
             }
             catch (System.Exception error)
             {
+                IsDownloading = false;
                 Logger.SendErrorLog(error);
             }
         }
@@ -651,6 +652,7 @@ namespace Cydanor
             }
             catch (System.Exception error)
             {
+                IsDownloading = false;
                 Logger.SendErrorLog(error);
             }
         }
@@ -666,6 +668,7 @@ namespace Cydanor
             }
             catch (System.Exception error)
             {
+                IsDownloading = false;
                 Logger.SendErrorLog(error);
             }
         }
@@ -683,6 +686,7 @@ namespace Cydanor
             }
             catch (System.Exception error)
             {
+                IsDownloading = false;
                 Logger.SendErrorLog(error);
             }
         }

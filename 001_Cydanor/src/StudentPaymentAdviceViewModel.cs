@@ -218,6 +218,7 @@ namespace Cydanor
             }
             catch (Exception ex)
             {
+                this.IsDownloading = false;
                 Logger.SendErrorLog(ex);
             }
         }

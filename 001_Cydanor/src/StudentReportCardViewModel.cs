@@ -177,6 +177,7 @@ namespace Cydanor
             }
             catch (Exception ex)
             {
+                IsDownloading = false;
                 Logger.SendErrorLog(ex);
             }
         }

@@ -226,6 +226,7 @@ namespace Cydanor
             }
             catch (Exception ex)
             {
+                IsDownloading = false;
                 Logger.SendErrorLog(ex);
             }
         }
