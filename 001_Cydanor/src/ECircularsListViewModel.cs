@@ -155,6 +155,7 @@ namespace Cydanor
                     if (response.Status == 200)
                     {
                         ListOfECirculars = response.Data.ToObservableCollection();
+                        IsListVisible = true;
                         // Both references point to one collection until FilterData replaces
                         // ListOfECirculars, after which TempLatestList still holds every item.
                         TempLatestList = ListOfECirculars;

@@ -276,6 +276,7 @@ namespace Cydanor
                     if (response.Status == 200)
                     {
                         VideoList = response.Data.ToObservableCollection();
+                        IsListVisible = true;
                     }
                     else
                     {
