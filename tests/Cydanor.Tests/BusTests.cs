@@ -41,6 +41,10 @@ namespace Cydanor.Tests
             var fleet = Phone.Run("tap Fleet");
             Assert.Contains("row \"TN 01 AB 1234 | Route 1 Lake View | The PickUp trip has not started yet.\"", fleet);
             Assert.Contains("row \"TN 01 CD 5678 | Route 2 Hill Side | On Trip\"", fleet);
+            // a phone with no position yet still opens the map, with the bus alone
+            Plugin.Geolocator.CrossGeolocator.Fix = null;
+            Assert.Contains("map Bus (12.9877, 80.2266)", Phone.Run("tap Route 2 Hill Side"));
+            Phone.Run("back");
             Phone.Run("gps 13.0067 80.2571");
             Assert.DoesNotContain("map ", Phone.Run("tap Route 1 Lake View"));
             var map = Phone.Run("tap Route 2 Hill Side");

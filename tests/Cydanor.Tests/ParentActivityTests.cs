@@ -148,6 +148,17 @@ namespace Cydanor.Tests
             Assert.Contains(DateTime.Today.AddDays(-1).ToString("dd MMM yyyy"), yesterday);
             Assert.Contains("No Daily Activity found.", yesterday);
             Assert.Contains("Practised long division.", Phone.Run("tap NEXT DAY"));
+            Phone.Run("offline");
+            try
+            {
+                var offline = Phone.Run("tap NEXT DAY");
+                Assert.Contains("The Internet connection appears to be offline.", offline);
+                Assert.DoesNotContain("Practised long division.", offline);
+            }
+            finally
+            {
+                Phone.Run("online");
+            }
         }
     }
 }

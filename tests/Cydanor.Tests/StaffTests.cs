@@ -183,6 +183,13 @@ namespace Cydanor.Tests
             Phone.Run("type #16 Read chapter 4 aloud.");
             Assert.Contains("Daily activity created successfully", Phone.Run("tap POST FOR ALL STUDENTS"));
             Phone.Run("answer OK");
+            // the details travel in the query alone, and a '#' in them does not cut them short
+            Phone.Run("pick #12 Mathematics");
+            Phone.Run("pick #14 Classwork");
+            Phone.Run("type #16 Bring worksheet #3 signed.");
+            Assert.Contains("Daily activity created successfully", Phone.Run("tap POST FOR ALL STUDENTS"));
+            Phone.Run("answer OK");
+            Phone.Run("pick #12 English");
             Phone.Run("pick #14 Assessment");
             Phone.Run("type #16 Spell the new words.");
             var student = Phone.Run("tap POST FOR EACH STUDENT");
@@ -199,6 +206,7 @@ namespace Cydanor.Tests
             Parent();
             var work = Phone.Run("tap Daily Activity");
             Assert.Contains("Classwork | DETAILS : | Read chapter 4 aloud.", work);
+            Assert.Contains("Classwork | DETAILS : | Bring worksheet #3 signed.", work);
             Assert.Contains("Assessment | DETAILS : | Spell the new words.", work);
             Assert.Contains("Assessment | DETAILS : | Good reading | COMMENTS : | Well done", work);
         }
