@@ -1,4 +1,4 @@
-// Stand-in for the school's web API: the endpoint table (shared/API.md §2) and the endpoints for
+// Stand-in for the school's web API: the endpoint table and the endpoints for
 // login, notices, homework, attendance and results. Each answers from the store, filtered by the
 // ids in the query, and what is posted is kept so a later read shows it.
 using System.Security.Cryptography;

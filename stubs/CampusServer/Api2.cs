@@ -1,5 +1,5 @@
 // Stand-in for the school's web API: gallery, feedback, events, fees, timetable, daily activity,
-// bus tracking and the menu-linked pages and documents (shared/API.md §2.9-2.18).
+// bus tracking and the menu-linked pages and documents.
 using System.Globalization;
 using System.Text.Json.Nodes;
 

@@ -26,7 +26,7 @@ namespace Cydanor.Tests
 
         static string Title(string screen) => screen.Split(Environment.NewLine)[0];
 
-        // Job 1 (the empty and the valid code: GettingInTests)
+        // The empty and the valid institute code: GettingInTests
         [Fact]
         public void DriverCodeLogsTheDriverIn()
         {
@@ -36,7 +36,6 @@ namespace Cydanor.Tests
             Assert.Equal(5, Session.Instance.Role);
         }
 
-        // Job 2
         [Fact]
         public void MobileNumberRequestsTheOtp()
         {
@@ -50,7 +49,7 @@ namespace Cydanor.Tests
             Assert.StartsWith("SMS to 9876500001: your OTP is", Phone.Sms);
         }
 
-        // Job 3; a wrong code forgets the login but keeps the institute (slip 19)
+        // A wrong code forgets the login but keeps the institute
         [Fact]
         public void OtpIsCheckedRegeneratedAndLeadsToTheMenu()
         {
@@ -71,7 +70,7 @@ namespace Cydanor.Tests
             Assert.DoesNotContain("-- popup", menu);
         }
 
-        // Job 4: the shell's sms is what SMSBroadcastReceiver does; a second OTP page reads its SMS once
+        // The shell's sms is what SMSBroadcastReceiver does; a second OTP page reads its SMS once
         [Fact]
         public void SmsCodeIsReadOnEachOtpPage()
         {
@@ -84,7 +83,6 @@ namespace Cydanor.Tests
             Assert.DoesNotContain("-- popup", Phone.Run("tap CONTINUE"));
         }
 
-        // Job 5
         [Fact]
         public void ParentPicksAProfile()
         {
@@ -94,7 +92,6 @@ namespace Cydanor.Tests
             Assert.Contains("label \"Grade 6 A\"", menu);
         }
 
-        // Job 6
         [Fact]
         public void SecondStartOpensTheMenu()
         {
@@ -106,7 +103,7 @@ namespace Cydanor.Tests
             Assert.Contains("label \"Post Homework\"", menu);
         }
 
-        // Job 7: tiles, badge and user card; every tile the four roles get opens its page
+        // Tiles, badge and user card; every tile the four roles get opens its page
         [Fact]
         public void MenuShowsTheUserAndEveryTileOpensItsPage()
         {
@@ -143,7 +140,6 @@ namespace Cydanor.Tests
             Phone.Run("answer OK");
         }
 
-        // Job 8
         [Fact]
         public void BirthdayPopupGreetsAndCloses()
         {
@@ -153,7 +149,6 @@ namespace Cydanor.Tests
             Assert.DoesNotContain("-- popup", Phone.Run("tap close.png"));
         }
 
-        // Job 9
         [Fact]
         public void MenuSwitchesProfile()
         {
@@ -166,7 +161,6 @@ namespace Cydanor.Tests
             Assert.Contains("label \"Ravi Kumar\"", Phone.Screen);
         }
 
-        // Job 10
         [Fact]
         public void LanguageSwitchIsStoredAndSentWithLaterRequests()
         {
@@ -183,7 +177,6 @@ namespace Cydanor.Tests
             Assert.Equal("HIN", Session.Instance.Language);
         }
 
-        // Job 11
         [Fact]
         public void ProfileShowsTheUser()
         {
@@ -195,7 +188,6 @@ namespace Cydanor.Tests
             Assert.DoesNotContain("Change profile", profile);
         }
 
-        // Job 12
         [Fact]
         public void EditProfileShowsTheServersPage()
         {
@@ -204,7 +196,6 @@ namespace Cydanor.Tests
             Assert.Contains("web http://www.greenfield.example/web/profile-2001", Phone.Run("tap Edit Profile"));
         }
 
-        // Job 13
         [Fact]
         public void LogoutFromTheProfileAndWhenTheServerForcesIt()
         {
@@ -217,7 +208,6 @@ namespace Cydanor.Tests
             Assert.Equal("", Pref("UserId"));
         }
 
-        // Job 14
         [Fact]
         public void ChangeInstituteLeadsToTheProfileAndIsKeptForTheNextStart()
         {
@@ -230,7 +220,7 @@ namespace Cydanor.Tests
             Assert.Contains("label \"6A-01\"", Phone.Run("tap View Profile"));
         }
 
-        // Job 15: the shell's push is what MyFirebaseMessagingService and MainActivity do
+        // The shell's push is what MyFirebaseMessagingService and MainActivity do
         [Fact]
         public void PushOfEachTypeOpensItsScreen()
         {
@@ -256,7 +246,7 @@ namespace Cydanor.Tests
         static string ServerData(string path) =>
             JsonDocument.Parse(new HttpClient().GetStringAsync("http://www.greenfield.example/api/" + path).Result).RootElement.GetProperty("Data").GetRawText();
 
-        // Job 16: the menu registers the device's push token once, and again when the token changes
+        // The menu registers the device's push token once, and again when the token changes
         [Fact]
         public void PushTokenIsRegisteredAndRenewed()
         {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Cydanor.Tests
 {
-    /// <summary>Bus tracking: the parent (job 42), management (job 54) and the driver (job 55).</summary>
+    /// <summary>Bus tracking: the parent, management and the driver.</summary>
     public class BusTests
     {
         [Fact]

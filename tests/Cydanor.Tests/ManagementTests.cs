@@ -3,7 +3,7 @@ using Xunit;
 namespace Cydanor.Tests
 {
     /// <summary>
-    /// Management reading the attendance, result and fee reports and the timetable (issue 13), on
+    /// Management reading the attendance, result and fee reports and the timetable, on
     /// the server's data as shipped.
     /// </summary>
     public class ManagementTests
@@ -18,7 +18,7 @@ namespace Cydanor.Tests
             return alert;
         }
 
-        // Job 50 (slip 3: the student-wise report opens the attendance detail, not the result one)
+        // The student-wise report opens the attendance detail, not the result one
         [Fact]
         public void StudentWiseAttendanceReportOpensTheStudentsAttendance()
         {
@@ -61,7 +61,6 @@ namespace Cydanor.Tests
             Assert.Contains("Please select section.", Alert());
         }
 
-        // Job 51
         [Fact]
         public void ResultReportShowsTheStudentsMarksAsTableAndChart()
         {
@@ -100,7 +99,7 @@ namespace Cydanor.Tests
             Assert.Contains("Please select report type.", Alert());
         }
 
-        // Job 52 (slip 15 left: the section id alone picks the students)
+        // The section id alone picks the students
         [Fact]
         public void FeeSummaryDrillsDownToOneStudentsFees()
         {
@@ -119,7 +118,6 @@ namespace Cydanor.Tests
             Assert.Contains("label \"28000\"", fees);
         }
 
-        // Job 53
         [Fact]
         public void TimetableShowsAClassAndAStaffWeek()
         {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Cydanor.Tests
 {
-    /// <summary>Galleries, feedback, events, fees, timetable and daily activity (issue 9).</summary>
+    /// <summary>Galleries, feedback, events, fees, timetable and daily activity.</summary>
     public class ParentActivityTests
     {
         static void Parent() => Phone.LoginAs("9876543210", "Asha Kumar");

@@ -7,7 +7,7 @@ using Xunit;
 namespace Cydanor.Tests
 {
     /// <summary>
-    /// Staff posting homework, attendance, notices, marks, daily activity and visits (issue 12);
+    /// Staff posting homework, attendance, notices, marks, daily activity and visits;
     /// what is posted is read back by the parent on the same server.
     /// </summary>
     public class StaffTests
