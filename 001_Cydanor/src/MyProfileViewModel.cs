@@ -438,7 +438,7 @@ namespace Cydanor
                 SIMID = CrossDeviceInfo.Current.Id,
                 Type = (int)reqApiType,
                 UserId = Session.Instance.UserId,
-                Version = (AppVersionName).ToString()
+                Version = AppVersionName
             };
 
             var response = await RepositoryInitiator<IUserRepository>.Instance.SetOrRemoveDeviceInfo(req);

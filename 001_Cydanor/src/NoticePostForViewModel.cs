@@ -99,7 +99,7 @@ namespace Cydanor
         if (this.selectedNoticePostForIndex > -1 && this.NoticePostForList != null && this.NoticePostForList.Any<NoticePostFor>())
           this.SelectedNoticePostFor = this.NoticePostForList.ElementAt<NoticePostFor>(this.selectedNoticePostForIndex);
         else
-          this.SelectedNoticePostFor = (NoticePostFor) null;
+          this.SelectedNoticePostFor = null;
         // Every index change rebuilds the recipient list from the chosen audience type, which also
         // updates IsVisible.
         this.BindRoleBasedData();
@@ -153,9 +153,9 @@ namespace Cydanor
       try
       {
         if (this.SelectedNoticePostFor != null)
-          this.NoticePostDataList = Logger.ToObservableCollection<NoticePostData>((IEnumerable<NoticePostData>) this.SelectedNoticePostFor.PostData);
+          this.NoticePostDataList = Logger.ToObservableCollection<NoticePostData>(this.SelectedNoticePostFor.PostData);
         else
-          this.NoticePostDataList = (ObservableCollection<NoticePostData>) null;
+          this.NoticePostDataList = null;
       }
       catch (Exception ex)
       {
@@ -171,7 +171,7 @@ namespace Cydanor
       {
         // Created once and cached; the async lambda runs SubmitCommandExecute without the command
         // awaiting it, so its result is discarded.
-        return this._submitCommand ?? (this._submitCommand = new Command((Action) (async () => await this.SubmitCommandExecute())));
+        return this._submitCommand ?? (this._submitCommand = new Command(async () => await this.SubmitCommandExecute()));
       }
     }
 
@@ -189,7 +189,7 @@ namespace Cydanor
           // to all, so the check is skipped.
           if (this.NoticePostDataList != null && this.NoticePostDataList.Any<NoticePostData>())
           {
-            if (!this.NoticePostDataList.Any<NoticePostData>((Func<NoticePostData, bool>) (x => x.IsSelected)))
+            if (!this.NoticePostDataList.Any<NoticePostData>(x => x.IsSelected))
             {
               await Utilities.ShowOkAlertAsync("Please select a notice target.");
               return false;
@@ -208,7 +208,7 @@ namespace Cydanor
           string str = string.Empty;
           // When the recipient list is null the loop is skipped and no IDs are collected.
           if (this.NoticePostDataList != null)
-          foreach (NoticePostData noticePostData in (Collection<NoticePostData>) this.NoticePostDataList)
+          foreach (NoticePostData noticePostData in this.NoticePostDataList)
           {
             if (noticePostData.IsSelected)
             {
