@@ -507,7 +507,7 @@ namespace Cydanor
                 ProgressDialog.HideProgress();
                 // Only status 200 shows a success message; any other status or a null response
                 // ends without an alert.
-                if (response != null && response.Status == 200)
+                if (response != null && response.Status == (int)ResponseStatus.Success)
                 {
                     await Utilities.ShowOkAlertAsync("Attendance posted successfully");
                 }

@@ -69,7 +69,7 @@ namespace Cydanor
                 if (response.Data != null)
                 {
                     // On status 200 the dialog is left open here and closed by the finally block.
-                    if (response.Status == 200)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         ListofAttedance = response.Data.ToObservableCollection();
                     }

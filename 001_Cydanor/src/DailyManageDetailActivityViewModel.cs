@@ -478,7 +478,7 @@ namespace Cydanor
                 PostforallstudentResponse resultFromServer = await RepositoryInitiator<IUserRepository>.Instance.PostActivityForAllStudentResponse(PostforallstudentRequest);
                 // Success requires both a non-null response and Status 200. Any other result
                 // closes the dialog without an alert.
-                if ((resultFromServer != null) && resultFromServer.Status == 200)
+                if ((resultFromServer != null) && resultFromServer.Status == (int)ResponseStatus.Success)
                 {
                     ProgressDialog.HideProgress();
                     Utilities.ShowOkAlert("Daily activity created successfully");
@@ -557,7 +557,7 @@ namespace Cydanor
                 };
 
                 PostForEachStudentResponse resultFromServer = await RepositoryInitiator<IUserRepository>.Instance.PostActivityForEachStudentResponse(PostForEachStudentRequest);
-                if ((resultFromServer != null) && resultFromServer.Status == 200)
+                if ((resultFromServer != null) && resultFromServer.Status == (int)ResponseStatus.Success)
                 {
                     ProgressDialog.HideProgress();
                     // The server response and the chosen ids are stored in Session before the page
@@ -699,7 +699,7 @@ namespace Cydanor
                     ManageDailyActivityResponse resultFromServer = await RepositoryInitiator<IUserRepository>.Instance.GetDailyManageDetailActivityResponse(currentDate.Date);
                     if (resultFromServer.Data != null)
                     {
-                        if ((resultFromServer != null) && resultFromServer.Status == 200 && resultFromServer.Data != null && resultFromServer.Data.Count() > 0)
+                        if ((resultFromServer != null) && resultFromServer.Status == (int)ResponseStatus.Success && resultFromServer.Data != null && resultFromServer.Data.Count() > 0)
                         {
                             ProgressDialog.HideProgress();
                             foreach (var cls in resultFromServer.Data)

@@ -129,7 +129,7 @@ namespace Cydanor
                 var dailyWorkSchedualResponce = await RepositoryInitiator<IUserRepository>.Instance.GetDailyWorkSchedual(currentDate.Date);
                 if (dailyWorkSchedualResponce.Data != null)
                 {
-                    if (dailyWorkSchedualResponce.Status == 200 && dailyWorkSchedualResponce.Data != null && dailyWorkSchedualResponce.Data.Count() > 0)
+                    if (dailyWorkSchedualResponce.Status == (int)ResponseStatus.Success && dailyWorkSchedualResponce.Data != null && dailyWorkSchedualResponce.Data.Count() > 0)
                     {
                         DailWorkScedulList = Logger.ToObservableCollection(dailyWorkSchedualResponce.Data);
                         // Only entries whose WorkDate falls on the requested day are kept; the

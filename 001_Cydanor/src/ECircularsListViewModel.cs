@@ -152,7 +152,7 @@ namespace Cydanor
                 var response = await RepositoryInitiator<IUserRepository>.Instance.GetECircularDetailsByUser(objeCircular);
                 if (response.Data != null)
                 {
-                    if (response.Status == 200)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         ListOfECirculars = response.Data.ToObservableCollection();
                         IsListVisible = true;

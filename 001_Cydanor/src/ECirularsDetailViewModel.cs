@@ -290,7 +290,7 @@ namespace Cydanor
                 var response = await RepositoryInitiator<IUserRepository>.Instance.AcknowledgeECircularDetailsByUser(objeCircular);
                 if (response.Data != null)
                 {
-                    if (response.Status == 200)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         // After success the state matches a circular loaded with ReadStatus
                         // "read".

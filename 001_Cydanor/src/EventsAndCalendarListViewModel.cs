@@ -313,7 +313,7 @@ namespace Cydanor
                         {
                             // Only a 200 status replaces the cache; other statuses leave it
                             // untouched.
-                            if (listRes.Status == 200)
+                            if (listRes.Status == (int)ResponseStatus.Success)
                             {
                                 EventListData = listRes.Data.ToObservableCollection();
                             }

@@ -409,7 +409,7 @@ namespace Cydanor
                         var data = await RepositoryInitiator<IUserRepository>.Instance.GetEventList(Session.Instance.SelectedInstitute.InstanceId);
                         if (data.Data != null)
                         {
-                            if (data.Status == 200)
+                            if (data.Status == (int)ResponseStatus.Success)
                             {
                                 EventListData = data.Data.ToObservableCollection();
                             }

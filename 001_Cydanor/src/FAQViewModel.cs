@@ -94,7 +94,7 @@ namespace Cydanor
                 // the server's message.
                 if (response.Data != null)
                 {
-                    if (response.Status == 200)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         FAQList = new ObservableCollection<FAQData>(response.Data);
                     }

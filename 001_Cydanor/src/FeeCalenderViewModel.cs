@@ -176,7 +176,7 @@ namespace Cydanor
                 var response = await RepositoryInitiator<IUserRepository>.Instance.GetFeeFeecalendarDropDownValue();
                 if (response.Data != null)
                 {
-                    if (response.Status == 200)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         // A 200 response with no items leaves the pickers unchanged.
                         if (response.Data != null && response.Data.Count() > 0)
@@ -282,7 +282,7 @@ namespace Cydanor
                 var response = await RepositoryInitiator<IUserRepository>.Instance.GetFeedCalender(req);
                 if (response.Data != null)
                 {
-                    if (response.Status == 200)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         // A 200 response with no entries clears FeeCalenderList and hides the list.
                         if (response.Data != null && response.Data.Count() > 0)

@@ -66,7 +66,7 @@ namespace Cydanor
 
                 // Only the first entry is used; a null PaymentURL becomes an empty string so the
                 // bound view never gets null.
-                if (response != null && response.Status == 200 && response.Data != null && response.Data.Count > 0)
+                if (response != null && response.Status == (int)ResponseStatus.Success && response.Data != null && response.Data.Count > 0)
                 {
                 PaymentUrl = response.Data.FirstOrDefault().PaymentURL ?? "";
                 }

@@ -152,7 +152,7 @@ namespace Cydanor
                 var response = await RepositoryInitiator<IUserRepository>.Instance.GetFeedBackCategoryList(req);
                 if (response.Data != null)
                 {
-                    if (response.Status == 200)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         ProgressDialog.HideProgress();
                         Listfeedbackcategory = response.Data.ToObservableCollection();
@@ -234,7 +234,7 @@ namespace Cydanor
                 var response = await RepositoryInitiator<IUserRepository>.Instance.InsertFeedBack(objFeedRequest);
                 // Success needs non-null Data and Status 200; otherwise the server message is
                 // shown.
-                if (response.Data != null && response.Status == 200)
+                if (response.Data != null && response.Status == (int)ResponseStatus.Success)
                 {
                     ProgressDialog.HideProgress();
                     await Utilities.ShowOkAlertAsync("Feedback posted successfully");

@@ -111,7 +111,7 @@ namespace Cydanor
                 var res = await RepositoryInitiator<IUserRepository>.Instance.UserFeedBackList(request);
                 if (res.Data != null)
                 {
-                    if (res.Status == 200)
+                    if (res.Status == (int)ResponseStatus.Success)
                     {
                         ListFeedback = res.Data.ToObservableCollection();
                         IsListVisible = true;

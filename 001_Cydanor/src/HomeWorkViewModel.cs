@@ -155,7 +155,7 @@ namespace Cydanor
                     {
                         // An empty result is not cached, so the next day change requests the list
                         // again.
-                        if (res.Status == 200 && res.Data != null && res.Data.Count() > 0)
+                        if (res.Status == (int)ResponseStatus.Success && res.Data != null && res.Data.Count() > 0)
                         {
                             HomeWorkList = res.Data.ToObservableCollection();
                             HomeWorkListToday = new ObservableCollection<Cydanor.Business.HomeWork>(HomeWorkList.Where(x => x.Date.Date == currentDate.Date));

@@ -711,7 +711,7 @@ namespace Cydanor
                     var response = await RepositoryInitiator<IUserRepository>.Instance.AcknowledgeLatestNewsDetailsByUser(request);
                     if (response.Data != null)
                     {
-                        if (response.Status != 200)
+                        if (response.Status != (int)ResponseStatus.Success)
                         {
                             // The dialog is hidden before the alert so the alert is not shown
                             // underneath it.

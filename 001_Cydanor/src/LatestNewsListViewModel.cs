@@ -233,7 +233,7 @@ namespace Cydanor
                 {
                     // Data came back but the status is not 200, so the list is hidden and the
                     // server's message is shown.
-                    if (response.Status == 200)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         IsListVisible = true;
                         ListLetestNews = response.Data.ToObservableCollection();
@@ -367,7 +367,7 @@ namespace Cydanor
                         var response = await RepositoryInitiator<IUserRepository>.Instance.AcknowledgeLatestNewsDetailsByUser(request);
                         if (response.Data != null)
                         {
-                            if (response.Status == 200)
+                            if (response.Status == (int)ResponseStatus.Success)
                             {
                                 try
                                 {

@@ -74,7 +74,7 @@ namespace Cydanor
                 var result = await RepositoryInitiator<IInstituteRepository>.Instance.GetInstituteInfo(model);
                 if (result != null)
                 {
-                    if (result.Status == 200 && result.Data.Any())
+                    if (result.Status == (int)ResponseStatus.Success && result.Data.Any())
                     {
                         Session.Instance.SelectedInstitute = result.Data.FirstOrDefault();
                         DependencyService.Get<IUserPreferences>().SetString("InstanceId", JsonConvert.SerializeObject(Session.Instance.SelectedInstitute));

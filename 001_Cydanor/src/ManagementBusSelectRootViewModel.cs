@@ -207,7 +207,7 @@ namespace Cydanor
                     ProgressDialog.HideProgress();
                     if (response != null)
                     {
-                        if (response.Status == 200 && response.Data.Count > 0)
+                        if (response.Status == (int)ResponseStatus.Success && response.Data.Count > 0)
                         {
                             ListManagementRoute = Logger.ToObservableCollection(response.Data);
                         }
@@ -246,7 +246,7 @@ namespace Cydanor
                     ProgressDialog.HideProgress();
                     if (response != null)
                     {
-                        if (response.Status == 200 && response.Data.Count > 0)
+                        if (response.Status == (int)ResponseStatus.Success && response.Data.Count > 0)
                         {
                             ListManagementDetails = Logger.ToObservableCollection(response.Data);
                             // Details are stored in the session on every successful fetch, even

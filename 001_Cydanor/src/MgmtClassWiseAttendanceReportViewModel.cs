@@ -56,7 +56,7 @@ namespace Cydanor
                     // Hidden before any alert so the dialog does not cover it. The finally block
                     // hides it again on every path, including the offline return and exceptions.
                     ProgressDialog.HideProgress();
-                    if (response.Status == 200 && response.Data != null && response.Data.Any())
+                    if (response.Status == (int)ResponseStatus.Success && response.Data != null && response.Data.Any())
                     {
                         // Both filters must be tested before the single ones, or a class-only
                         // match would win when a section is also chosen.
@@ -85,7 +85,7 @@ namespace Cydanor
                             Utilities.ShowOkAlert("No records found.");
                         }
                     }
-                    else if (response.Status == 404 && !Helpers.IsEmpty(response.Message))
+                    else if (response.Status == (int)ResponseStatus.NotFound && !Helpers.IsEmpty(response.Message))
                     {
                         Utilities.ShowOkAlert(response.Message);
                     }

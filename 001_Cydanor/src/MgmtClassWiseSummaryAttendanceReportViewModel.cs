@@ -48,7 +48,7 @@ namespace Cydanor
 					// Hidden before any alert so the dialog does not cover it; finally hides it
 					// again harmlessly.
 					ProgressDialog.HideProgress();
-					if (response.Status == 200 && response.Data is object && response.Data.Any())
+					if (response.Status == (int)ResponseStatus.Success && response.Data is object && response.Data.Any())
 					{
 						// Class and section filters compare case-insensitively; with neither
 						// chosen the full list is shown.
@@ -78,7 +78,7 @@ namespace Cydanor
 							Utilities.ShowOkAlert("No records found.");
 						}
 					}
-					else if (response.Status == 404 && !response.Message.IsEmpty())
+					else if (response.Status == (int)ResponseStatus.NotFound && !response.Message.IsEmpty())
 					{
 						Utilities.ShowOkAlert(response.Message);
 					}

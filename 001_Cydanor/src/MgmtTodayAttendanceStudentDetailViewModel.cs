@@ -50,7 +50,7 @@ namespace Cydanor
                     ProgressDialog.HideProgress();
 
 
-                    if (response.Status == 200 && response.Data != null && response.Data.Any())
+                    if (response.Status == (int)ResponseStatus.Success && response.Data != null && response.Data.Any())
                     {
 						StudentDetail = response.Data.FirstOrDefault();
 
@@ -61,7 +61,7 @@ namespace Cydanor
 						StudentDetail.TodayDate = "(" + StudentDetail.TodayDate + ")";
 					}
                     
-                    else if (response.Status == 404 && !Helpers.IsEmpty(response.Message))
+                    else if (response.Status == (int)ResponseStatus.NotFound && !Helpers.IsEmpty(response.Message))
                     {
                         Utilities.ShowOkAlert(response.Message);
                     }

@@ -147,7 +147,7 @@ namespace Cydanor
 
                 if (response.Data != null)
                 {
-                    if (response.Status == 200 && response.Data != null && response.Data.Count() > 0)
+                    if (response.Status == (int)ResponseStatus.Success && response.Data != null && response.Data.Count() > 0)
                     {
                         ListOfUserDetail = response.Data.ToObservableCollection();
                         UserDetails = ListOfUserDetail.FirstOrDefault();
@@ -278,7 +278,7 @@ namespace Cydanor
 
                 if (response.Data != null)
                 {
-                    if (response.Status == 200 && response.Data != null && response.Data.Count() > 0)
+                    if (response.Status == (int)ResponseStatus.Success && response.Data != null && response.Data.Count() > 0)
                     {
                         ListOfUserDetail = response.Data.ToObservableCollection();
                         UserDetails = ListOfUserDetail.FirstOrDefault();
@@ -445,7 +445,7 @@ namespace Cydanor
             // Only a 200 response resets the service URL. The stored "baseurl" is used when
             // "IsCountrySelected" is exactly "yes"; otherwise the default Constants.BASE_URL is
             // used.
-            if (response != null && response.Status == 200)
+            if (response != null && response.Status == (int)ResponseStatus.Success)
             {
                 var IsCountrySelkected = DependencyService.Get<IUserPreferences>().GetString("IsCountrySelected");
                 if (!string.IsNullOrEmpty(IsCountrySelkected) && IsCountrySelkected == "yes")

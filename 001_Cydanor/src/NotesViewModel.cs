@@ -102,7 +102,7 @@ namespace Cydanor
                 // hides it and shows the server's message.
                 if (response.Data != null)
                 {
-                    if (response.Status == 200)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         NotesList = new ObservableCollection<Notes>(response.Data);
                         // Keep the unfiltered list so FilterData can restore it once the search

@@ -469,7 +469,7 @@ namespace Cydanor
                     {
                         ProgressDialog.HideProgress();
 
-                        if (response.Status == 200 && response.Data != null && response.Data.Any())
+                        if (response.Status == (int)ResponseStatus.Success && response.Data != null && response.Data.Any())
                         {
                             var objManageENotice = response.Data.FirstOrDefault();
 

@@ -224,7 +224,7 @@ namespace Cydanor
             ProgressDialog.HideProgress();
             // Success needs status 200 and at least one result; only the first result's
             // description is shown to the user.
-            if (noticePostResponse.Status == 200 && noticePostResponse.Data != null && noticePostResponse.Data.Any<ManageENotice>())
+            if (noticePostResponse.Status == (int)ResponseStatus.Success && noticePostResponse.Data != null && noticePostResponse.Data.Any<ManageENotice>())
             {
               Session.Instance.ENoticeID = string.Empty;
               ManageENotice manageENotice = noticePostResponse.Data.FirstOrDefault<ManageENotice>();

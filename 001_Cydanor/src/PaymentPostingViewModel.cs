@@ -631,11 +631,11 @@ namespace Cydanor
 				if (response != null)
 				{
 					ProgressDialog.HideProgress();
-					if (response.Status == 200)
+					if (response.Status == (int)ResponseStatus.Success)
 					{
 						Navigation.Push(ViewFactory.CreatePage<ResultPostingViewModel>());
 					}
-					else if (response.Status == 404)
+					else if (response.Status == (int)ResponseStatus.NotFound)
 					{
 						if (!Helpers.IsEmpty(response.Message))
 						{
@@ -711,7 +711,7 @@ namespace Cydanor
 				if (response != null)
 				{
 					ProgressDialog.HideProgress();
-					if (response.Status == 200)
+					if (response.Status == (int)ResponseStatus.Success)
 					{
 						if (response.Data != null && response.Data.Any())
 						{
@@ -725,7 +725,7 @@ namespace Cydanor
 
 
 					}
-					else if (response.Status == 404)
+					else if (response.Status == (int)ResponseStatus.NotFound)
 					{
 						if (!Helpers.IsEmpty(response.Message))
 						{

@@ -346,7 +346,7 @@ namespace Cydanor
                 var response = await Business.RepositoryInitiator<Business.IUserRepository>.Instance.GetAlbumDetailByInstituteId(request);
                 if (response.Data != null)
                 {
-                    if (response.Status == 200)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         ListAlbum = response.Data.ToObservableCollection<AlbumDetails>();
                     }
@@ -401,7 +401,7 @@ namespace Cydanor
                 var response = await Business.RepositoryInitiator<Business.IUserRepository>.Instance.GetGallaryByAlbumId(request);
                 if (response.Data != null)
                 {
-                    if (response.Status == 200)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         var list = new ObservableCollection<MenuItem>();
                         foreach (var Data in response.Data)

@@ -201,7 +201,7 @@ namespace Cydanor
                     // Each photo's ImagePath must be an absolute URI or the Uri constructor
                     // throws, which the catch below swallows and leaves the previous list in
                     // place.
-                    if (_response.Status == 200 && _response.Data != null && _response.Data.Count() > 0)
+                    if (_response.Status == (int)ResponseStatus.Success && _response.Data != null && _response.Data.Count() > 0)
                     {
                         var _List = new ObservableCollection<MenuItem>();
 
@@ -280,7 +280,7 @@ namespace Cydanor
                 if (_response != null)
                 {
 
-                    if (_response.Status == 200)
+                    if (_response.Status == (int)ResponseStatus.Success)
                     {
                         // The placeholder is put at index 0 so picker positions match
                         // ListAlbumList indexes, and AlbumSelectedIndex 0 means no album is

@@ -155,7 +155,7 @@ namespace Cydanor
                 };
 
                 var respose = await RepositoryInitiator<IUserRepository>.Instance.PostActivityForIndividualStudentResponse(request);
-                if (respose != null && respose.Status == 200)
+                if (respose != null && respose.Status == (int)ResponseStatus.Success)
                 {
                     ProgressDialog.HideProgress();
                     // The cursor advances only on status 200. On any other result, the same

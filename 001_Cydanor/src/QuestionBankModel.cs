@@ -138,7 +138,7 @@ namespace Cydanor
                 // the server's message.
                 if (response.Data != null)
                 {
-                    if (response.Status == 200)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         QuestionBankList = new ObservableCollection<QuestionBank>(response.Data);
                         tempQuestionBankList = QuestionBankList;

@@ -269,7 +269,7 @@ namespace Cydanor
                 // A response with null Data only hides the progress and shows no message.
                 if (response.Data != null)
                 {
-                    if (response.Status == 200)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         // After a 200 status, the box and button are put into the same locked
                         // state the load sets for a nonzero showflag.

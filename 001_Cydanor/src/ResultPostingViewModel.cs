@@ -141,7 +141,7 @@ namespace Cydanor
 				{
 					Utilities.ShowOkAlert(response.Message);
 				}
-				else if (response.Status == 200)
+				else if (response.Status == (int)ResponseStatus.Success)
 				{
 					await Utilities.ShowOkAlertAsync(response.Message);
 					Navigation.Push(ViewFactory.CreatePage<PaymentPostingViewModel>());
@@ -164,14 +164,14 @@ namespace Cydanor
 				if (response != null)
 				{
 					ProgressDialog.HideProgress();
-					if (response.Status == 200)
+					if (response.Status == (int)ResponseStatus.Success)
 					{
 						StudentList = new ObservableCollection<StudendMarkDetail>(response.Data);
 						// Each row is given 80 units of height. For example, 12 students makes
 						// 960.
 						ListHeight = studenList.Count * 80;
 					}
-					else if (response.Status == 404)
+					else if (response.Status == (int)ResponseStatus.NotFound)
 					{
 						if (!Helpers.IsEmpty(response.Message))
 						{

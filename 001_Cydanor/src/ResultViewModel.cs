@@ -141,7 +141,7 @@ namespace Cydanor
                 // empty text when the data has no items, or the server message otherwise.
                 if(_response.Data != null)
                 {
-                    if (_response.Status == 200)
+                    if (_response.Status == (int)ResponseStatus.Success)
                         {
                             var _list = Logger.ToObservableCollection(_response.Data);
                             // When the collection is empty, the grid is still shown with an empty

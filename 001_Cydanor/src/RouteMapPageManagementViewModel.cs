@@ -357,7 +357,7 @@ namespace Cydanor
                         ProgressDialog.HideProgress();
                         if (response != null)
                         {
-                            if (response.Status == 200 && response.Data.Count > 0)
+                            if (response.Status == (int)ResponseStatus.Success && response.Data.Count > 0)
                             {
                                 // Only a status of exactly "On Trip" keeps tracking; any other
                                 // status is shown to the user before the page is popped.

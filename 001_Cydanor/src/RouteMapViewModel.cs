@@ -270,7 +270,7 @@ namespace Cydanor
                     response = await RepositoryInitiator<IBusTrackingRepository>.Instance.GetRouteDeatailForParent((int)tripTypeParent);
                     if (response != null)
                     {
-                        if (response.Status == 200 && response.Data.Count > 0)
+                        if (response.Status == (int)ResponseStatus.Success && response.Data.Count > 0)
                         {
                             // Only the first record's status is checked. Any status other than "On
                             // Trip" shows that status text and leaves the page.

@@ -135,7 +135,7 @@ namespace Cydanor
                 if (response.Data != null)
                 {
                     
-                    if (response.Status == 200)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         NotesList = new ObservableCollection<PaymentAdvice>(response.Data);
                         // Both names refer to the same collection, so the unfiltered list is the

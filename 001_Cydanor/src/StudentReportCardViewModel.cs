@@ -99,7 +99,7 @@ namespace Cydanor
                 var responce = await RepositoryInitiator<IUserRepository>.Instance.GetReportCardData();
                 if (responce.Data != null)
                 {
-                    if (responce.Status == 200)
+                    if (responce.Status == (int)ResponseStatus.Success)
                     {
                         // TempNotesList becomes the same instance as NotesList; an empty search
                         // later reassigns that instance back.

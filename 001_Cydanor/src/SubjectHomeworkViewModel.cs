@@ -155,7 +155,7 @@ namespace Cydanor
 
                     if (response.Data != null)
                     {
-                        if (response.Status == 200 && response.Data != null && response.Data.Count() > 0)
+                        if (response.Status == (int)ResponseStatus.Success && response.Data != null && response.Data.Count() > 0)
                         {
                             SubjectHomeWorkList = response.Data.ToObservableCollection();
                             // The repository may return more than the requested day, so only items

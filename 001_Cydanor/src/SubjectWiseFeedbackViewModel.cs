@@ -88,7 +88,7 @@ namespace Cydanor
                 };
 
                 var response = await RepositoryInitiator<IUserRepository>.Instance.FeedbackGetPost(request);
-                if (response != null && response.Status == 200 && response.Data != null && response.Data.Count() > 0)
+                if (response != null && response.Status == (int)ResponseStatus.Success && response.Data != null && response.Data.Count() > 0)
                 {
                     // Sorting by ReplyID gives the order in which replies appear in the thread.
                     ListGetPostFeedback = new ObservableCollection<FeedbackReplay>(response.Data.OrderBy(x => x.ReplyID));
@@ -139,7 +139,7 @@ namespace Cydanor
                 // A null Data ends silently with no alert, even when Status is not 200.
                 if (response.Data != null)
                 {
-                    if (response.Status == 200)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         // The draft is cleared only after the reload, so it is kept if LoadData
                         // throws.

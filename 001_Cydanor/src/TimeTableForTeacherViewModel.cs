@@ -500,7 +500,7 @@ namespace Cydanor
             var response = await RepositoryInitiator<IUserRepository>.Instance.GetTimetableStaffList((int)Session.Instance.UserId);
             // Any status other than 200, or an empty data list, leaves the previous lists and grid
             // flags untouched and shows no notice.
-            if (response.Status == 200)
+            if (response.Status == (int)ResponseStatus.Success)
             {
                 if (response.Data != null && response.Data.Count > 0)
                 {
@@ -553,7 +553,7 @@ namespace Cydanor
 
                 // A null response or any status other than 200 leaves the earlier lists and flags
                 // in place and shows no notice.
-                if (response != null && response.Status == 200)
+                if (response != null && response.Status == (int)ResponseStatus.Success)
                 {
                     if (response.Data != null && response.Data.Count > 0)
                     {

@@ -1138,7 +1138,7 @@ namespace Cydanor
 				{
 				   
 					var Getstafffilterresponse = await RepositoryInitiator<IUserRepository>.Instance.GetTimetableStaffList(StaffUserId);
-					if (Getstafffilterresponse.Status == 200)
+					if (Getstafffilterresponse.Status == (int)ResponseStatus.Success)
 					{
                         if (Getstafffilterresponse.Data != null && Getstafffilterresponse.Data.Any())
                         {
@@ -1213,7 +1213,7 @@ namespace Cydanor
 				   
 					var response = await RepositoryInitiator<IUserRepository>.Instance.GetTimetableStudentList(ClassId,
 																											   SelectsectionId);
-					if (response.Status == 200)
+					if (response.Status == (int)ResponseStatus.Success)
 					{
 						if (response.Data != null && response.Data.Count > 0)
 						{
@@ -1473,7 +1473,7 @@ namespace Cydanor
 					return;
 				}
 				var response = await RepositoryInitiator<IUserRepository>.Instance.GetClassSectionforStudent();
-				if (response.Status == 200)
+				if (response.Status == (int)ResponseStatus.Success)
 				{
 					if (response.Data != null && response.Data.Count > 0)
 					{
@@ -1510,7 +1510,7 @@ namespace Cydanor
 					return;
 				}
 				var response = await RepositoryInitiator<IUserRepository>.Instance.GetMentorlist();
-				if (response.Status == 200)
+				if (response.Status == (int)ResponseStatus.Success)
 				{
 					if (response.Data != null && response.Data.Count > 0)
 					{

@@ -273,7 +273,7 @@ namespace Cydanor
                 {
                     // Only status 200 replaces VideoList; any other status hides the list and
                     // shows the server message.
-                    if (response.Status == 200)
+                    if (response.Status == (int)ResponseStatus.Success)
                     {
                         VideoList = response.Data.ToObservableCollection();
                         IsListVisible = true;

@@ -141,7 +141,7 @@ namespace Cydanor
                         , CurrentLat, CurrentLong, Getaddress, DependencyService.Get<IAppInfo>().GetUniqueDeviceId());
                     if (response != null)
                     {
-                        if (response.Status == 200)
+                        if (response.Status == (int)ResponseStatus.Success)
                         {
                             // A 200 reply with an empty message closes no screen and shows
                             // nothing. Only the finally block hides the progress dialog.

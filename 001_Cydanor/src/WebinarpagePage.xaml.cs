@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using Cydanor.Business;
 using Xamarin.Forms;
 
 namespace Cydanor
@@ -237,7 +238,7 @@ namespace Cydanor
                 var getdata = await Business.RepositoryInitiator<Business.IUserRepository>.Instance.GetWebinarpageUrl();
                 if (getdata != null)
                 {
-                    if (getdata.Status == 200)
+                    if (getdata.Status == (int)ResponseStatus.Success)
                     {
                         // Only a 200 status with at least one item fills the lists. Anything else
                         // leaves them and the filters untouched.
@@ -305,7 +306,7 @@ namespace Cydanor
 
                 if (getdata != null)
                 {
-                    if (getdata.Status == 200)
+                    if (getdata.Status == (int)ResponseStatus.Success)
                     {
                         ProgressDialog.HideProgress();
                     }
