@@ -5,7 +5,7 @@ namespace Cydanor {
     
     public partial class FeeSummaryReportForManagementPage : ContentPage {
         
-        private sealed partial class lw {
+        private sealed partial class FeeRowTemplate {
             
             internal FeeSummaryReportForManagementPage root;
             

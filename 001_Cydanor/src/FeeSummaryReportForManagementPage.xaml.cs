@@ -14,7 +14,7 @@ namespace Cydanor
             try
             {
                 InitializeComponent();
-                listView.ItemTemplate = new DataTemplate(new lw { root = this }.LoadDataTemplate);
+                listView.ItemTemplate = new DataTemplate(new FeeRowTemplate { root = this }.LoadDataTemplate);
 
                 NavigationPage.SetHasNavigationBar(this, false);
             }

@@ -50,7 +50,7 @@ namespace Cydanor
                 out Grid staffGrid,
                 out ListView staffList);
 
-            var staffTemplate = new ns { root = this };
+            var staffTemplate = new StaffRowTemplate { root = this };
             staffList.ItemTemplate = new DataTemplate(staffTemplate.LoadDataTemplate);
             staffTemplate.parentValues = new object[] { staffList.ItemTemplate, staffList, staffGrid, teacherView, layout, this };
             layout.Children.Add(teacherView, 0, 2);
@@ -67,7 +67,7 @@ namespace Cydanor
                 out Grid studentGrid,
                 out ListView studentList);
 
-            var studentTemplate = new nt { root = this };
+            var studentTemplate = new StudentRowTemplate { root = this };
             studentList.ItemTemplate = new DataTemplate(studentTemplate.LoadDataTemplate);
             studentTemplate.parentValues = new object[] { studentList.ItemTemplate, studentList, studentGrid, studentView, layout, this };
             layout.Children.Add(studentView, 0, 2);

@@ -5,7 +5,7 @@ namespace Cydanor {
     
     public partial class TimeTableForTeacher : global::Xamarin.Forms.ContentPage {
         
-        private sealed partial class nt {
+        private sealed partial class StudentRowTemplate {
             
             internal TimeTableForTeacher root;
             
@@ -89,7 +89,7 @@ namespace Cydanor {
                 isp__sre454_stp_cntxt_asip_xnsm.Add("ios", "clr-namespace:Xamarin.Forms.PlatformConfiguration.iOSSpecific;assembly=Xamarin.Forms.Core");
                 // Type names in the looked-up resource are resolved against the assembly that
                 // holds this page, using the prefixes registered just above.
-                isp__sre454_stp_cntxt_asip.Add(isp__sre454_stp_cntxt_asip_ty, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(isp__sre454_stp_cntxt_asip_xnsm, typeof(global::Cydanor.TimeTableForTeacher.nt).GetTypeInfo().Assembly));
+                isp__sre454_stp_cntxt_asip.Add(isp__sre454_stp_cntxt_asip_ty, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(isp__sre454_stp_cntxt_asip_xnsm, typeof(global::Cydanor.TimeTableForTeacher.StudentRowTemplate).GetTypeInfo().Assembly));
                 isp__sre454_stp.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(277, 72)));
                 // The lookup runs once, when the cell is built; a later change to the dictionary
                 // entry does not reach cells already created.
@@ -127,7 +127,7 @@ namespace Cydanor {
                 isp__sre455_stp_cntxt_asip_xnsm.Add("Controls", "clr-namespace:Cydanor");
                 isp__sre455_stp_cntxt_asip_xnsm.Add("ff", "clr-namespace:FFImageLoading.Forms;assembly=FFImageLoading.Forms");
                 isp__sre455_stp_cntxt_asip_xnsm.Add("ios", "clr-namespace:Xamarin.Forms.PlatformConfiguration.iOSSpecific;assembly=Xamarin.Forms.Core");
-                isp__sre455_stp_cntxt_asip.Add(isp__sre455_stp_cntxt_asip_ty, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(isp__sre455_stp_cntxt_asip_xnsm, typeof(global::Cydanor.TimeTableForTeacher.nt).GetTypeInfo().Assembly));
+                isp__sre455_stp_cntxt_asip.Add(isp__sre455_stp_cntxt_asip_ty, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(isp__sre455_stp_cntxt_asip_xnsm, typeof(global::Cydanor.TimeTableForTeacher.StudentRowTemplate).GetTypeInfo().Assembly));
                 isp__sre455_stp.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(279, 65)));
                 object __styl457 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__sre455).ProvideValue(isp__sre455);
                 // The row height comes from the shared resource and not from the labels, so it
@@ -279,10 +279,10 @@ namespace Cydanor {
         }
         
         /// <summary>
-        /// Teacher-list twin of nt: one staff row (period, time, class, subject) under the
+        /// Teacher-list twin of StudentRowTemplate: one staff row (period, time, class, subject) under the
         /// "Time / Class / Subject" header, built by the page's CreateTimeTableItemTemplate.
         /// </summary>
-        private sealed partial class ns {
+        private sealed partial class StaffRowTemplate {
             
             internal TimeTableForTeacher root;
             
