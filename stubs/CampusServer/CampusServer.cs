@@ -65,14 +65,14 @@ public static partial class CampusServer
 
     // ------------------------------------------------------------------ request handling
 
-    sealed class Rq
+    sealed class ApiRequest
     {
-        public Dictionary<string, string> Q = new(StringComparer.OrdinalIgnoreCase);
+        public Dictionary<string, string> Query = new(StringComparer.OrdinalIgnoreCase);
         public string Id = "", Base = "";
-        public string S(string k) => Q.TryGetValue(k, out var v) ? v.Trim() : "";
-        public int I(string k) => Num(S(k));
-        public bool Has(string k) => S(k).Length > 0;
-        public bool Is(string k, string v) => S(k).Equals(v, StringComparison.OrdinalIgnoreCase);
+        public string Text(string k) => Query.TryGetValue(k, out var v) ? v.Trim() : "";
+        public int Int(string k) => Num(Text(k));
+        public bool Has(string k) => Text(k).Length > 0;
+        public bool Is(string k, string v) => Text(k).Equals(v, StringComparison.OrdinalIgnoreCase);
         public string Url(string s) => s != null && s.StartsWith("~/") ? Base + s[1..] : s ?? "";
     }
 
@@ -81,8 +81,8 @@ public static partial class CampusServer
     static async Task Handle(HttpContext ctx)
     {
         var path = Regex.Replace(ctx.Request.Path.Value ?? "/", "/{2,}", "/").TrimEnd('/');
-        var r = new Rq { Base = "http://" + ctx.Request.Host.Value };
-        ParseQuery(ctx.Request.QueryString.Value, r.Q);
+        var r = new ApiRequest { Base = "http://" + ctx.Request.Host.Value };
+        ParseQuery(ctx.Request.QueryString.Value, r.Query);
         string body = null;
         if (ctx.Request.ContentLength != 0 && !HttpMethods.IsGet(ctx.Request.Method))
             body = await new StreamReader(ctx.Request.Body, Encoding.UTF8).ReadToEndAsync();
@@ -90,7 +90,7 @@ public static partial class CampusServer
             try
             {   // a JSON body wins over the query: it is not cut short by unencoded '&' or '#'
                 foreach (var (k, v) in JsonNode.Parse(body).AsObject())
-                    if (v is JsonValue) r.Q[k] = v.ToString();
+                    if (v is JsonValue) r.Query[k] = v.ToString();
             }
             catch (JsonException) { }
 
@@ -107,7 +107,7 @@ public static partial class CampusServer
             lock (Gate)
                 try
                 {
-                    var inst = new[] { "InsID", "InstanceID", "intId" }.Select(r.S).FirstOrDefault(v => v != "");
+                    var inst = new[] { "InsID", "InstanceID", "intId" }.Select(r.Text).FirstOrDefault(v => v != "");
                     res = !Routes.TryGetValue(key, out var h) ? Fail("Unknown endpoint: " + path) : inst != null && Num(inst) != InstId ? Fail("Institute not found.") : h(r);
                 }
                 catch (Exception e) { res = Fail("Server error: " + e.Message, 500); }
@@ -187,8 +187,8 @@ public static partial class CampusServer
             if (table is JsonArray rows)
                 foreach (var o in rows.OfType<JsonObject>())
                 {   // relative dates become real ones
-                    if (o["d"] != null) o["date"] = Ymd(Today.AddDays(o.I("d")));
-                    if (o["dm"] != null) o["date"] = Ymd(new DateTime(Today.Year, Today.Month, Math.Min(o.I("dm"), DateTime.DaysInMonth(Today.Year, Today.Month))));
+                    if (o["d"] != null) o["date"] = Ymd(Today.AddDays(o.Int("d")));
+                    if (o["dm"] != null) o["date"] = Ymd(new DateTime(Today.Year, Today.Month, Math.Min(o.Int("dm"), DateTime.DaysInMonth(Today.Year, Today.Month))));
                 }
         // attendance letters become one record per student and day (slot 0 = the whole day)
         var att = new JsonArray();
@@ -201,21 +201,21 @@ public static partial class CampusServer
         Db["attendance"] = att;
         // marks: one record per exam, student and subject; data.json marks count as published
         var marks = new JsonArray();
-        var subj = T("subjects").Select(x => x.I("id")).ToList();
-        foreach (var m in T("marks"))
+        var subj = Table("subjects").Select(x => x.Int("id")).ToList();
+        foreach (var m in Table("marks"))
         {
             var list = m["m"].AsArray();
             for (int i = 0; i < list.Count && i < subj.Count; i++)
-                marks.Add(new JsonObject { ["e"] = m.I("e"), ["u"] = m.I("u"), ["subj"] = subj[i], ["m"] = list[i].ToString(), ["pub"] = 1 });
+                marks.Add(new JsonObject { ["e"] = m.Int("e"), ["u"] = m.Int("u"), ["subj"] = subj[i], ["m"] = list[i].ToString(), ["pub"] = 1 });
         }
         Db["marks"] = marks;
         Uploads.Clear();
     }
 
     static JsonArray Arr(string name) => Db[name] as JsonArray ?? (JsonArray)(Db[name] = new JsonArray());
-    static IEnumerable<JsonObject> T(string name) => Arr(name).OfType<JsonObject>();
+    static IEnumerable<JsonObject> Table(string name) => Arr(name).OfType<JsonObject>();
     static JsonObject Add(string name, JsonObject row) { Arr(name).Add(row); return row; }
-    static int NextId(string name, int first = 1) => Math.Max(first, T(name).Select(x => x.I("id") + 1).DefaultIfEmpty(first).Max());
+    static int NextId(string name, int first = 1) => Math.Max(first, Table(name).Select(x => x.Int("id") + 1).DefaultIfEmpty(first).Max());
 
     static readonly Dictionary<string, byte[]> Uploads = new(StringComparer.OrdinalIgnoreCase);
 
@@ -223,10 +223,10 @@ public static partial class CampusServer
 
     static int Num(string s) => double.TryParse(s?.Trim().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? (int)d : 0;
     static double Dbl(string s) => double.TryParse((s ?? "").Contains('.') ? s : s?.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : 0;
-    static int I(this JsonNode n, string k) => Num(n?[k]?.ToString());
-    static double F(this JsonNode n, string k) => Dbl(n?[k]?.ToString());
-    static string S(this JsonNode n, string k) => n?[k]?.ToString() ?? "";
-    static DateTime Dt(this JsonNode n) => DateTime.TryParse(n.S("date"), CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : Today;
+    static int Int(this JsonNode n, string k) => Num(n?[k]?.ToString());
+    static double Real(this JsonNode n, string k) => Dbl(n?[k]?.ToString());
+    static string Text(this JsonNode n, string k) => n?[k]?.ToString() ?? "";
+    static DateTime RowDate(this JsonNode n) => DateTime.TryParse(n.Text("date"), CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : Today;
     static string Ymd(DateTime d) => d.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
     static string Iso(DateTime d) => d.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
     static string Dmy(DateTime d) => d.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
@@ -242,18 +242,18 @@ public static partial class CampusServer
         try { return new DateTime(y, mo, d); } catch (ArgumentException) { return null; }
     }
 
-    static JsonObject User(int id) => T("users").FirstOrDefault(u => u.I("id") == id);
-    static string Name(JsonObject u) => u == null ? "" : (u.S("fn") + " " + u.S("ln")).Trim();
-    static IEnumerable<JsonObject> Students(int sec = 0) => T("users").Where(u => u.S("role") == "Student" && (sec == 0 || u.I("sec") == sec));
-    static IEnumerable<JsonObject> Teachers => T("users").Where(u => u.S("role") == "Teacher");
+    static JsonObject User(int id) => Table("users").FirstOrDefault(u => u.Int("id") == id);
+    static string Name(JsonObject u) => u == null ? "" : (u.Text("fn") + " " + u.Text("ln")).Trim();
+    static IEnumerable<JsonObject> Students(int sec = 0) => Table("users").Where(u => u.Text("role") == "Student" && (sec == 0 || u.Int("sec") == sec));
+    static IEnumerable<JsonObject> Teachers => Table("users").Where(u => u.Text("role") == "Teacher");
     static IEnumerable<JsonObject> Sections(JsonObject cls) => cls["sections"].AsArray().OfType<JsonObject>();
     static (JsonObject cls, JsonObject sec) Sec(int id)
     {
-        foreach (var c in T("classes")) foreach (var s in Sections(c)) if (s.I("id") == id) return (c, s);
+        foreach (var c in Table("classes")) foreach (var s in Sections(c)) if (s.Int("id") == id) return (c, s);
         return (null, null);
     }
-    static string SecName(int id) { var (c, s) = Sec(id); return c == null ? "" : c.S("name") + " " + s.S("name"); }
-    static JsonObject Subj(int id) => T("subjects").FirstOrDefault(s => s.I("id") == id % 10);
+    static string SecName(int id) { var (c, s) = Sec(id); return c == null ? "" : c.Text("name") + " " + s.Text("name"); }
+    static JsonObject Subj(int id) => Table("subjects").FirstOrDefault(s => s.Int("id") == id % 10);
     // A subject as taught in one section: id = section * 10 + subject (1011 = section 101, subject 1)
     static int SecSubj(int sec, int subj) => sec * 10 + subj;
 }

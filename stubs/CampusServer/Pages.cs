@@ -11,11 +11,11 @@ namespace Cydanor.Stubs;
 
 public static partial class CampusServer
 {
-    static string Page(string path, string[] seg, Rq r, ref byte[] bytes, ref string type)
+    static string Page(string path, string[] seg, ApiRequest r, ref byte[] bytes, ref string type)
     {
         var first = seg.FirstOrDefault()?.ToLowerInvariant();
         var name = seg.Length > 1 ? Path.GetFileName(seg[1]) : "";
-        if (path.Equals("/maps/api/geocode/json", StringComparison.OrdinalIgnoreCase)) { type = "application/json"; return Geocode(r.S("latlng")); }
+        if (path.Equals("/maps/api/geocode/json", StringComparison.OrdinalIgnoreCase)) { type = "application/json"; return Geocode(r.Text("latlng")); }
         if (first == "files" && seg.Length == 2)
         {
             var file = Path.Combine(Dir, "files", name);
@@ -29,7 +29,7 @@ public static partial class CampusServer
         }
         if (first == "doc" && seg.Length == 2) { type = "text/plain; charset=utf-8"; return Document(Path.GetFileNameWithoutExtension(name).Split('-')); }
         if (first == "pay" && seg.Length >= 2) return Pay(User(Num(seg[1])), seg.Length > 2 && seg[2] == "confirm");
-        if (first == "web" && seg.Length == 2) return Html(WebTitle(name.Split('-')), Db["institute"].S("InstanceName"));
+        if (first == "web" && seg.Length == 2) return Html(WebTitle(name.Split('-')), Db["institute"].Text("InstanceName"));
         return null;
     }
 
@@ -41,13 +41,13 @@ public static partial class CampusServer
         int a = p.Length > 1 ? Num(p[1]) : 0, b = p.Length > 2 ? Num(p[2]) : 0;
         return p[0] switch
         {
-            "menu" => $"{Db["menus"].S(a.ToString())} - {Name(User(b))}",
+            "menu" => $"{Db["menus"].Text(a.ToString())} - {Name(User(b))}",
             "portal" => $"Web portal - {Name(User(a))}",
             "profile" => $"Edit profile - {Name(User(a))}",
-            "birthday" => $"Happy birthday, {User(a).S("fn")}!",
-            "class" => "Virtual class: " + T("virtualClasses").FirstOrDefault(v => v.I("id") == a).S("title"),
-            "chat" => "Chat: " + T("webinars").FirstOrDefault(v => v.I("id") == a).S("title"),
-            _ => T("links").FirstOrDefault(l => l.S("page") == string.Join("-", p))?.S("name") ?? string.Join(" ", p),
+            "birthday" => $"Happy birthday, {User(a).Text("fn")}!",
+            "class" => "Virtual class: " + Table("virtualClasses").FirstOrDefault(v => v.Int("id") == a).Text("title"),
+            "chat" => "Chat: " + Table("webinars").FirstOrDefault(v => v.Int("id") == a).Text("title"),
+            _ => Table("links").FirstOrDefault(l => l.Text("page") == string.Join("-", p))?.Text("name") ?? string.Join(" ", p),
         };
     }
 
@@ -56,23 +56,23 @@ public static partial class CampusServer
     {
         var u = p.Length == 3 ? User(Num(p[1])) : null;
         if (u == null) return null;
-        var sb = new StringBuilder($"{Db["institute"].S("InstanceName")}\n{Name(u)}, {SecName(u.I("sec"))} ({u.S("roll")})\n\n");
+        var sb = new StringBuilder($"{Db["institute"].Text("InstanceName")}\n{Name(u)}, {SecName(u.Int("sec"))} ({u.Text("roll")})\n\n");
         if (p[0] == "reportcard" && Exam(Num(p[2])) is { } e)
         {
-            sb.AppendLine($"{e.S("name")} report card\n");
-            foreach (var m in MarksOf(e.I("id"), u.I("id"), true))
+            sb.AppendLine($"{e.Text("name")} report card\n");
+            foreach (var m in MarksOf(e.Int("id"), u.Int("id"), true))
             {
-                int max = MaxMarks(e.I("id"), SecSubj(u.I("sec"), m.I("subj")));
-                sb.AppendLine($"{Subj(m.I("subj")).S("name"),-14}{m.S("m"),5} / {max,-5}{(double.TryParse(m.S("m"), out var v) ? Grade(v * 100 / max).Item1 : "-")}");
+                int max = MaxMarks(e.Int("id"), SecSubj(u.Int("sec"), m.Int("subj")));
+                sb.AppendLine($"{Subj(m.Int("subj")).Text("name"),-14}{m.Text("m"),5} / {max,-5}{(double.TryParse(m.Text("m"), out var v) ? Grade(v * 100 / max).Item1 : "-")}");
             }
             return sb.ToString();
         }
         if (p[0] == "advice" && TermName(Num(p[2])) is { Length: > 0 } term)
         {
             sb.AppendLine($"{term} payment advice\n");
-            foreach (var f in FeesOf(u.I("id"), Num(p[2])))
+            foreach (var f in FeesOf(u.Int("id"), Num(p[2])))
                 sb.AppendLine($"{FeeTypeName(f.Type),-16}{f.Total,8}{f.Paid,8} paid{f.Due,8} due by {Dmy(f.DueDate)}");
-            return sb.AppendLine($"\nAmount due: {FeesOf(u.I("id"), Num(p[2])).Sum(f => f.Due)}").ToString();
+            return sb.AppendLine($"\nAmount due: {FeesOf(u.Int("id"), Num(p[2])).Sum(f => f.Due)}").ToString();
         }
         return null;
     }
@@ -81,25 +81,25 @@ public static partial class CampusServer
     static string Pay(JsonObject u, bool confirm)
     {
         if (u == null) return null;
-        var due = FeesOf(u.I("id")).Where(f => f.Due > 0).ToList();
+        var due = FeesOf(u.Int("id")).Where(f => f.Due > 0).ToList();
         if (confirm)
         {
-            foreach (var f in due) Add("payments", new JsonObject { ["u"] = u.I("id"), ["term"] = f.Term, ["type"] = f.Type, ["amount"] = f.Due, ["date"] = Iso(DateTime.Now) });
+            foreach (var f in due) Add("payments", new JsonObject { ["u"] = u.Int("id"), ["term"] = f.Term, ["type"] = f.Type, ["amount"] = f.Due, ["date"] = Iso(DateTime.Now) });
             return Html("Payment successful", $"Received {due.Sum(f => f.Due)} for {WebUtility.HtmlEncode(Name(u))}. Thank you.");
         }
         var rows = string.Join("", due.Select(f => $"<li>{FeeTypeName(f.Type)} ({TermName(f.Term)}): {f.Due}, due {Dmy(f.DueDate)}</li>"));
-        return Html("Fee payment", $"{WebUtility.HtmlEncode(Name(u))}</p><ul>{rows}</ul><p>Total due: {due.Sum(f => f.Due)}. <a href=\"/pay/{u.I("id")}/confirm\">Pay now</a>");
+        return Html("Fee payment", $"{WebUtility.HtmlEncode(Name(u))}</p><ul>{rows}</ul><p>Total due: {due.Sum(f => f.Due)}. <a href=\"/pay/{u.Int("id")}/confirm\">Pay now</a>");
     }
 
     // An address made from the coordinates: the nearest known place (school or bus stop) and the position.
     static string Address(double lat, double lng)
     {
-        var places = T("routes").SelectMany(Stops).Select(s => (name: s.S("name"), lat: s.F("lat"), lng: s.F("lng")))
-            .Append((name: Db["institute"].S("InstanceName"), lat: Db["institute"].F("lat"), lng: Db["institute"].F("lng")));
+        var places = Table("routes").SelectMany(Stops).Select(s => (name: s.Text("name"), lat: s.Real("lat"), lng: s.Real("lng")))
+            .Append((name: Db["institute"].Text("InstanceName"), lat: Db["institute"].Real("lat"), lng: Db["institute"].Real("lng")));
         var near = places.MinBy(p => Math.Pow(p.lat - lat, 2) + Math.Pow(p.lng - lng, 2));
         var km = Math.Sqrt(Math.Pow(near.lat - lat, 2) + Math.Pow((near.lng - lng) * Math.Cos(lat * Math.PI / 180), 2)) * 111.2;
         var pos = string.Format(CultureInfo.InvariantCulture, "{0:0.0000}, {1:0.0000}", lat, lng);
-        return km < 2 ? $"Near {near.name}, {Db["institute"].S("Location")} ({pos})" : pos;
+        return km < 2 ? $"Near {near.name}, {Db["institute"].Text("Location")} ({pos})" : pos;
     }
 
     static string Geocode(string latlng)
