@@ -62,9 +62,8 @@ namespace Cydanor
                 InitializeComponent();
                 SetLanguage();
             }
-            catch(Exception ee)
+            catch(Exception)
             {
-                var e = ee.Message;
             }
             RegisterPages();
             // The result is kept in a field so OnResume can refresh it when the app is reopened

@@ -34,9 +34,8 @@ namespace Cydanor
                     this.SlotPicker.Unfocus();
                 });
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                e.Message.ToString();
             }
         }
 

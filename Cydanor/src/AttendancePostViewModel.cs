@@ -395,9 +395,8 @@ namespace Cydanor
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
             finally
             {
@@ -437,9 +436,8 @@ namespace Cydanor
                 await LoadAttendanceType();
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
         }
         private void CancelButtonClickMethod()
@@ -512,10 +510,9 @@ namespace Cydanor
                     await Utilities.ShowOkAlertAsync("Attendance posted successfully");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 ProgressDialog.HideProgress();
-                ex.Message.ToString();
             }
             finally
             {
@@ -611,9 +608,8 @@ namespace Cydanor
                     return;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
             finally
             {

@@ -17,9 +17,8 @@ namespace Cydanor
                 NavigationPage.SetHasNavigationBar(this, false);
                 InitializeComponent();
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                var m = e.Message.ToString();
             }
         }
     }

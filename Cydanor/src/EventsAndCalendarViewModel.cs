@@ -275,9 +275,8 @@ namespace Cydanor
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    ex.Message.ToString();
                 }
             }
             // Trailing cells after the month are padded up to 42. They get no events and are

@@ -21,9 +21,8 @@ namespace Cydanor
                 // subscription stays tied to this page.
                 MessagingCenter.Subscribe<FeedbackAddViewModel>(this, "SelectedCategory", (obj) => HandleAction(obj));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
         }
         private void HandleAction(FeedbackAddViewModel obj)

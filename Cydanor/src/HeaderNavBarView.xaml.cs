@@ -17,9 +17,8 @@ namespace Cydanor
 			{
 				InitializeComponent ();
             }
-            catch (Exception e)
+            catch (Exception)
             {
-				e.Message.ToString();
             }
         }
 	}

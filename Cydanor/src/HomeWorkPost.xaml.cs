@@ -30,9 +30,8 @@ namespace Cydanor
                     SubjectPicker.Unfocus();
                 });
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var s = ex.Message.ToString();
             }
         }
     }

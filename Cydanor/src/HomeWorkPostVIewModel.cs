@@ -438,9 +438,8 @@ namespace Cydanor
                 // and sends "ClassSelect".
                 SelectedClassIndex = 0;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
                 await Utilities.ShowOkAlertAsync("Error while loading classes. please try again.");
             }
             finally

@@ -432,9 +432,8 @@ namespace Cydanor
                     ProgressDialog.HideProgress();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
             finally
             {
@@ -543,9 +542,8 @@ namespace Cydanor
                     Navigation.Push((ViewFactory.CreatePage<ManagementAttendanceStudentListViewModel>()));
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
         }
         #endregion

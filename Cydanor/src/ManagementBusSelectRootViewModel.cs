@@ -180,9 +180,8 @@ namespace Cydanor
                 // swallowed.
                 Xamarin.Forms.Device.OpenUri(new Uri(string.Format("tel:{0}", obj.ToString().Replace(" ", ""))));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
         }
         #endregion
@@ -224,9 +223,8 @@ namespace Cydanor
                 }
                 return;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
             finally
             {
@@ -275,9 +273,8 @@ namespace Cydanor
                 }
                 return;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
             finally
             {

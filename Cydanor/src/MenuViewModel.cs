@@ -633,10 +633,9 @@ namespace Cydanor
                     }
                 }
             }
-            catch (Exception exception)
+            catch (Exception)
             {
 
-                exception.Message.ToString();
             }
         }
 

@@ -91,9 +91,8 @@ namespace Cydanor
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
             finally
             {

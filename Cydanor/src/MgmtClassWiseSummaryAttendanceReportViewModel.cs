@@ -84,9 +84,8 @@ namespace Cydanor
 					}
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				var msg = ex.Message.ToString();
 			}
 			finally
 			{

@@ -67,9 +67,8 @@ namespace Cydanor
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var exe = ex.Message.ToString();
             }
             finally
             {

@@ -24,10 +24,9 @@ namespace Cydanor
                     this.NoticeType.Unfocus();
                 });
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
-                var d = ex.Message.ToString();
             }
         }
 

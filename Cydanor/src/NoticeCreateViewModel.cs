@@ -368,9 +368,8 @@ namespace Cydanor
                     IsAttachmentDownload = false;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var msg = ex.Message;
             }
             finally
             {
@@ -508,9 +507,8 @@ namespace Cydanor
                         Session.Instance.ViewPostNotice = null;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var msg = ex.Message;
                 ProgressDialog.HideProgress();
             }
         }
@@ -778,9 +776,8 @@ namespace Cydanor
                     IsAttachmentDownload = true;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var msg = ex.Message;
             }
             finally
             {

@@ -76,9 +76,8 @@ namespace Cydanor
 					ProgressDialog.HideProgress();
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				var msg = ex.Message.ToString();
 			}
 			finally
 			{

@@ -157,9 +157,8 @@ namespace Cydanor
         else
           this.NoticePostDataList = null;
       }
-      catch (Exception ex)
+      catch (Exception)
       {
-        ex.Message.ToString();
       }
     }
 
@@ -236,9 +235,8 @@ namespace Cydanor
             ProgressDialog.HideProgress();
         }
       }
-      catch (Exception ex)
+      catch (Exception)
       {
-        ex.Message.ToString();
       }
       finally
       {

@@ -14,9 +14,8 @@ namespace Cydanor
                 NavigationPage.SetHasNavigationBar(this, false);
                 InitializeComponent();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var logStr = ex.Message.ToString();
             }
         }
 

@@ -537,9 +537,8 @@ namespace Cydanor
 				SelectedClassIndex = 0;
 
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				ex.Message.ToString();
 
 			}
 			finally
@@ -644,9 +643,8 @@ namespace Cydanor
 					}
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				ex.Message.ToString();
 			}
 			finally
 			{
@@ -734,9 +732,8 @@ namespace Cydanor
 					}
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				ex.Message.ToString();
 
 			}
 			finally

@@ -363,9 +363,8 @@ namespace Cydanor
                     ProgressDialog.HideProgress();
                 }
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                exception.Message.ToString();
             }
             finally
             {
@@ -486,9 +485,8 @@ namespace Cydanor
                     IsLandscape = true;
                 }
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                exception.Message.ToString();
             }
             finally
             {
@@ -540,9 +538,8 @@ namespace Cydanor
                     }
                 }
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                exception.Message.ToString();
             }
             finally
             {
@@ -669,9 +666,8 @@ namespace Cydanor
 
                 await LoadPhotoGalleryData((SelectedAlbum as Business.AlbumDetails).ID);
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                exception.Message.ToString();
             }
         }
 

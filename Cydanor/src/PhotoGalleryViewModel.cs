@@ -157,9 +157,8 @@ namespace Cydanor
 
                 await LoadPhotoGalleryData(SelectedAlbum.ID);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
         }
 
@@ -316,9 +315,8 @@ namespace Cydanor
                     ShowPhotoGalleryTapCommand.Execute(null);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
                 return;
             }
             finally
@@ -361,9 +359,8 @@ namespace Cydanor
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
             finally
             {
@@ -436,9 +433,8 @@ namespace Cydanor
                     IsLandscape = true;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
             finally
             {

@@ -316,9 +316,8 @@ namespace Cydanor
                     ProgressDialog.HideProgress();
                 }
             }
-            catch(Exception exp)
+            catch(Exception)
             {
-                var mesg = exp.Message.ToString();
             }
             finally
             {
@@ -384,9 +383,8 @@ namespace Cydanor
                 // set above, marks this as the result flow.
                 this.Navigation.Push(ViewFactory.CreatePage<ManagementAttendanceStudentListViewModel>());
             }
-            catch (Exception exp)
+            catch (Exception)
             {
-                var mesg = exp.Message.ToString();
             }
         }
     }

@@ -180,9 +180,8 @@ namespace Cydanor
 					}
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				ex.Message.ToString();
 
 			}
 			finally

@@ -85,9 +85,8 @@ namespace Cydanor
                     ProgressDialog.HideProgress();
                 }
             }
-            catch(Exception exp)
+            catch(Exception)
             {
-                var mesg = exp.Message.ToString();
             }
             finally
             {

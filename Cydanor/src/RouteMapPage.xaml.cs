@@ -32,9 +32,8 @@ namespace Cydanor
                 SwipeableImage.SwipedUp += SwipeableImage_SwipedUp;
                 SwipeableImage.SwipedDown += SwipeableImage_SwipedDown;                    
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
         }
 
@@ -83,9 +82,8 @@ namespace Cydanor
                     GoogleMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(objRouteMapViewModel.Latitude, objRouteMapViewModel.Longitude), Distance.FromMeters(100)));
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
         }
 

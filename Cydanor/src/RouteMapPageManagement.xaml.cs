@@ -27,9 +27,8 @@ namespace Cydanor
 
                 NavigationPage.SetHasNavigationBar(this, false);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
         }
 
@@ -60,9 +59,8 @@ namespace Cydanor
                 GoogleMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(BusLatitude, BusLongitude), Distance.FromMeters(100)));
                 (this.BindingContext as RouteMapPageManagementViewModel).startTimerMethod();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
         }
 

@@ -41,9 +41,8 @@ namespace Cydanor
                 // This sits inside the try, so it is skipped whenever the copy above throws.
                 IsViewMorerShow = Session.Instance.CurrentBusTracking == UserMenu.ParentBusTracking;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
         }
         #endregion
@@ -229,9 +228,8 @@ namespace Cydanor
                 // exception is swallowed.
                 Device.OpenUri(new Uri(string.Format("tel:{0}", obj.ToString().Replace(" ", ""))));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
         }
         public void SwaipeUpCommandExecute()
@@ -316,9 +314,8 @@ namespace Cydanor
                 }
                 return;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
             finally
             {

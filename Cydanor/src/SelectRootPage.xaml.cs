@@ -17,9 +17,8 @@ namespace Cydanor
                 NavigationPage.SetHasNavigationBar(this, false);
                 BindingContext = new SelectRootViewModel();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
         }
 

@@ -456,9 +456,8 @@ namespace Cydanor
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
             finally
             {
@@ -575,9 +574,8 @@ namespace Cydanor
                     await Utilities.ShowOkAlertAsync("The Internet connection appears to be offline.");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
             finally
             {
@@ -639,10 +637,9 @@ namespace Cydanor
                     await Utilities.ShowOkAlertAsync("The Internet connection appears to be offline.");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 ProgressDialog.HideProgress();
-                ex.Message.ToString();
             }
         }
 
@@ -764,9 +761,8 @@ namespace Cydanor
                                 Utilities.ShowOkAlert(driverResponse.Message);
                             }
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
-                            ex.Message.ToString();
                         }
                     }
                 }
@@ -775,9 +771,8 @@ namespace Cydanor
                     await Utilities.ShowOkAlertAsync("The Internet connection appears to be offline.");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
             finally
             {
@@ -848,9 +843,8 @@ namespace Cydanor
                     await Utilities.ShowOkAlertAsync("The Internet connection appears to be offline.");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
             finally
             {

@@ -21,11 +21,10 @@ namespace Cydanor
                 // opens.
                 Xamarin.Forms.Application.Current.On<Xamarin.Forms.PlatformConfiguration.Android>().UseWindowSoftInputModeAdjust(WindowSoftInputModeAdjust.Resize);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Any startup exception is swallowed, so the page can still open without these
                 // settings.
-                ex.Message.ToString();
             }
         }
     }

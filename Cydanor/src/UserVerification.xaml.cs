@@ -11,9 +11,8 @@ namespace Cydanor
                 InitializeComponent();
                 NavigationPage.SetHasNavigationBar(this, false);
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
-                ex.Message.ToString();
             }
         }
     }

@@ -91,9 +91,8 @@ namespace Cydanor
                     await Utilities.ShowOkAlertAsync("No users found.");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
             finally
             {

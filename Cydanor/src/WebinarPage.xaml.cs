@@ -29,9 +29,8 @@ namespace Cydanor
                     MonthPicker.Unfocus();
                 });
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
             }
         }       
     }
