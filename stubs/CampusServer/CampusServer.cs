@@ -124,7 +124,8 @@ public static partial class CampusServer
     }
 
     // Every query key the app sends. A '&'-piece that does not start with one of them followed by '='
-    // belongs to the value before it (the app puts free text into the query without encoding it).
+    // belongs to the value before it (the app puts some values, such as the JSON payloads, into the
+    // query without encoding them).
     static readonly HashSet<string> Keys = new(("AcaId ActivityID Attendance CategoryId ClassID Comments CreatedBy creBy Data Date DeptID Desc Description " +
         "Detail Details DeviceID DeviceType Doc DriverId EDate ENoticeId ExamId FacultyId Feedback FeedbackId FileName ForAll HomeWorkDate Id " +
         "InsID InsName InstanceID intId IsPublished JSONString Key LanguageCode Latitude latlng List Location Longitude MenuID Message mMarks Mobile " +
@@ -233,7 +234,7 @@ public static partial class CampusServer
     static string Fmt(double v) => v.ToString("0.##", CultureInfo.InvariantCulture);
     static string Digits(string s) { var d = new string((s ?? "").Where(char.IsDigit).ToArray()); return d.Length > 10 ? d[^10..] : d; }
 
-    // Dates the app sends: "MM/dd/yyyy" (with the device's separator), "MM-dd-yyyy", "yyyy-M-d", "yyyy-MM-dd 00:00:00".
+    // Dates the app sends: "MM/dd/yyyy", "MM-dd-yyyy", "yyyy-M-d", "yyyy-MM-dd 00:00:00".
     static DateTime? Date(string s)
     {
         var p = Regex.Matches(s ?? "", @"\d+").Select(m => int.Parse(m.Value)).ToList();
