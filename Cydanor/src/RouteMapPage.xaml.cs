@@ -48,7 +48,7 @@ namespace Cydanor
                 MessagingCenter.Subscribe<RouteMapViewModel>(this, "gpsUpdate", (sender) =>
                 {
                     ParentRouteDetail objParentRouteDetail = sender.ParentRouteDetail;
-                    updateGoogleMapWithBus(Convert.ToDouble(objParentRouteDetail.BusLatitude), Convert.ToDouble(objParentRouteDetail.BusLongitude));
+                    updateGoogleMapWithBus(Convert.ToDouble(objParentRouteDetail.BusLatitude, System.Globalization.CultureInfo.InvariantCulture), Convert.ToDouble(objParentRouteDetail.BusLongitude, System.Globalization.CultureInfo.InvariantCulture));
                 });
 
                 RouteMapViewModel objRouteMapViewModel = BindingContext as RouteMapViewModel;
@@ -71,7 +71,7 @@ namespace Cydanor
                     // The first call passes true so the map is zoomed around the bus to the road
                     // distance of the trip. If the bus coordinates fail to parse, the catch below
                     // keeps the map centred on the family.
-                    updateGoogleMapWithBus(Convert.ToDouble(objRouteMapViewModel.ParentRouteDetail.BusLatitude), Convert.ToDouble(objRouteMapViewModel.ParentRouteDetail.BusLongitude), true);
+                    updateGoogleMapWithBus(Convert.ToDouble(objRouteMapViewModel.ParentRouteDetail.BusLatitude, System.Globalization.CultureInfo.InvariantCulture), Convert.ToDouble(objRouteMapViewModel.ParentRouteDetail.BusLongitude, System.Globalization.CultureInfo.InvariantCulture), true);
 
                     (BindingContext as RouteMapViewModel).BusTrackStatic();
 
@@ -259,11 +259,11 @@ namespace Cydanor
 
                    if (dis[1] == "km")
                    {
-                       GoogleMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(Convert.ToDouble(busLatitude), Convert.ToDouble(busLongitude)), Distance.FromKilometers(Convert.ToDouble(dis[0]))));
+                       GoogleMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(Convert.ToDouble(busLatitude), Convert.ToDouble(busLongitude)), Distance.FromKilometers(Convert.ToDouble(dis[0], System.Globalization.CultureInfo.InvariantCulture))));
                    }
                    else
                    {
-                       GoogleMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(Convert.ToDouble(busLatitude), Convert.ToDouble(busLongitude)), Distance.FromMeters(Convert.ToDouble(dis[0]))));
+                       GoogleMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(Convert.ToDouble(busLatitude), Convert.ToDouble(busLongitude)), Distance.FromMeters(Convert.ToDouble(dis[0], System.Globalization.CultureInfo.InvariantCulture))));
                    }
                }
 

@@ -46,12 +46,12 @@ namespace Cydanor
                 MessagingCenter.Subscribe<RouteMapPageManagementViewModel>(this, "gpsUpdate", (sender) =>
                 {
                     ManagementDetails objManagementDetails = (ManagementDetails)sender.ListManagementDetails[0];
-                    updateGoogleMapWithBus(Convert.ToDouble(objManagementDetails.BusLatitude), Convert.ToDouble(objManagementDetails.BusLongitude));
+                    updateGoogleMapWithBus(Convert.ToDouble(objManagementDetails.BusLatitude, System.Globalization.CultureInfo.InvariantCulture), Convert.ToDouble(objManagementDetails.BusLongitude, System.Globalization.CultureInfo.InvariantCulture));
                 });
 
                 // The route detail's bus position seeds the map before the first live update arrives.
-                double BusLatitude = Convert.ToDouble(objRoutemapviewmodel.RouteDetail.BusLatitude);
-                double BusLongitude = Convert.ToDouble(objRoutemapviewmodel.RouteDetail.BusLongitude);
+                double BusLatitude = Convert.ToDouble(objRoutemapviewmodel.RouteDetail.BusLatitude, System.Globalization.CultureInfo.InvariantCulture);
+                double BusLongitude = Convert.ToDouble(objRoutemapviewmodel.RouteDetail.BusLongitude, System.Globalization.CultureInfo.InvariantCulture);
                 await updateGoogleMapWithBus(BusLatitude, BusLongitude, true);
 
                 // The camera is moved here right after the update is queued. This can run before
@@ -249,11 +249,11 @@ namespace Cydanor
                         var arrivalKmArray = (this.BindingContext as RouteMapPageManagementViewModel).ArrivalKms.Split(' ');
                         if (arrivalKmArray[1] == "km")
                         {
-                            GoogleMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(busLatitude, busLongitude), Distance.FromKilometers(Convert.ToDouble(arrivalKmArray[0]))));
+                            GoogleMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(busLatitude, busLongitude), Distance.FromKilometers(Convert.ToDouble(arrivalKmArray[0], System.Globalization.CultureInfo.InvariantCulture))));
                         }
                         else
                         {
-                            GoogleMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(busLatitude, busLongitude), Distance.FromMeters(Convert.ToDouble(arrivalKmArray[0]))));
+                            GoogleMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(busLatitude, busLongitude), Distance.FromMeters(Convert.ToDouble(arrivalKmArray[0], System.Globalization.CultureInfo.InvariantCulture))));
                         }
                     }
 

@@ -428,7 +428,7 @@ namespace Cydanor
                     // "m" counts as arrived. A reading in "km" never stops the timer here, and a
                     // value with no space makes index 1 throw, which the catch below swallows on
                     // every tick.
-                    if (!string.IsNullOrWhiteSpace(ArrivalKms) && Convert.ToDouble(ArrivalKmVal[0].Trim()) < 70 && ArrivalKmVal[1] == "m")
+                    if (!string.IsNullOrWhiteSpace(ArrivalKms) && Convert.ToDouble(ArrivalKmVal[0].Trim(), System.Globalization.CultureInfo.InvariantCulture) < 70 && ArrivalKmVal[1] == "m")
                     {
                         (sender as System.Timers.Timer).Stop();
                         isMapDraw = false;

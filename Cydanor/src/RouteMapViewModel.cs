@@ -356,7 +356,7 @@ namespace Cydanor
                 if (!string.IsNullOrWhiteSpace(ArrivalKms))
                 {
                     string[] distanceArray = ArrivalKms.Split(new char[] { ' ' });
-                    if (!string.IsNullOrWhiteSpace(ArrivalKms) && Convert.ToDouble(distanceArray[0].Trim()) < 70 && distanceArray[1] == "m")
+                    if (!string.IsNullOrWhiteSpace(ArrivalKms) && Convert.ToDouble(distanceArray[0].Trim(), System.Globalization.CultureInfo.InvariantCulture) < 70 && distanceArray[1] == "m")
                     {
                         (sender as Timer).Stop();
                         // Cleared only on arrival within 70 m; nothing in this class sets it back
