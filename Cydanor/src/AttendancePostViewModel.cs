@@ -152,6 +152,9 @@ namespace Cydanor
             set
             {
                 _SelectedClassIndex = value;
+                // The students loaded for the previous class are hidden with POST until GET CLASS
+                // loads this one's.
+                IsStudentDetailsVisible = false;
                 // The check is value > 0, not > -1, so the placeholder row never becomes
                 // SelectedStaffAttendendace and never triggers BindSectionAndSlot.
                 if (value > 0 && StaffAttendanceDetails != null && StaffAttendanceDetails.Any())

@@ -79,7 +79,8 @@ namespace Cydanor.Tests
             Phone.Run("pick #6 Morning");
             Assert.Matches("row \"Meera Iyer\"\\r?\\n#\\d+ check \\[ \\]", Phone.Run("tap GET CLASS"));
             Assert.Matches("row \"Meera Iyer\"\\r?\\n#\\d+ check \\[x\\]", Phone.Run("check #10"));
-            Phone.Run("pick #4 Grade 6");
+            // another class hides the loaded students and POST until they are loaded again
+            Assert.DoesNotContain("\"POST\"", Phone.Run("pick #4 Grade 6"));
             Phone.Run("pick #5 A");
             Phone.Run("pick #6 Morning");
             Phone.Run("tap GET CLASS");
