@@ -60,7 +60,7 @@ namespace Cydanor
         {
             try
             {
-                (this.BindingContext as VideoGalleryViewModel).RotateVideoTapCommand.Execute(null);
+                (this.BindingContext as VideoGalleryViewModel).RotateVideoTapCommand.Execute(this);
 
             }
             catch (Exception x)

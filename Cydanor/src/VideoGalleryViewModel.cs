@@ -316,14 +316,14 @@ namespace Cydanor
                 if (IsPortrait)
                 {
                     IsLandscape = false;
-                    // Messages are sent with a null sender typed as VideoGalleryPopup; subscribers
-                    // must match that type and the "return" or "graphic" keys.
-                    MessagingCenter.Send<VideoGalleryPopup>(null, "return");
+                    // The sender is the popup that passed itself as the command parameter;
+                    // subscribers must match that type and the "return" or "graphic" keys.
+                    MessagingCenter.Send((VideoGalleryPopup)obj, "return");
                 }
                 else
                 {
                     IsLandscape = true;
-                    MessagingCenter.Send<VideoGalleryPopup>(null, "graphic");
+                    MessagingCenter.Send((VideoGalleryPopup)obj, "graphic");
                 }
             }
             catch (Exception ex) { ex.Message.ToString(); }
