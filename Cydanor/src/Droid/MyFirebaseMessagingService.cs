@@ -157,7 +157,7 @@ namespace Cydanor.Droid
                 var soundUri = RingtoneManager.GetDefaultUri(RingtoneType.Notification);
 
                 var notificationBuilder = new NotificationCompat.Builder(this, channelId)
-                    .SetSmallIcon(2131165528)
+                    .SetSmallIcon(Resource.Drawable.icon)
                     .SetContentTitle(title)
                     .SetContentText(messageBody)
                     .SetAutoCancel(true)
