@@ -33,7 +33,8 @@ namespace Cydanor.Droid
                     // The quality value has no effect for PNG, which is lossless.
                     bitmap.Compress(Bitmap.CompressFormat.Png, 100, outputFile);
                 }
-                sharingIntent.PutExtra(Intent.ExtraStream, Android.Net.Uri.FromFile(file));
+                sharingIntent.PutExtra(Intent.ExtraStream, Android.Support.V4.Content.FileProvider.GetUriForFile(Forms.Context.ApplicationContext, "com.cydanor.andriod.fileprovider", file));
+                sharingIntent.AddFlags(ActivityFlags.GrantReadUriPermission);
 
                 var msg = Intent.CreateChooser(sharingIntent, "Share Image");  //Share sheet
                 Forms.Context.StartActivity(msg);
