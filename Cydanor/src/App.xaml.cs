@@ -318,7 +318,7 @@ namespace Cydanor
                 smtpClient.Host = "smtp.gmail.com";
                 smtpClient.EnableSsl = true;
                 smtpClient.UseDefaultCredentials = false;
-                smtpClient.Credentials = new NetworkCredential("error-reporter@mail.example", "SMTP_PASSWORD_PLACEHOLDER");
+                smtpClient.Credentials = new NetworkCredential("error-reporter@mail.example", Environment.GetEnvironmentVariable("CYDANOR_SMTP_PASSWORD"));
                 smtpClient.Send(mailMessage);
             }
             catch (Exception ex)
